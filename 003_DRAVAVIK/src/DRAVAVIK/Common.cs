@@ -11,7 +11,6 @@ using System.Security.Principal;
 using System.Management;
 using System.Windows;
 using System.Windows.Markup;
-using DRAVAVIK.UserControls;
 using System.Text.RegularExpressions;
 
 

@@ -15,9 +15,6 @@ using System.Diagnostics;
 // Foler Sturcture
 using DRAVAVIK.Animation;
 
-using CDownloadEngine=DRAVAVIK.Engine.CDownloadEngine;
-using CdRomCheckEngine=DRAVAVIK.Engine.CdRomCheckEngine;
-
 namespace DRAVAVIK
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
-using Facebook;
 using System.Windows.Media.Effects;
 using System.Management;
 using System.ServiceProcess;

@@ -12,8 +12,6 @@ using System.Collections;
 using System.Windows.Shapes;
 using DRAVAVIK.Animation;
 using System.Windows.Threading;
-using DRAVAVIK.Utilities;
-using DRAVAVIK.Forms;
 
 namespace DRAVAVIK.Animation
 {
@@ -326,7 +324,7 @@ namespace DRAVAVIK.Animation
         {
             int tShowCount = iInitIndex + iShowCount;
 
-            MoveBall moveball = null;
+            MoveBall moveball;
             double ImageLeft = (double)PELRAVELBall.GetValue(Canvas.LeftProperty);
             int ANIMATION_TIME = 600;
             DoubleAnimation ani = null;
@@ -385,7 +383,7 @@ namespace DRAVAVIK.Animation
         void BallStateHidden()
         {
             int tShowCount = ((iInitIndex + iShowCount) >= iVisibile) ? iVisibile : (iInitIndex + iShowCount);
-            MoveBall moveball = null;
+            MoveBall moveball;
             DoubleAnimation ani = null;
             Canvas gd = ((Canvas)Application.Current.MainWindow.FindResource("Canvas_Name"));
             gd.Opacity = 0;

@@ -120,7 +120,7 @@ namespace DRAVAVIK.Class
         public void ConnectWebSide_Show_Msg(ref System.Windows.Controls.Canvas Messagebox, ref ImageButton Image_ConnectWebSide)
         {            
             Canvas canvas1 = new Canvas();
-            Class.Class_Lang ClassLangChoose = new Class.Class_Lang();
+            Class_Lang ClassLangChoose = new Class_Lang();
             DRAVAVIK.Animation.ClassMouseOver ClassBtmOver = new DRAVAVIK.Animation.ClassMouseOver();
             double DPI = ClassBtmOver.DPIGet(); ClassBtmOver = null;
            

@@ -7,6 +7,7 @@ namespace Microsoft.Office.Interop.Outlook
     /// Only the Items property is declared; its DispId must match the Outlook type.
     /// </summary>
     [ComImport, Guid("00063006-0000-0000-C000-000000000046"), TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface MAPIFolder
     {
         Items Items { [DispId(0x3100)]

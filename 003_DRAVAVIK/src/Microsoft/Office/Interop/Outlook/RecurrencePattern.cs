@@ -8,6 +8,7 @@ namespace Microsoft.Office.Interop.Outlook
     /// calls.
     /// </summary>
     [ComImport, Guid("00063044-0000-0000-C000-000000000046"), TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface RecurrencePattern
     {
         /// <summary>
