@@ -107,12 +107,12 @@ namespace LanvoNex
                         }
                         FileStream stream1 = File.OpenRead(MyFiles[i].Split('＆')[0]);
                         lstAddedFiles.Add(MyFiles[i].Split('＆')[0]);
-                        string sDestFilePath = Path.GetDirectoryName(MyFiles[i].Split('＆')[0].Replace("\\Share Folder\\", "\\Share Folder Backup\\"));
+                        string sDestFilePath = Path.GetDirectoryName(MyFiles[i].Split('＆')[0].Replace(Path.DirectorySeparatorChar + "Share Folder" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "Share Folder Backup" + Path.DirectorySeparatorChar));
                         if (!Directory.Exists(sDestFilePath))
                         {
                             Directory.CreateDirectory(sDestFilePath);
                         }
-                        FileStream stream2 = File.Create(MyFiles[i].Split('＆')[0].Replace("\\Share Folder\\", "\\Share Folder Backup\\") + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xip");
+                        FileStream stream2 = File.Create(MyFiles[i].Split('＆')[0].Replace(Path.DirectorySeparatorChar + "Share Folder" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "Share Folder Backup" + Path.DirectorySeparatorChar) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xip");
                         GZipStream zipStream = new GZipStream(stream2, CompressionMode.Compress);
                         int data = stream1.ReadByte();
                         while (data != -1)
