@@ -92,7 +92,7 @@ namespace PelravelSuite.Tests
         public void StartDravaVik_StartsSuiteInWorkDir()
         {
             string suite = Directory.CreateDirectory(Path.Combine(dir, "suite")).FullName;
-            File.Copy(Path.Combine(MonoProcess.Bin, "PELRAVEL Suite.exe"), Path.Combine(suite, "PELRAVEL Suite.exe"));
+            File.Copy(Path.Combine(MonoProcess.Bin, "stubs", "PELRAVEL Suite.exe"), Path.Combine(suite, "PELRAVEL Suite.exe"));
             Start("reg.exe", "add " + Suite + " /v WorkDir /d \"" + suite + "\" /f");
             Start("StartDravaVik.exe", "");
             Assert.Equal(suite, WaitForFile(Path.Combine(suite, "suite-started.txt"), 10000));

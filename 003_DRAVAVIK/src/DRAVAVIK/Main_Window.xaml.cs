@@ -1,4 +1,3 @@
-using Facebook;
 using Microsoft.Win32;
 using System;
 using System.Collections;
@@ -20,7 +19,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.IO.IsolatedStorage;
-using IconLib;
 using System.Management;
 using DRAVAVIK.Animation;
 using DRAVAVIK.Class;
@@ -183,7 +181,7 @@ namespace DRAVAVIK
                 if (System.IO.File.ReadAllLines(System.Environment.CurrentDirectory + "\\LU5\\BiosUpdate.txt").Length > 0 && System.IO.File.ReadAllLines(System.Environment.CurrentDirectory + "\\LU5\\BiosUpdate.txt")[0] == "1")
                 {
                     //所有LiveUpdate項目Scan
-                    Device_Scan();
+                    Setting.Device_Scan();
                 }
                 System.IO.File.Delete(System.Environment.CurrentDirectory + "\\LU5\\BiosUpdate.txt");
             }
@@ -982,6 +980,7 @@ namespace DRAVAVIK
             this.Resources.Add("SlideButton", SlideButton);
             this.Resources.Add("bSupportMessageBoxClick", bSupportMessageBoxClick);
             this.Resources.Add("bPELRAVELShare_open", bPELRAVELShare_open);
+            this.Resources.Add("bVNConnected", false);
 
             this.Resources.Add("imgBallMouseEnter", imgBallMouseEnter);
 
@@ -1080,6 +1079,20 @@ namespace DRAVAVIK
             T_DeiveceService.Tick += new EventHandler(Timer_DeviceService);
             T_DeiveceService.Interval = new TimeSpan(0, 0, 1);
             T_DeiveceService.Start();
+            // ConnectedIPs holds the viewers connected to the remote server's port (the one
+            // Setting's RemoteControlInfo shows); RemoteControl stays open while there is one.
+            DispatcherTimer T_VNConnected = new DispatcherTimer() { Interval = new TimeSpan(0, 0, 1) };
+            T_VNConnected.Tick += delegate
+            {
+                RegistryKey PortKey = Registry.CurrentUser.OpenSubKey(@"Software\Splashtop Inc.\Splashtop Remote Server");
+                object oPort = (PortKey != null) ? PortKey.GetValue("Port") : null;
+                ConnectedIPs.Clear();
+                foreach (System.Net.NetworkInformation.TcpConnectionInformation tcp in System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections())
+                    if (oPort != null && tcp.State == System.Net.NetworkInformation.TcpState.Established && tcp.LocalEndPoint.Port.ToString() == oPort.ToString())
+                        ConnectedIPs.Add(tcp.RemoteEndPoint.Address.ToString());
+                Resources["bVNConnected"] = ConnectedIPs.Count > 0;
+            };
+            T_VNConnected.Start();
             // The CommandCenter timer is configured but not started here.
             T_CommandCenter = new DispatcherTimer();
             T_CommandCenter.Tick += new EventHandler(Timer_CommandCenter);

@@ -247,6 +247,19 @@ namespace DRAVAVIK
             Canvas.SetLeft(Button_OtherUtility, 522 / DPI);
             Canvas.SetTop(Button_OtherUtility, 60);
             #endregion
+            #region DeviceScan
+            Image_Device_Check.Width = 68 / DPI;
+            Image_Device_Check.Height = 26;
+            Image_Device_Check.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
+            Image_Device_Check.Cursor = Cursors.Hand;
+            Image_Device_Check.MouseEnter += new MouseEventHandler(Image_Device_Check_MouseEnter);
+            Image_Device_Check.MouseLeave += new MouseEventHandler(Image_Device_Check_MouseLeave);
+            Image_Device_Check.PreviewMouseDown += new MouseButtonEventHandler(Image_Device_Check_PreviewMouseDown);
+            Image_Device_Check.PreviewMouseUp += new MouseButtonEventHandler(Image_Device_Check_PreviewMouseUp);
+            Switcher.Children.Add(Image_Device_Check);
+            Canvas.SetLeft(Image_Device_Check, 620 / DPI);
+            Canvas.SetTop(Image_Device_Check, 64);
+            #endregion
             #region Cloud
             if (bISRemote)
             {
@@ -704,6 +717,20 @@ namespace DRAVAVIK
             }
 
             Switchers.Add(Switch);
+            #region RemoteControlInfo
+            if (bISRemote)
+            {
+                RemoteControlInfo.Width = 68 / DPI;
+                RemoteControlInfo.Height = 26;
+                RemoteControlInfo.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(default).png"));
+                RemoteControlInfo.Cursor = Cursors.Hand;
+                RemoteControlInfo.MouseLeftButtonDown += new MouseButtonEventHandler(RemoteControlInfo_MouseLeftButtonDown);
+                RemoteControlInfo.MouseLeftButtonUp += new MouseButtonEventHandler(RemoteControlInfo_MouseLeftButtonUp);
+                Switcher.Children.Add(RemoteControlInfo);
+                Canvas.SetLeft(RemoteControlInfo, 300 / DPI);
+                Canvas.SetTop(RemoteControlInfo, 178 + iHeightGap * 4);
+            }
+            #endregion
 
             #region "Page Grid"
             PageGrid.Width = 250 / DPI;
@@ -1052,6 +1079,8 @@ namespace DRAVAVIK
         {
 
             Image_Device_Check.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
+            Device_Scan();
+            ScanNewDeviceAP();
         }
         /// <summary>
         /// Rescans the installed utilities, merges the result into MoveBalls, then redraws the
@@ -1265,10 +1294,10 @@ namespace DRAVAVIK
                     {
                         for (int j = 0; j < SubItems.Count; j++)
                         {
-                            sSubItem subitem = (sSubItem)SubItems[j];
+                            Common.sSubItem subitem = (Common.sSubItem)SubItems[j];
                             // Setupitems is indexed in step with SubItems, so it must have at
                             // least as many entries.
-                            sSubItemSetupItem setupitem = (sSubItemSetupItem)Setupitems[j];
+                            Common.sSubItemSetupItem setupitem = (Common.sSubItemSetupItem)Setupitems[j];
 
                             item = subitem.SubItemName;
                             if (item == TempBall.sDisplayName)
@@ -1299,7 +1328,7 @@ namespace DRAVAVIK
         /// <summary>
         /// Runs the device tool from the current directory and waits for it to finish.
         /// </summary>
-        private void Device_Scan()
+        internal static void Device_Scan()
         {
             Common Comm = new Common();
             string GetOS = Comm.getOSInfo();
@@ -2072,6 +2101,7 @@ namespace DRAVAVIK
             // The main window's "bSetting" resource is set to false on every close click, whether
             // or not the window closed.
             Application.Current.MainWindow.Resources["bSetting"] = false;
+            new ReadSettingXML().Setting_Save_xml();
         }
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {

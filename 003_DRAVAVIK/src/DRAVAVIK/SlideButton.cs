@@ -283,6 +283,7 @@ namespace DRAVAVIK
             else
             {
                 SetButtonStatus(5, (int)ST_Status.ST_Default);
+                new RemoteControl().Visibility = Visibility.Visible;
             }
 
 
