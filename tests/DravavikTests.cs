@@ -62,7 +62,7 @@ namespace PelravelSuite.Tests
         }
 
         [Fact]
-        public void GZip_RoundTripsOutlookXmlAndFavoritesFolder()
+        public void GZip_RoundTripsOutlookXmlAndFavoritesFolder_AndSkipsMissingFiles()
         {
             string dir = MonoProcess.NewTempDir();
             try
@@ -76,11 +76,20 @@ namespace PelravelSuite.Tests
                 GZip.Decompress(dir + Path.DirectorySeparatorChar, xip);
                 Assert.Equal("<Root><Contact>Ann</Contact></Root>", File.ReadAllText(xml));
 
+                // An import with no archive yet and no Outlook.xml written: no broken archive is left.
+                File.Delete(xml);
+                File.Delete(xip);
+                Assert.Throws<FileNotFoundException>(() => GZip.Compress(xml, xip, true));
+                Assert.False(File.Exists(xip));
+
                 // SyncMyFavorite: a folder tree <-> MyFavorite.xip, unpacked into another folder.
                 string fav = Path.Combine(dir, "Fav") + Path.DirectorySeparatorChar, back = Path.Combine(dir, "Back") + Path.DirectorySeparatorChar;
                 Directory.CreateDirectory(Path.Combine(fav, "Links"));
                 File.WriteAllText(Path.Combine(fav, "a.url"), "A");
                 File.WriteAllText(Path.Combine(fav, "Links", "b.url"), "B");
+                // The first Favorites sync finds no MyFavorite.xip: nothing is unpacked.
+                GZip.Decompress(back, Path.Combine(dir, "MyFavorite.xip"));
+                Assert.False(Directory.Exists(back));
                 GZip.Compress(fav, Path.Combine(dir, "MyFavorite.xip"));
                 GZip.Decompress(back, Path.Combine(dir, "MyFavorite.xip"));
                 Assert.Equal("A", File.ReadAllText(Path.Combine(back, "a.url")));

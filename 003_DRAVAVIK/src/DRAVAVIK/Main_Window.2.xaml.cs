@@ -34,6 +34,7 @@ namespace DRAVAVIK
     {
         private void Ellipse_BG_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            (sender as UIElement).ReleaseMouseCapture();
             if (t.IsEnabled)
                 t.Stop();
             if (!T_LiveUpdate.IsEnabled)
@@ -730,6 +731,7 @@ namespace DRAVAVIK
                                     if (MB.sName.ToUpper().IndexOf("LIVEUPDATE") != -1)
                                     {
                                         MB.iStatus = iLiveupdateCount;
+                                        MoveBalls[i] = MB;
                                         if (iLiveupdateCount > 0)
                                         {
                                             MB.Label_Status.Content = iLiveupdateCount.ToString() + "";

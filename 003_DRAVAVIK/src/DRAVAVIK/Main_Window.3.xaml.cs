@@ -699,6 +699,7 @@ namespace DRAVAVIK
                     if (MoveBall.sName.ToUpper().IndexOf("LIVEUPDATE") != -1)
                     {
                         MoveBall.iStatus = iLiveupdateCount;
+                        MoveBalls[iLU] = MoveBall;
                         if (iLiveupdateCount > 0)
                         {
                             MoveBall.Label_Status.Content = "" + iLiveupdateCount;

@@ -288,6 +288,7 @@ namespace DRAVAVIK
                     if (ball.sName.ToUpper().IndexOf("LIVEUPDATE") != -1)
                     {
                         ball.iStatus = iLiveupdateCount;
+                        MoveBalls[i] = ball;
 
                         if (iLiveupdateCount > 0)
                         {

@@ -11,6 +11,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using Microsoft.Win32;
 
 using DRAVAVIK.Animation;
 
@@ -66,6 +67,10 @@ namespace DRAVAVIK
         /// </summary>
         private void ProgramPreLoad()
         {
+            // Only the remote edition installs Suite_RobotRemoteControl\Data (Class_MulitCloud's
+            // MultiCloud.ini); SlideButton, Setting and ClassPELRAVELShared read this afterwards.
+            bISRemoteVersion = Directory.Exists(Environment.CurrentDirectory + "\\Suite_RobotRemoteControl\\Data");
+
             // GetAPListByXML also fills TempCommon.sOS and sLangID.
             TempCommon = new Common();
             MoveBalls = TempCommon.GetAPListByXML("APList.xml");
@@ -181,6 +186,8 @@ namespace DRAVAVIK
             Line_06.BeginAnimation(Canvas.LeftProperty, dad);
             dad = new DoubleAnimation((dEnd + 40) / dDPI, new Duration(new TimeSpan(0)));
             SlideButton.BeginAnimation(Canvas.LeftProperty, dad);
+            // Shown with the open bar; ClassStart.StandBy and ClassLeave hide it in stand-by.
+            SlideButton.Visibility = (int)Resources["iNow_Status"] == 5 ? Visibility.Hidden : Visibility.Visible;
             // Width and centring as in the constructor.
             dad = new DoubleAnimation(((iShowCount + 1) * 76 + 70) / dDPI, new Duration(new TimeSpan(0)));
             BG_ALL.BeginAnimation(FrameworkElement.WidthProperty, dad);
@@ -316,6 +323,19 @@ namespace DRAVAVIK
             // Hooked by the constructor; nothing in these sources is left for it to watch.
         }
 
+        private void Timer_VNConnected(object sender, EventArgs e)
+        {
+            RegistryKey PortKey = Registry.CurrentUser.OpenSubKey(@"Software\Splashtop Inc.\Splashtop Remote Server");
+            object oPort = (PortKey != null) ? PortKey.GetValue("Port") : null;
+            ConnectedIPs.Clear();
+            foreach (System.Net.NetworkInformation.TcpConnectionInformation tcp in System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections())
+            {
+                if (oPort != null && tcp.State == System.Net.NetworkInformation.TcpState.Established && tcp.LocalEndPoint.Port.ToString() == oPort.ToString())
+                    ConnectedIPs.Add(tcp.RemoteEndPoint.Address.ToString());
+            }
+            Resources["bVNConnected"] = ConnectedIPs.Count > 0;
+        }
+
         /// <summary>
         /// The window covers the new working area, as the constructor sets it, and the bar is
         /// centred in it again.
@@ -373,6 +393,8 @@ namespace DRAVAVIK
             Resources["iMovingIndex"] = iMovingIndex;
             bEllipse_BG_Down = true;
             bMoving = true;
+            // The release lands here wherever the pointer is (Ellipse_BG_MouseLeftButtonUp lets go).
+            (sender as UIElement).CaptureMouse();
             // Ellipse_BG_MouseLeftButtonUp takes (point.X - OldPosition.X + dOld_X) / dDPI as the
             // dropped Left, and an unmoved point as a click.
             GetCursorPos(out OldPosition);

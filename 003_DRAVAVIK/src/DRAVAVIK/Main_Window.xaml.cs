@@ -49,6 +49,7 @@ namespace DRAVAVIK
 	    DispatcherTimer T_Share_Status=new DispatcherTimer();
         DispatcherTimer T_Sharing = new DispatcherTimer();
 	    DispatcherTimer T_DeiveceService=new DispatcherTimer();
+        DispatcherTimer T_VNConnected = new DispatcherTimer();
 
         System.Windows.Controls.Image RemoveImage = new System.Windows.Controls.Image();
         System.Windows.Controls.Image PELRAVELBall = new System.Windows.Controls.Image();
@@ -1081,17 +1082,8 @@ namespace DRAVAVIK
             T_DeiveceService.Start();
             // ConnectedIPs holds the viewers connected to the remote server's port (the one
             // Setting's RemoteControlInfo shows); RemoteControl stays open while there is one.
-            DispatcherTimer T_VNConnected = new DispatcherTimer() { Interval = new TimeSpan(0, 0, 1) };
-            T_VNConnected.Tick += delegate
-            {
-                RegistryKey PortKey = Registry.CurrentUser.OpenSubKey(@"Software\Splashtop Inc.\Splashtop Remote Server");
-                object oPort = (PortKey != null) ? PortKey.GetValue("Port") : null;
-                ConnectedIPs.Clear();
-                foreach (System.Net.NetworkInformation.TcpConnectionInformation tcp in System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections())
-                    if (oPort != null && tcp.State == System.Net.NetworkInformation.TcpState.Established && tcp.LocalEndPoint.Port.ToString() == oPort.ToString())
-                        ConnectedIPs.Add(tcp.RemoteEndPoint.Address.ToString());
-                Resources["bVNConnected"] = ConnectedIPs.Count > 0;
-            };
+            T_VNConnected.Tick += new EventHandler(Timer_VNConnected);
+            T_VNConnected.Interval = new TimeSpan(0, 0, 1);
             T_VNConnected.Start();
             // The CommandCenter timer is configured but not started here.
             T_CommandCenter = new DispatcherTimer();

@@ -982,7 +982,7 @@ namespace DRAVAVIK
                 {
                     txbCloudPath.Text = fbd.SelectedPath;
 
-                    MulitCloud.Save(TempLabel.Content.ToString(), txbCloudPath.Text);
+                    MulitCloud.Save(labSelectCloud.Content.ToString(), txbCloudPath.Text);
                 }
 
             }
@@ -1155,6 +1155,12 @@ namespace DRAVAVIK
                     }
                     if (!bResult)// Remove a moveball
                     {
+                        // Its parts leave the bar too; ShowNowImage lays out only the listed balls.
+                        Canvas BG = (Canvas)System.Windows.Application.Current.MainWindow.FindResource("BG");
+                        BG.Children.Remove(OldBall.Label_Status);
+                        BG.Children.Remove(OldBall.Image_Status_BG);
+                        BG.Children.Remove(OldBall.Image_BG);
+                        BG.Children.Remove(OldBall.Ellipse_BG);
                         MoveBalls.Remove(OldBall);
                         // Remove shifts later entries down one, so j is stepped back to recheck
                         // the entry that moved into this slot.

@@ -122,9 +122,9 @@ namespace DRAVAVIK
             // the menu the main window uses.
             m_contextMenu = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
 
-            // Disables every context-menu item except the last two while this window is open.
-            // Button_Close_MouseUp re-enables items starting from index 1.
-            for (int x = 0; x < m_contextMenu.Items.Count - 2; x++)
+            // Disables every context-menu item except About (index 0) and the last two while this
+            // window is open. Button_Close_MouseUp re-enables the same items.
+            for (int x = 1; x < m_contextMenu.Items.Count - 2; x++)
             {
                 m_contextMenu.Items[x].Enabled = false;
             }

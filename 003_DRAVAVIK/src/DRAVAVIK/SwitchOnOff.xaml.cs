@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -9,7 +10,8 @@ namespace DRAVAVIK
 {
     /// <summary>
     /// SwitchOnOff.xaml 的互動邏輯
-    /// Ids "0".."5" are bSetting_1..6 (main window resources), "6" SuperCharger, "7" Fast Boot.
+    /// Ids "0".."5" are bSetting_1..6 (main window resources; "0" also sets the autostart),
+    /// "6" SuperCharger, "7" Fast Boot.
     /// </summary>
     public partial class SwitchOnOff : UserControl
     {
@@ -60,6 +62,26 @@ namespace DRAVAVIK
             {
                 // Setting_Save_xml writes these to Setting_Save.xml when Setting closes.
                 Application.Current.MainWindow.Resources["bSetting_" + (int.Parse(sID) + 1)] = bOn;
+                if (sID == "0")
+                {
+                    // "Start with Windows": BelmeLia.exe in the install folder adds (/RW=1) or
+                    // removes (/RW=0) StartDravaVik.exe in the Run key; elevated except on XP.
+                    Process p = new Process();
+                    p.StartInfo.FileName = "BelmeLia.exe";
+                    p.StartInfo.Arguments = bOn ? "/RW=1" : "/RW=0";
+                    p.StartInfo.WorkingDirectory = Environment.CurrentDirectory;
+                    p.StartInfo.UseShellExecute = true;
+                    if (new Common().getOSInfo().IndexOf("XP") == -1)
+                        p.StartInfo.Verb = "runas";
+                    try
+                    {
+                        p.Start();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("BelmeLia.exe Exception : " + ex.Message);
+                    }
+                }
             }
         }
     }

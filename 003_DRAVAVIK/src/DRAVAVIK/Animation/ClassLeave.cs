@@ -547,6 +547,7 @@ namespace DRAVAVIK.Animation
                 contextMenuStrip.Items[index].Enabled = true;
             }
             Application.Current.MainWindow.Resources["iNow_Status"] = ANIMATION_STAND_BY;
+            ((SlideButton)Application.Current.MainWindow.FindResource("SlideButton")).Visibility = Visibility.Hidden;
         }
         /// <summary>
         /// Single dispatcher for every Completed handler; it reads iStoryboard_Animation when the

@@ -176,6 +176,7 @@ namespace DRAVAVIK.Animation
             Line_04.Visibility = System.Windows.Visibility.Hidden;
             Line_05.Visibility = System.Windows.Visibility.Hidden;
             Line_06.Visibility = System.Windows.Visibility.Hidden;
+            ((SlideButton)Application.Current.MainWindow.FindResource("SlideButton")).Visibility = System.Windows.Visibility.Hidden;
             return;
         }
 
