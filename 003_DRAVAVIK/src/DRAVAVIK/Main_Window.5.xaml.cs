@@ -325,13 +325,21 @@ namespace DRAVAVIK
 
         private void Timer_VNConnected(object sender, EventArgs e)
         {
-            RegistryKey PortKey = Registry.CurrentUser.OpenSubKey(@"Software\Splashtop Inc.\Splashtop Remote Server");
-            object oPort = (PortKey != null) ? PortKey.GetValue("Port") : null;
-            ConnectedIPs.Clear();
-            foreach (System.Net.NetworkInformation.TcpConnectionInformation tcp in System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections())
+            object oPort = null;
+            using (RegistryKey PortKey = Registry.CurrentUser.OpenSubKey(@"Software\Splashtop Inc.\Splashtop Remote Server"))
             {
-                if (oPort != null && tcp.State == System.Net.NetworkInformation.TcpState.Established && tcp.LocalEndPoint.Port.ToString() == oPort.ToString())
-                    ConnectedIPs.Add(tcp.RemoteEndPoint.Address.ToString());
+                if (PortKey != null)
+                    oPort = PortKey.GetValue("Port");
+            }
+            ConnectedIPs.Clear();
+            // No remote server port, no viewer: the connection table is read only when there is one.
+            if (oPort != null)
+            {
+                foreach (System.Net.NetworkInformation.TcpConnectionInformation tcp in System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections())
+                {
+                    if (tcp.State == System.Net.NetworkInformation.TcpState.Established && tcp.LocalEndPoint.Port.ToString() == oPort.ToString())
+                        ConnectedIPs.Add(tcp.RemoteEndPoint.Address.ToString());
+                }
             }
             Resources["bVNConnected"] = ConnectedIPs.Count > 0;
         }
