@@ -11,9 +11,9 @@ namespace PelravelSuite.Tests
     // Both tests use that one pipe name, so they stay in this class (run one after the other).
     public class LiveupdateTests
     {
-        // Reads lines until a line starts with stop (or 60 s pass), then kills the process:
-        // Liveupdate.Dispose never returns under Mono.
-        static string ReadUntil(Process p, string stop)
+        // Reads lines until a line starts with stop, the output ends (stop null) or 60 s pass;
+        // exited tells whether the process then ended by itself, else it is killed.
+        static string ReadUntil(Process p, string stop, out bool exited)
         {
             var output = new StringBuilder();
             var sw = Stopwatch.StartNew();
@@ -25,13 +25,15 @@ namespace PelravelSuite.Tests
                     if (!line.Wait(TimeSpan.FromMilliseconds(Math.Max(0, 60000 - sw.ElapsedMilliseconds))) || line.Result == null)
                         break;
                     output.AppendLine(line.Result);
-                    if (line.Result.StartsWith(stop))
+                    if (stop != null && line.Result.StartsWith(stop))
                         break;
                 }
             }
             finally
             {
-                p.Kill();
+                exited = p.WaitForExit(5000);
+                if (!exited)
+                    p.Kill();
                 p.WaitForExit();
                 p.Dispose();
             }
@@ -56,7 +58,8 @@ namespace PelravelSuite.Tests
             try
             {
                 Assert.True(Started(service));
-                string output = ReadUntil(MonoProcess.Start("LiveupdateExample.exe", ""), "Dispose");
+                bool exited;
+                string output = ReadUntil(MonoProcess.Start("LiveupdateExample.exe", ""), null, out exited);
                 Assert.Equal(
                     "Update required: 2\n" +
                     "BIOS | 1.0 | 1.2 | http://127.0.0.1/bios.zip\n" +
@@ -64,6 +67,8 @@ namespace PelravelSuite.Tests
                     "Installed BIOS, update required: 1\n" +
                     "Total Installer, update required: 0\n" +
                     "Dispose\n", output.Replace("\r", ""));
+                // Dispose returns although no status listener is waiting on "Rainbow".
+                Assert.True(exited);
             }
             finally
             {
@@ -77,7 +82,8 @@ namespace PelravelSuite.Tests
         [Fact]
         public void UpdateRequiredIsZeroWithNoService()
         {
-            string output = ReadUntil(MonoProcess.Start("LiveupdateExample.exe", ""), "Update required");
+            bool exited;
+            string output = ReadUntil(MonoProcess.Start("LiveupdateExample.exe", ""), "Update required", out exited);
             Assert.Equal("Update required: 0\n", output.Replace("\r", ""));
         }
     }

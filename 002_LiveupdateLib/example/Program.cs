@@ -6,7 +6,6 @@ namespace LiveupdateExample
 {
     /// <summary>
     /// Asks the live-update service for its updates, installs the first, then all of them.
-    /// Dispose does not return under Mono (the "Rainbow" listener needs Windows), so stop it there.
     /// </summary>
     class Program
     {

@@ -51,7 +51,7 @@ namespace LiveupdateLib
             _Thread = new Thread(new ThreadStart(() =>
             {
 
-                while (true)//Always Listening Service
+                while (!_bTerminated)//Listening until Close
                 {
                     try
                     {
@@ -147,7 +147,8 @@ namespace LiveupdateLib
             {
                 Close();
                 _PipeClient.Close();
-                _PipeServer.Dispose();
+                if (_PipeServer != null)
+                    _PipeServer.Dispose();
 
                 disposed = true;
             }
@@ -165,8 +166,15 @@ namespace LiveupdateLib
                 NamedPipeClientStream ts = new NamedPipeClientStream(".", "Rainbow");
                 using (ts)
                 {
-                    // No timeout: this waits until the listener accepts.
-                    ts.Connect();
+                    // No listener is waiting while the service is connected: the thread then
+                    // returns once the service closes its end.
+                    try
+                    {
+                        ts.Connect(2000);
+                    }
+                    catch (TimeoutException)
+                    {
+                    }
                     ts.Close();
                 }
                 

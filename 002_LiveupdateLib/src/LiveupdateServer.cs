@@ -45,12 +45,13 @@ namespace LiveupdateLib
            
             while (!_Terminated)
             {
+                NamedPipeServerStream pipeServer = null;
                 try
                 {
 
                     // One instance allowed, so creating it while the previous one is still open
                     // throws IOException, which is retried below after one second.
-                    NamedPipeServerStream pipeServer =
+                    pipeServer =
                             new NamedPipeServerStream(_Pipename, PipeDirection.InOut, 1, PipeTransmissionMode.Message);
 
                     // Blocks until a client connects; Close aborts the thread to leave this wait.
@@ -58,9 +59,14 @@ namespace LiveupdateLib
 
                     if (OnConnected != null)
                         OnConnected(pipeServer);
+                    else
+                        pipeServer.Dispose();
                 }
                 catch (System.IO.IOException e)
                 {
+                    // A failed wait leaves the pipe unowned; it is released so it can be recreated.
+                    if (pipeServer != null && !pipeServer.IsConnected)
+                        pipeServer.Dispose();
                     Thread.Sleep(1000);
                 }
                 catch (Exception e)

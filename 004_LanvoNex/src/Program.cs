@@ -37,8 +37,10 @@ namespace LanvoNex
                             {
                                 ManagedInstallerClass.InstallHelper(new[] { "/LogFile=", Assembly.GetExecutingAssembly().Location });
                             }
-                            catch (UnauthorizedAccessException)
+                            catch (UnauthorizedAccessException ex)
                             {
+                                WriteLog("Install (UnauthorizedAccessException) :" + ex.Message);
+                                Environment.ExitCode = 1;
                             }
                             break;
                         }
@@ -58,8 +60,10 @@ namespace LanvoNex
                                     {
                                         ManagedInstallerClass.InstallHelper(new[] { "/u", "/LogFile=", Assembly.GetExecutingAssembly().Location });
                                     }
-                                    catch (InvalidOperationException)
+                                    catch (InvalidOperationException ex)
                                     {
+                                        WriteLog("Uninstall (InvalidOperationException) :" + ex.Message);
+                                        Environment.ExitCode = 1;
                                     }
                                     break;
                                 }
