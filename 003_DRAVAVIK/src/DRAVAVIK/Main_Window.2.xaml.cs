@@ -32,6 +32,26 @@ namespace DRAVAVIK
     /// </summary>
     public partial class Main_Window
     {
+        /// <summary>
+        /// Compares two List.ini versions part by part between the dots: as numbers where both
+        /// parts are numbers, so "10.0" is newer than "9.0", and as text otherwise.
+        /// </summary>
+        private static int CompareVersion(string sOnlineVer, string sCurrVer)
+        {
+            if (sCurrVer == null)
+                return sOnlineVer.CompareTo(sCurrVer);
+            string[] aOnline = sOnlineVer.Split('.');
+            string[] aCurr = sCurrVer.Split('.');
+            for (int i = 0; i < aOnline.Length && i < aCurr.Length; i++)
+            {
+                int iOnline, iCurr;
+                int iResult = int.TryParse(aOnline[i], out iOnline) && int.TryParse(aCurr[i], out iCurr) ? iOnline.CompareTo(iCurr) : aOnline[i].CompareTo(aCurr[i]);
+                if (iResult != 0)
+                    return iResult;
+            }
+            return aOnline.Length.CompareTo(aCurr.Length);
+        }
+
         private void Ellipse_BG_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             (sender as UIElement).ReleaseMouseCapture();
@@ -395,6 +415,7 @@ namespace DRAVAVIK
                                         if (hklm != null)
                                         {
                                             modeInfo = (String)hklm.GetValue("BIOS mode for AP");
+                                            hklm.Close();
                                         }
                                         // A missing key or value is turned into "" so that the
                                         // ToUpper calls below cannot throw.
@@ -405,6 +426,7 @@ namespace DRAVAVIK
                                         if (pressedButton != null)
                                         {
                                             isPressed = (String)pressedButton.GetValue("oc genie button pressed");
+                                            pressedButton.Close();
                                         }
                                         if(isPressed == null) isPressed = "";
                                         RegistryKey OCGenieBtnInfo = Registry.LocalMachine.OpenSubKey(iBits == 32 ? @"SOFTWARE\PELRAVEL\SCEWIN" : @"SOFTWARE\Wow6432Node\PELRAVEL\SCEWIN");
@@ -413,6 +435,7 @@ namespace DRAVAVIK
                                         if (OCGenieBtnInfo != null)
                                         {
                                             OCGenieBtnState = (String)OCGenieBtnInfo.GetValue("OC Genie Button Operation");
+                                            OCGenieBtnInfo.Close();
                                         }
                                         if(OCGenieBtnState == null) OCGenieBtnState = "";
                                         // When the button-pressed flag is "1", an "ENABLED" button
@@ -644,11 +667,12 @@ namespace DRAVAVIK
                                             string strLine = "";
                                             while ((strLine = r.ReadLine()) != null)
                                             {
-                                                // TryParse writes 0 on failure, so only the last
-                                                // line of the file decides iCountAP. If that line is
-                                                // not a number, the count stays 0 and the existing
-                                                // iLiveupdateCount is kept.
-                                                int.TryParse(strLine, out iCountAP);
+                                                // The last line that is a number decides iCountAP.
+                                                // If no line is a number, the count stays 0 and the
+                                                // existing iLiveupdateCount is kept.
+                                                int iLine;
+                                                if (int.TryParse(strLine, out iLine))
+                                                    iCountAP = iLine;
                                             }
                                         }
                                         if (iCountAP != 0)
@@ -706,9 +730,9 @@ namespace DRAVAVIK
                                         {
                                             LiveUpdateData.Add(fileData);
                                             // Counts an item as needing an update when OnlineVer
-                                            // sorts after CurrVer as text, or when CurrVer is
+                                            // is a later version than CurrVer, or when CurrVer is
                                             // blank.
-                                            if (fileData["OnlineVer"].ToString().CompareTo(fileData["CurrVer"]) > 0
+                                            if (CompareVersion(fileData["OnlineVer"].ToString(), fileData["CurrVer"] as string) > 0
                                                 || fileData["CurrVer"].ToString().Trim() == "")
                                                 iUpdateCount++;
                                         }
@@ -839,7 +863,7 @@ namespace DRAVAVIK
                                                         // has been started (iLiveupdate_IsClick 0).
                                                         if (iLiveupdate_IsClick == 0)
                                                         {
-                                                            if (h["OnlineVer"].ToString().CompareTo(h["CurrVer"]) > 0
+                                                            if (CompareVersion(h["OnlineVer"].ToString(), h["CurrVer"] as string) > 0
                                                                 || h["CurrVer"].ToString().Trim() == "")
                                                             {
                                                                 //Define Button
@@ -883,7 +907,7 @@ namespace DRAVAVIK
                                                     Int32 iCount = 0;
                                                     foreach (Hashtable h in LiveUpdateData)
                                                     {
-                                                        if (h["OnlineVer"].ToString().CompareTo(h["CurrVer"]) > 0
+                                                        if (CompareVersion(h["OnlineVer"].ToString(), h["CurrVer"] as string) > 0
                                                             || h["CurrVer"].ToString().Trim() == "")
                                                             iCount++;
                                                     }
@@ -899,7 +923,7 @@ namespace DRAVAVIK
                                                         double dAP_Downloaded_Count = (double)(iLiveupdateCount - iCount) / (double)iLiveupdateCount * 100;
                                                         if (dProgressBarUpListValue < dAP_Downloaded_Count)
                                                         {
-                                                            dProgressBarUpListValue = dAP_Downloaded_Count + dProgressBarUpListValue;
+                                                            dProgressBarUpListValue = dAP_Downloaded_Count;
                                                         }
                                                         // While LiveUtil2 is running, the bar creeps up by 1
                                                         // on each pass. It stays below the share that one

@@ -236,7 +236,7 @@ namespace DRAVAVIK
                     {
                         // If the launch fails, for example because the elevation prompt was
                         // refused, the panel is rebuilt in its collapsed launcher layout instead
-                        // of the progress view.
+                        // of the progress view, and the flag below is not set, as nothing runs.
                         p.Start();
                     }
                     catch (Exception ex)
@@ -326,6 +326,7 @@ namespace DRAVAVIK
                         ImageButton_LiveUpdate2.BeginAnimation(Window.TopProperty, d);
                         d = new System.Windows.Media.Animation.DoubleAnimation(1, new Duration(new TimeSpan(0, 0, 0, 1)));
                         ImageButton_LiveUpdate2.BeginAnimation(Window.OpacityProperty, d);
+                        return;
                     }
                 }
                 // This restores the process current directory, which the relative paths in this
@@ -584,9 +585,8 @@ namespace DRAVAVIK
 
                 #region LiveUpdate 5 Config
                 int iCount = 0;
-                // The config file is scanned line by line, and the count ends up as whatever the
-                // last line parsed to. A last line that is not a number resets it to 0. A result
-                // of 0 leaves iLiveupdateCount unchanged.
+                // The config file is scanned line by line, and the count ends up as the last line
+                // that is a number. A result of 0 leaves iLiveupdateCount unchanged.
                 if (System.IO.File.Exists("LU5\\LiveUtil.exe.config"))//讀LU5 config找項目數
                 {
                     try
@@ -596,7 +596,9 @@ namespace DRAVAVIK
                             string config = "";
                             while ((config = tReader.ReadLine()) != null)
                             {
-                                int.TryParse(config, out iCount);  //Trans to int32
+                                int iLine;
+                                if (int.TryParse(config, out iLine))  //Trans to int32
+                                    iCount = iLine;
                             }
                         }
                         if (iCount != 0)
@@ -668,10 +670,9 @@ namespace DRAVAVIK
                         if (index % 5 == 4)//page換頁or最後一筆 5個properties1+4
                         {
                             LiveUpdateData.Add(htCofig);
-                            // This is an ordinal-culture string CompareTo, not a numeric version
-                            // comparison. For example, "10.0" sorts below "9.0", so it does not
-                            // count as newer. An empty CurrVer always counts as needing an update.
-                            if ((htCofig["OnlineVer"].ToString().CompareTo(htCofig["CurrVer"]) > 0) || htCofig["CurrVer"].ToString().Trim() == "")//current ver is null
+                            // The versions are compared part by part, so "10.0" counts as newer
+                            // than "9.0". An empty CurrVer always counts as needing an update.
+                            if ((CompareVersion(htCofig["OnlineVer"].ToString(), htCofig["CurrVer"] as string) > 0) || htCofig["CurrVer"].ToString().Trim() == "")//current ver is null
                             {
                                 iCountNULLCurrVer++;
                             }
@@ -799,7 +800,7 @@ namespace DRAVAVIK
                                         // pass the same newer-or-missing test as above.
                                         if (iLiveupdate_IsClick == 0)
                                         {
-                                            if ((htData["OnlineVer"].ToString().CompareTo(htData["CurrVer"]) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
+                                            if ((CompareVersion(htData["OnlineVer"].ToString(), htData["CurrVer"] as string) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
                                             {
                                                 ImageButton ImageButton_Download = null;
                                                 ImageButton_Download = new ImageButton("LiveUpdateItemDownload", 21, 21);
@@ -844,7 +845,7 @@ namespace DRAVAVIK
                                     int iUpdactableCount = 0;
                                     foreach (Hashtable htData in LiveUpdateData)
                                     {
-                                        if ((htData["OnlineVer"].ToString().CompareTo(htData["CurrVer"]) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
+                                        if ((CompareVersion(htData["OnlineVer"].ToString(), htData["CurrVer"] as string) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
                                         {
                                             iUpdactableCount++;
                                         }
@@ -861,12 +862,11 @@ namespace DRAVAVIK
                                         // example, a count of 4 with 1 still updatable gives
                                         // (4-1)/4*100 = 75.
                                         double tmpiLiveupdateCount = ((double)(iLiveupdateCount - iUpdactableCount) / (double)iLiveupdateCount) * 100;
-                                        // When the stored value is below the target, the target is
-                                        // added to it, not assigned. For example, 10 becomes 10+75
-                                        // = 85.
+                                        // When the stored value is below the target, it is raised
+                                        // to the target. For example, 10 becomes 75.
                                         if (dProgressBarUpListValue < tmpiLiveupdateCount)
                                         {
-                                            dProgressBarUpListValue = tmpiLiveupdateCount + dProgressBarUpListValue;
+                                            dProgressBarUpListValue = tmpiLiveupdateCount;
                                         }
                                         // While LiveUtil2 runs, the value creeps up 1 per pass
                                         // until it reaches the next item's share. For example,

@@ -193,7 +193,9 @@ namespace DRAVAVIK
                         string line;
                         while ((line = tr.ReadLine()) != null)
                         {
-                            int.TryParse(line, out iTempVal);
+                            int iLine;
+                            if (int.TryParse(line, out iLine))
+                                iTempVal = iLine;
                         }
                     }
                     if (iTempVal != 0)
@@ -264,7 +266,7 @@ namespace DRAVAVIK
                     if (iIndex % 5 == 4)
                     {
                         LiveUpdateData.Add(HashtableTemp);
-                        if ((((string)HashtableTemp["OnlineVer"]).CompareTo(((string)HashtableTemp["CurrVer"])) > 0) || (((string)HashtableTemp["CurrVer"]).Trim() == ""))
+                        if ((CompareVersion((string)HashtableTemp["OnlineVer"], (string)HashtableTemp["CurrVer"]) > 0) || (((string)HashtableTemp["CurrVer"]).Trim() == ""))
                         {
                             iNon_Update++;
                         }
@@ -385,7 +387,7 @@ namespace DRAVAVIK
                                 //Button
                                 if (iLiveupdate_IsClick == 0)
                                 {
-                                    if ((((string)hashtable["OnlineVer"]).CompareTo(((string)hashtable["CurrVer"])) > 0) || (((string)hashtable["CurrVer"]).Trim() == ""))
+                                    if ((CompareVersion((string)hashtable["OnlineVer"], (string)hashtable["CurrVer"]) > 0) || (((string)hashtable["CurrVer"]).Trim() == ""))
                                     {
                                         ImageButton imgbtn = null;
 
@@ -417,7 +419,7 @@ namespace DRAVAVIK
                             
                             foreach (Hashtable _Hashtable in LiveUpdateData)
                             {
-                                if ((((string)_Hashtable["OnlineVer"]).CompareTo(((string)_Hashtable["CurrVer"])) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
+                                if ((CompareVersion((string)_Hashtable["OnlineVer"], (string)_Hashtable["CurrVer"]) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
                                 {
                                     iNon_Update++;
                                 }
@@ -450,7 +452,7 @@ namespace DRAVAVIK
 
                             foreach (Hashtable _Hashtable in LiveUpdateData)
                             {
-                                if ((((string)_Hashtable["OnlineVer"]).CompareTo(((string)_Hashtable["CurrVer"])) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
+                                if ((CompareVersion((string)_Hashtable["OnlineVer"], (string)_Hashtable["CurrVer"]) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
                                 {
                                     iNon_Update++;
                                 }
@@ -467,7 +469,7 @@ namespace DRAVAVIK
                                 double dTemp = (double)(iLiveupdateCount - iNon_Update) / (double)iLiveupdateCount * 100;
                                 if (dProgressBarTotalValue < dTemp)
                                 {
-                                    dProgressBarTotalValue = dTemp + dProgressBarTotalValue;
+                                    dProgressBarTotalValue = dTemp;
                                 }
                                 if (dProgressBarTotalValue < ((double)(iLiveupdateCount-iNon_Update+1) / (double)iLiveupdateCount * 100) && Process.GetProcessesByName("LiveUtil2").Length > 0)
                                 {
@@ -668,9 +670,9 @@ namespace DRAVAVIK
             }
             else
             {
-                bIsBIOS = true;
                 if (sURL.IndexOf("BIOS") > -1)
                 {
+                    bIsBIOS = true;
                     sDestFile = sDestPath + sURL.Split('/')[sURL.Split('/').Length - 1];
                 }
                 else
@@ -683,16 +685,25 @@ namespace DRAVAVIK
             {
                 Canvas_Name_hidden();
 
-                Process p;
-                p = Process.Start(sDestFile);
-                p.EnableRaisingEvents = true;
-                p.WaitForExit();
+                // A failed download leaves no whole file to start; what it wrote is deleted.
+                if (e.Error == null)
+                {
+                    Process p;
+                    p = Process.Start(sDestFile);
+                    p.EnableRaisingEvents = true;
+                    p.WaitForExit();
+                }
+                else
+                {
+                    bIsBIOS = false;
+                }
 
-                File.Delete(sDestPath + Path.GetFileName(sURL));
+                File.Delete(sDestFile);
             }
             catch (Win32Exception)
             {
                 //Operation required elevation
+                bIsBIOS = false;
             }
 
             Directory.SetCurrentDirectory(currentPath);
@@ -702,7 +713,7 @@ namespace DRAVAVIK
                 string[] temp = new string[] { "1" };
                 if (File.Exists(currentPath + "\\LU5\\BiosUpdate.txt"))
                 {
-                    if (File.ReadAllLines(currentPath + "\\LU5\\BiosUpdate.txt").Length < 0)
+                    if (File.ReadAllLines(currentPath + "\\LU5\\BiosUpdate.txt").Length <= 0)
                     {
                         File.Delete(currentPath + "\\LU5\\BiosUpdate.txt");
                         File.WriteAllLines(currentPath + "\\LU5\\BiosUpdate.txt", temp);

@@ -98,6 +98,21 @@ namespace DRAVAVIK
 
         public Main_Window()
         {
+            Lang = new Class_Lang();
+            Lang.LoadLanguage();
+
+            // The duplicate instance check comes first, before anything that touches the running
+            // instance's helpers or files, and after language loading, because its message uses a
+            // localized string. Environment.Exit ends the whole process at once; the return is
+            // never reached.
+            System.Diagnostics.Process currRunningInstance = GetRunningInstance();
+            if (currRunningInstance != null)
+            {
+                System.Windows.Forms.MessageBox.Show(Lang.sLangGetString("IDS_windows1_1"), "PELRAVEL SUITE", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                System.Environment.Exit(0);
+                return;
+            }
+
             //close all process
             foreach (System.Diagnostics.Process p in System.Diagnostics.Process.GetProcessesByName("LiveUtil"))
             {
@@ -235,20 +250,6 @@ namespace DRAVAVIK
             }
 
             InitializeComponent();
-            Lang = new Class_Lang();
-            Lang.LoadLanguage();
-
-            // The duplicate instance check waits until after InitializeComponent and language
-            // loading, because its message uses a localized string. Environment.Exit ends the
-            // whole process at once; the return is never reached.
-            System.Diagnostics.Process currRunningInstance = GetRunningInstance();
-            if (currRunningInstance != null)
-            {
-                System.Windows.Forms.MessageBox.Show(Lang.sLangGetString("IDS_windows1_1"), "PELRAVEL SUITE", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
-                System.Environment.Exit(0);
-                return;
-            }
-
             UpdateToOnlineVersion uov = new UpdateToOnlineVersion();
             #region "Window size & location"
             // The transparent window covers the whole working area, for example 1920×1040 when a
@@ -406,17 +407,17 @@ namespace DRAVAVIK
             Canvas.SetTop(rectangle2, -43 / dDPI);
 
             Canvas.SetTop(DiskClearButton, 1);
-            Canvas.SetLeft(DiskClearButton, ExtraFunction_BG.Width - 220 / dDPI / 2 + 0 / dDPI);
+            Canvas.SetLeft(DiskClearButton, (ExtraFunction_BG.Width - 220) / dDPI / 2 + 0 / dDPI);
 
 
             Canvas.SetTop(DiskDefragButton, 1);
             Canvas.SetLeft(DiskDefragButton, (ExtraFunction_BG.Width - 220) / dDPI / 2 + 60 / dDPI);
 
             Canvas.SetTop(DeleteTemptFileButton, 1);
-            Canvas.SetLeft(DeleteTemptFileButton, ExtraFunction_BG.Width - 220 / dDPI / 2 + 120 / dDPI);
+            Canvas.SetLeft(DeleteTemptFileButton, (ExtraFunction_BG.Width - 220) / dDPI / 2 + 120 / dDPI);
 
             Canvas.SetTop(SystemRecoveryButton, 1);
-            Canvas.SetLeft(SystemRecoveryButton, ExtraFunction_BG.Width - 220 / dDPI / 2 + 180 / dDPI);
+            Canvas.SetLeft(SystemRecoveryButton, (ExtraFunction_BG.Width - 220) / dDPI / 2 + 180 / dDPI);
 
             #region "球"
             // These calls append entries to MoveBalls; their order decides each ball's index and
