@@ -97,11 +97,14 @@ namespace DRAVAVIK
             try
             {
                 // The working directory is switched to the executable's own folder so tools that
-                // load files by relative path find them; a path with no backslash makes Substring
-                // throw, which is not caught here.
+                // load files by relative path find them; a path with no backslash keeps the
+                // current directory.
                 Directory.SetCurrentDirectory(TempMoveBall.sWorkPath.Substring(0, TempMoveBall.sWorkPath.LastIndexOf('\\')));
             }
             catch (DirectoryNotFoundException)
+            {
+            }
+            catch (ArgumentException)
             {
             }
 
@@ -116,12 +119,12 @@ namespace DRAVAVIK
             }
 
 
-            catch (Win32Exception ex)
+            catch (Exception ex) when (ex is Win32Exception || ex is InvalidOperationException)
             {
                 // Native error 0x4C7 is raised when the user cancels the launch (for example
                 // declines an elevation prompt); the UI is restored and the download prompt is
                 // skipped.
-                if (ex.NativeErrorCode == 0x000004C7)
+                if ((ex as Win32Exception)?.NativeErrorCode == 0x000004C7)
                 {
                     Canvas_Name_hidden();
                     ShowNowImage();
@@ -159,9 +162,10 @@ namespace DRAVAVIK
                     {                        
                         MessageBox = new PELRAVELMessageBox(1);
                     }
-                    // This assignment always replaces the box created for the Chrome entry just
-                    // above, so every entry ends up with the same download prompt.
-                    MessageBox = new PELRAVELMessageBox(TempMoveBall, sDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
+                    else
+                    {
+                        MessageBox = new PELRAVELMessageBox(TempMoveBall, sDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
+                    }
 
                     this.Resources["iMovingIndex"] = (Int32)(-1);
                     ShowNowImage();
@@ -185,7 +189,7 @@ namespace DRAVAVIK
                         // factor to get WPF units.
                         RealLeft = System.Windows.Forms.SystemInformation.WorkingArea.Left;
                         RealRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
-                        Canvas.SetLeft(MessageBox, ((RealRight - RealLeft) - 754) / dDPI / 2);
+                        MessageBox.Left = ((RealRight - RealLeft) - 754) / dDPI / 2;
                     }
 
                     // The fixed 250 offset is scaled by DPI here but not in the click handler,
@@ -256,6 +260,9 @@ namespace DRAVAVIK
             catch (DirectoryNotFoundException)
             {
             }
+            catch (ArgumentException)
+            {
+            }
 
         try
             {
@@ -288,7 +295,7 @@ namespace DRAVAVIK
             }
         
         
-            catch (Win32Exception)
+            catch (Exception ex) when (ex is Win32Exception || ex is InvalidOperationException)
             {
                 // The prompt shows when the file is missing or the path is empty; other Win32
                 // failures are ignored silently.
