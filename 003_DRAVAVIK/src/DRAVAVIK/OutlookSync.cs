@@ -2,6 +2,7 @@ using System;
 using DRAVAVIK;
 
 using System.IO;
+using System.Linq;
 using System.Xml;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
@@ -135,12 +136,13 @@ namespace DRAVAVIK
                     Contact.RemoveAll();
                 }
                 //Clear Outlook Contacts
-                else if (iSyncOption == 2)
+                else if (iSyncOption == 2 && File.Exists(sDataPath))
                 {
-                    // Option 2 empties the Outlook contacts folder first. As a result, every
-                    // stored ContactItem ends up created anew in the loop below instead of being
-                    // merged.
-                    foreach (Outlook.ContactItem item in outlookItems)
+                    // Option 2 empties the Outlook contacts folder first, unless nothing has been
+                    // stored yet. As a result, every stored ContactItem ends up created anew in the
+                    // loop below instead of being merged. The contacts are listed before the first
+                    // delete, and distribution lists are left in place.
+                    foreach (Outlook.ContactItem item in outlookItems.OfType<Outlook.ContactItem>().ToList())
                     {
                             item.Delete();
                     }
@@ -156,7 +158,7 @@ namespace DRAVAVIK
                     foreach (XmlNode objNode in nlist)
                     {
                         bool isFound = false;
-                        foreach (Outlook.ContactItem x in outlookItems)
+                        foreach (Outlook.ContactItem x in outlookItems.OfType<Outlook.ContactItem>())
                         {
                             // A ContactItem without a FirstName or LastName element makes this
                             // throw. The catch at the bottom then ends the whole sync before
@@ -263,6 +265,7 @@ namespace DRAVAVIK
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("BusinessTelephoneNumber"));
                                 }
+                                x.Save();
                             }
 
                         }
@@ -324,7 +327,7 @@ namespace DRAVAVIK
                 {
                     // Runs for options 1 and 3. Each Outlook contact either refreshes the fields
                     // of the ContactItem with the same names or is appended as a new ContactItem.
-                    foreach (Outlook.ContactItem item in outlookItems)
+                    foreach (Outlook.ContactItem item in outlookItems.OfType<Outlook.ContactItem>())
                     {
                         bool isFound = false;
                         foreach (XmlNode objNode in nlist)
@@ -591,11 +594,12 @@ namespace DRAVAVIK
                     Task.RemoveAll();
                 }
                 //delete all tasks from outlook
-                if (iSyncOption == 2)
+                if (iSyncOption == 2 && File.Exists(sDataPath))
                 {
-                    // Option 2 clears the tasks folder, so every stored TaskItem is created again
-                    // below.
-                    foreach (Outlook.TaskItem item in outlookItems)
+                    // Option 2 clears the tasks folder, unless nothing has been stored yet, so
+                    // every stored TaskItem is created again below. The tasks are listed before
+                    // the first delete.
+                    foreach (Outlook.TaskItem item in outlookItems.Cast<Outlook.TaskItem>().ToList())
                     {
                         item.Delete();
                     }
@@ -691,16 +695,20 @@ namespace DRAVAVIK
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("Body"));
                                 }
+                                x.Save();
                             }
                         }
                         if (!isFound)
                         {
-                            // This runs for stored tasks with no identity match. Body, StartDate
-                            // and DueDate must all be present here or the sync stops with an
+                            // This runs for stored tasks with no identity match. StartDate and
+                            // DueDate must both be present here or the sync stops with an
                             // exception.
                             Outlook.TaskItem objTask = outlookApp.CreateItem(Outlook.OlItemType.olTaskItem) as Outlook.TaskItem;
                             objTask.Subject = objNode.SelectSingleNode("Subject").InnerText;
-                            objTask.Body = objNode.SelectSingleNode("Body").InnerText;
+                            if (objNode.SelectSingleNode("Body") != null)
+                            {
+                                objTask.Body = objNode.SelectSingleNode("Body").InnerText;
+                            }
                             objTask.StartDate = DateTime.Parse(objNode.SelectSingleNode("StartDate").InnerText);
                             objTask.DueDate = DateTime.Parse(objNode.SelectSingleNode("DueDate").InnerText);
 
@@ -811,15 +819,16 @@ namespace DRAVAVIK
                         }
                         if (!isFound)
                         {
-                            // No Body is written for a newly appended task. Pushing it back into
-                            // Outlook later needs that element, so it only gains one once a later
-                            // sync finds it again and adds Body.
                             System.Xml.XmlElement xmlelem = xmldoc.CreateElement("TaskItem");
                             Task.AppendChild(xmlelem);
                             System.Xml.XmlElement xmlTask;
 
                             xmlTask = xmldoc.CreateElement("Subject");
                             xmlTask.InnerText = item.Subject;
+                            xmlelem.AppendChild(xmlTask);
+
+                            xmlTask = xmldoc.CreateElement("Body");
+                            xmlTask.InnerText = item.Body;
                             xmlelem.AppendChild(xmlTask);
 
                             xmlTask = xmldoc.CreateElement("StartDate");
@@ -895,11 +904,12 @@ namespace DRAVAVIK
                     Appointment.RemoveAll();
                 }
                     //Delete
-                else if (iSyncOption == 2)
+                else if (iSyncOption == 2 && File.Exists(sDataPath))
                 {
                     // Option 2 empties the default calendar before the stored appointments are
-                    // recreated.
-                    foreach (Outlook.AppointmentItem item in outlookItems2)
+                    // recreated, unless nothing has been stored yet. The appointments are listed
+                    // before the first delete.
+                    foreach (Outlook.AppointmentItem item in outlookItems2.Cast<Outlook.AppointmentItem>().ToList())
                     {
                         item.Delete();
                     }
@@ -982,6 +992,7 @@ namespace DRAVAVIK
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("Body"));
                                 }
+                                x.Save();
                             }
                         }
                         if (!isFound)
@@ -1177,7 +1188,7 @@ namespace DRAVAVIK
 
 
             //Delete
-            if (iSyncOption == 2)
+            if (iSyncOption == 2 && File.Exists(sDirPath + "MyFavorite.xip"))
             {
                 try
                 {
@@ -1193,8 +1204,9 @@ namespace DRAVAVIK
             }
             else
             {
-                // Options 1 and 3 stage the current favourites in the temp folder. That staged
-                // copy is what gets packed into the archive.
+                // Options 1 and 3, and option 2 before anything has been stored, stage the
+                // current favourites in the temp folder. That staged copy is what gets packed into
+                // the archive.
                 XCOPY(favPath, tempPath);
             }
 
