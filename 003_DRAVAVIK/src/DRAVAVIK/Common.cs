@@ -206,10 +206,9 @@ namespace DRAVAVIK
         public int getOSArchitecture()
         {
 
-            // In a 32-bit process on 64-bit Windows this variable reads "x86", so the result
-            // reflects the process and not the OS. GetAPListByXML instead uses
-            // Is64BitOperatingSystem.
-            string pa = System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
+            // In a 32-bit process on 64-bit Windows PROCESSOR_ARCHITECTURE reads "x86" and
+            // PROCESSOR_ARCHITEW6432 holds the OS's own architecture, so that one is read first.
+            string pa = System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432") ?? System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
 
             // Compares the first three characters ignoring case. Any value other than x86, such as
             // AMD64 or IA64, counts as 64-bit. A missing variable counts as 32-bit.
@@ -264,10 +263,10 @@ namespace DRAVAVIK
                 else if (sXAC == "MarketName")
                 {
                     // MBID and MarketName are merged into one string, for example "X58_Pro".
-                    // CheckMBID does a substring search, so rules can match either part. This
-                    // method never sets MarketName itself, so CheckMarketName only sees the
-                    // initial "".
+                    // CheckMBID does a substring search, so rules can match either part.
+                    // MarketName is kept as well for CheckMarketName.
                     MBID = MBID + "_" + item.InnerText;
+                    MarketName = item.InnerText;
                 }
                 else if (sXAC == "Chipset")
                 {
@@ -446,13 +445,13 @@ namespace DRAVAVIK
                 }
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 p.Start();
+                // The helper rewrites PELRAVELDevices.xml; it is waited for before the file is
+                // loaded again.
+                p.WaitForExit();
             }
             catch (Exception)
             {
             }
-            // The helper is started without waiting for it to finish. The 800 ms pause gives it
-            // time to rewrite PELRAVELDevices.xml before the file is loaded again, and a slower run
-            // leaves the old contents in place.
             Thread.Sleep(800);
 
             list = null;
@@ -1327,8 +1326,8 @@ namespace DRAVAVIK
             XmlNodeList list = doc.SelectNodes("/Root/Item");
 
             string sItemPathNode = "";
-            // This uses the real OS bitness, unlike getOSArchitecture, so that 64-bit paths are
-            // chosen even in a 32-bit process.
+            // This uses the real OS bitness, so that 64-bit paths are chosen even in a 32-bit
+            // process.
             int nArchitecture = Environment.Is64BitOperatingSystem ? 64 : 32;
             if (nArchitecture == 64)
             {

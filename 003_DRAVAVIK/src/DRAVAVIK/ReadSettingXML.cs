@@ -26,7 +26,7 @@ namespace DRAVAVIK
             int Visibile = 0;                                                                   
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load("Setting_Save.xml");
+            doc.Load(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");
 
             XmlNodeList Root_Nodelist = null;            
             XmlNode node = doc.SelectSingleNode("/Root");            
@@ -171,7 +171,7 @@ namespace DRAVAVIK
 
             
             //write xml file to path from virable path direction.                                                
-            doc.Save("Setting_Save.xml");        
+            doc.Save(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");        
         }
         /// <summary>
         /// Returns the first Setting node whose Type equals sGetSetting, parsed as an int. If no
@@ -185,7 +185,7 @@ namespace DRAVAVIK
             string sType = null;
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load("Setting_Save.xml");
+            doc.Load(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");
             XmlNodeList Root_Nodelist = null;
             XmlNode node = doc.SelectSingleNode("/Root");
             Root_Nodelist = doc.SelectNodes("/Root/Setting");
@@ -404,7 +404,7 @@ namespace DRAVAVIK
             feeling.InnerText = (bSetting_6) ? "1" : "0";
             node.AppendChild(feeling);
             //write xml file to path from virable path direction.                                                
-            doc.Save("Setting_Save.xml");
+            doc.Save(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");
         }
         /// <summary>
         /// Builds a MoveBall for every Item in APList.xml, then merges the new ones into MoveBalls.

@@ -65,9 +65,8 @@ namespace DRAVAVIK.Class
                 var left = System.Windows.Forms.SystemInformation.WorkingArea.Left / DPI;
                 var right = System.Windows.Forms.SystemInformation.WorkingArea.Right / DPI;
                 // Worked example: with DPI 1 and a working area from 0 to 1920, the left position
-                // is (1920 - 754) / 2 = 583. The width is already divided by DPI and is divided
-                // once more.
-                Canvas.SetLeft(MessageBox, ((right - left) - (684 / DPI + 70 / DPI)) / DPI / 2);
+                // is (1920 - 754) / 2 = 583. The width is already divided by DPI.
+                Canvas.SetLeft(MessageBox, ((right - left) - (684 / DPI + 70 / DPI)) / 2);
 
                 // The resource must hold a boxed int, or the cast throws. A count of 0 or less
                 // hides the slide button and clears the overlay.
@@ -95,9 +94,9 @@ namespace DRAVAVIK.Class
             System.Net.NetworkInformation.Ping myPing = new System.Net.NetworkInformation.Ping();
             try
             {
-                // The timeout is in milliseconds, here 1. A host that answers slower counts as
+                // The timeout is in milliseconds, here 1000. A host that answers slower counts as
                 // unreachable, and the next host is tried.
-                PingReply reply = myPing.Send(Webside, 1);
+                PingReply reply = myPing.Send(Webside, 1000);
                 if (System.Net.NetworkInformation.IPStatus.Success == reply.Status)
                 {
                     return true;
@@ -110,6 +109,10 @@ namespace DRAVAVIK.Class
                 Console.WriteLine("ConnectWebSide ex :" + exc.Message);
                 return false;
             }            
+            finally
+            {
+                myPing.Dispose();
+            }
             return false;
         }
 

@@ -35,12 +35,12 @@ namespace DRAVAVIK.Class
         }
 
         /// <summary>
-        /// The finalizer passes true, so collection and waiting for finalizers can run from the
-        /// finalizer thread as well.
+        /// The finalizer passes false, so collection and waiting for finalizers run only from
+        /// Dispose.
         /// </summary>
         ~Class_GoogleChrome()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         protected virtual void Dispose(bool Diposing)
@@ -170,18 +170,19 @@ namespace DRAVAVIK.Class
         // ==================================================================
         public static void Copy_Google_File()
         {
-            // Starts the copier from the current directory without waiting and without reading the
-            // redirected streams.
+            // Starts the copier from the current directory without waiting; its streams are not
+            // redirected, so it cannot block on a pipe nobody reads.
             Process process = new Process();
             process.StartInfo.UseShellExecute = false;
             process.StartInfo.CreateNoWindow = true;
-            process.StartInfo.RedirectStandardInput = true;
-            process.StartInfo.RedirectStandardOutput = true;
-            process.StartInfo.RedirectStandardError = true;
+            process.StartInfo.RedirectStandardInput = false;
+            process.StartInfo.RedirectStandardOutput = false;
+            process.StartInfo.RedirectStandardError = false;
             process.StartInfo.FileName = "File_Copy.exe";
             process.StartInfo.Arguments = "";
             process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             process.Start();
+            process.Dispose();
         }
 
         #endregion

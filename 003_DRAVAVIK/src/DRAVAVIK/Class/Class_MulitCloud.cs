@@ -72,8 +72,8 @@ namespace DRAVAVIK.Class
                 PELRAVELMessageBox msgbox = new PELRAVELMessageBox(2);
 
                 // Centres the message box within the working area, with every pixel value scaled
-                // by the DPI factor; the width is divided by that factor once more before halving.
-                gw = (Width2 - Width - (684 / Mouseover.DPIGet() + 70 / Mouseover.DPIGet())) / Mouseover.DPIGet();
+                // by the DPI factor.
+                gw = (Width2 - Width - (684 / Mouseover.DPIGet() + 70 / Mouseover.DPIGet()));
                 Canvas.SetLeft(msgbox, gw / 2);
 
 
@@ -252,8 +252,7 @@ namespace DRAVAVIK.Class
         public void LoadCloudSyncData(ref string CloudName, ref string CloudPath)
         {
             string fileNamePath;
-            // Reads from the application base directory, whereas Save writes under the current
-            // directory; the two paths are the same only while the two directories match.
+            // Reads from the application base directory, where Save writes.
             fileNamePath = AppDomain.CurrentDomain.BaseDirectory + "\\Suite_RobotRemoteControl\\Data\\MultiCloud.ini";
             List<string> List_CloudData = new List<string>();
             // With no settings file, the first detected client becomes CloudName and CloudPath
@@ -366,7 +365,7 @@ namespace DRAVAVIK.Class
             string fileNamePath;
             Class_INI objINIFile = null;
             string s1 = "";
-            fileNamePath = Environment.CurrentDirectory.ToString() + "\\Suite_RobotRemoteControl\\Data\\MultiCloud.ini";
+            fileNamePath = AppDomain.CurrentDomain.BaseDirectory + "\\Suite_RobotRemoteControl\\Data\\MultiCloud.ini";
             objINIFile = new Class_INI(fileNamePath);
             // Reads the never-remind flag before deleting the file so the value survives the
             // rewrite; it defaults to "0" when it is missing or empty.
