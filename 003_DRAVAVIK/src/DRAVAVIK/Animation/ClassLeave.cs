@@ -166,6 +166,8 @@ namespace DRAVAVIK.Animation
                 contextMenuStrip.Items[index].Enabled = false;
             }
             ExtraFunction_ALL.Opacity = 0;
+            // A held width animation left by a hover would mask the local widths set below.
+            ExtraFunction_BG.BeginAnimation(Rectangle.WidthProperty, null);
             if ((iVisibile - iInitIndex) == 1)
             {
                 // The panel width fits the shown balls plus one slot. Example: 3 balls gives

@@ -212,6 +212,9 @@ namespace DRAVAVIK.Animation
             Double d = MouseOver.DPIGet();
             MouseOver = null;
 
+            // The held width animation of MoveLine_init would mask the local width set and read
+            // below, so it is removed first.
+            ExtraFunction_BG.BeginAnimation(Rectangle.WidthProperty, null);
             if ((iVisibile - iInitIndex) == 1)//offset 瘦身
             {
                 ExtraFunction_BG.Width = (((iVisibile - iInitIndex) > iShowCount ? iShowCount : iVisibile - iInitIndex) + 1) * ball_spacing + 80;//變寬設定
@@ -301,13 +304,14 @@ namespace DRAVAVIK.Animation
             Int32 iMilliseconds = 0;
             Int32 iTopDone = -1;
             DoubleAnimation db = null;
+            Double d = DPIGet();
             for (Int32 i = iStart; i < iEnd; i++)
             {
                 MoveBall Ball = (MoveBall)ListMoveBalls[i];
                 if (i == iMovingIndex)
                 {
                     // Hovered ball: ellipse at 54, image at 65, label at 49. Resting balls use 90,
-                    // 101 and 86.
+                    // 101 and 86. All are divided by the scale factor d, as in Image_Recover.
                     iBallTop = 54;
                     // TimeSpan(long) counts 100 ns ticks, so this is 50 ms for the hovered ball
                     // and 300 ms for the rest.
@@ -323,20 +327,20 @@ namespace DRAVAVIK.Animation
                 }
                 // The local value and the animation target are the same, so the animation only
                 // holds the value in place.
-                Canvas.SetTop(Ball.Image_BG, (Double)iBallTop + 11);
-                db = new DoubleAnimation((Double)iBallTop + 11, new Duration(new TimeSpan(iMilliseconds)));
+                Canvas.SetTop(Ball.Image_BG, ((Double)iBallTop + 11) / d);
+                db = new DoubleAnimation(((Double)iBallTop + 11) / d, new Duration(new TimeSpan(iMilliseconds)));
                 Ball.Image_BG.BeginAnimation(Canvas.TopProperty, db);
 
-                Canvas.SetTop(Ball.Ellipse_BG, (Double)iBallTop);
-                db = new DoubleAnimation((Double)iBallTop, new Duration(new TimeSpan(iMilliseconds)));
+                Canvas.SetTop(Ball.Ellipse_BG, (Double)iBallTop / d);
+                db = new DoubleAnimation((Double)iBallTop / d, new Duration(new TimeSpan(iMilliseconds)));
                 Ball.Ellipse_BG.BeginAnimation(Canvas.TopProperty, db);
 
-                Canvas.SetTop(Ball.Label_Status, iTopDone);
-                db = new DoubleAnimation(iTopDone, new Duration(new TimeSpan(iMilliseconds)));
+                Canvas.SetTop(Ball.Label_Status, iTopDone / d);
+                db = new DoubleAnimation(iTopDone / d, new Duration(new TimeSpan(iMilliseconds)));
                 Ball.Label_Status.BeginAnimation(Canvas.TopProperty, db);
 
-                Canvas.SetTop(Ball.Image_Status_BG, (Double)iBallTop);
-                db = new DoubleAnimation((Double)iBallTop, new Duration(new TimeSpan(iMilliseconds)));
+                Canvas.SetTop(Ball.Image_Status_BG, (Double)iBallTop / d);
+                db = new DoubleAnimation((Double)iBallTop / d, new Duration(new TimeSpan(iMilliseconds)));
                 Ball.Image_Status_BG.BeginAnimation(Canvas.TopProperty, db);
 
                 iCount += 1;
@@ -345,8 +349,9 @@ namespace DRAVAVIK.Animation
 
         /// <summary>
         /// Returns the Windows scaling factor from AppliedDPI. 96, 120 and 144 map to 100, 125 and
-        /// 150 percent, so the result is 1.0, 1.25 or 1.5. Any other value is divided by 100 as it
-        /// is, so 192 gives 1.92. Without an AppliedDPI value the result is 1.
+        /// 150 percent, so the result is 1.0, 1.25 or 1.5. Any other value is turned into percent
+        /// the same way, so 168 and 192 give 1.75 and 2. Without an AppliedDPI value the result
+        /// is 1.
         /// </summary>
         public Double DPIGet()
         {
@@ -372,12 +377,17 @@ namespace DRAVAVIK.Animation
                     {
                         result = 150;
                     }
+                    else
+                    {
+                        result = result * 100 / 96;
+                    }
                     result = result / 100;
                 }
                 else
                 {
                     result = 1;
                 }
+                key.Close();
             }
             return result;
         }

@@ -708,6 +708,7 @@ namespace DRAVAVIK.Animation
         {
             // This runs when case 6's fade-in completes and ends the fade path.
             this.rectangle2.Visibility = System.Windows.Visibility.Hidden;
+            this.rectangle2.Fill = System.Windows.Media.Brushes.Gray;
             {
                 System.Windows.Forms.ContextMenuStrip m_contextMenu;
                 m_contextMenu = (System.Windows.Forms.ContextMenuStrip)System.Windows.Application.Current.MainWindow.FindResource("m_contextMenu");

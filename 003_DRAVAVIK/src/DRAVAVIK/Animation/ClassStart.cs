@@ -360,8 +360,8 @@ namespace DRAVAVIK.Animation
                 // keeps zero length.
                 if ((iVisibile - iInitIndex == 1))
                 {
-                    Canvas.SetLeft(Line_04, ((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (40 + 42 + 40))));
-                    Animation = new DoubleAnimation(((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (40 + 42 + 40))), new Duration(new TimeSpan(0)));
+                    Canvas.SetLeft(Line_04, ((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (40 + 42 + 40)) / DpiScaleFactor));
+                    Animation = new DoubleAnimation(((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (40 + 42 + 40)) / DpiScaleFactor), new Duration(new TimeSpan(0)));
                     Line_04.BeginAnimation(Canvas.LeftProperty, Animation);
                     Animation = new DoubleAnimation(40 / DpiScaleFactor, new Duration(new TimeSpan(0)));
                     Line_03.BeginAnimation(Canvas.LeftProperty, Animation);
@@ -457,7 +457,7 @@ namespace DRAVAVIK.Animation
                 else
                 {
 
-                    Canvas.SetLeft(Line_04, ((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (42 -5)) / DpiScaleFactor));
+                    Canvas.SetLeft(Line_04, ((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (42 + 40)) / DpiScaleFactor));
                     Animation = new DoubleAnimation(((((((iVisibile - iInitIndex) > (iShowCount)) ? (iShowCount) : (iVisibile - iInitIndex))) * iball_spacing + (42 + 40))) / DpiScaleFactor, new Duration(new TimeSpan(0)));
                     Line_04.BeginAnimation(Canvas.LeftProperty, Animation);
                 }
