@@ -246,10 +246,10 @@ namespace DRAVAVIK
                 Messagebox.Children.Add(Button);
                 Canvas.SetTop(Button, 100 / fDPIset);
 
-                // actualx is already scaled above, so at factors above 1 it is divided by the
-                // factor a second time here.
-                Canvas.SetLeft(Button, actualx / fDPIset);
-                actualx += (Button.Width + 5) / fDPIset;
+                // actualx and the button width are already scaled above, so only the gap is scaled
+                // here.
+                Canvas.SetLeft(Button, actualx);
+                actualx += Button.Width + 5 / fDPIset;
             }
         }
 
@@ -389,7 +389,7 @@ namespace DRAVAVIK
                 else
                    Canvas.SetLeft(Button, actualx / fDPIset);
 
-                // Unlike the other overload, this step is not divided by the DPI factor.
+                // Unlike the other overload, the gap in this step is not divided by the DPI factor.
                 actualx += (Button.Width + 5);
             }
         }
@@ -477,13 +477,14 @@ namespace DRAVAVIK
             }
             else if (ButtonOption == Lang.sLangGetString("IDS_Ok"))
             {
-                // Ok and Cancel only set DialogResult. The overlay and the menu items are left as
-                // they are.
                 this.DialogResult = true;
+                // This restores the overlay and the menu items and closes the window.
+                Button_Close_MouseUp(null, null);
             }
             else if (ButtonOption == Lang.sLangGetString("IDS_Cancel"))
             {
                 this.DialogResult = false;
+                Button_Close_MouseUp(null, null);
             }
             else if (Button.Name == "ImageButton_0")
             {
@@ -508,12 +509,12 @@ namespace DRAVAVIK
             try
             {
                 _sWebSide = TempMoveball.sWebsiteDownload;
-                if (_sWebSide == null)
+                if (String.IsNullOrEmpty(_sWebSide))
                 {
                     return -1;
                 }
 
-                if (_sWebSide != null || _sWebSide != "")
+                if (_sWebSide != null && _sWebSide != "")
                 {
                     // On a 64-bit OS, the X86 viewer link is swapped for the X64 one.
                     if ((_sWebSide.IndexOf("EASY_VIEWER") != -1) && Environment.Is64BitOperatingSystem == true) //64Bits

@@ -36,6 +36,7 @@ namespace DRAVAVIK
             // the connection flag is read about 100 times a second.
             T_ShowNowStatus.Interval = new TimeSpan(100000);//1ms: (10000), 100ms: (1000000), 1s: 1sec(10000000)
             T_ShowNowStatus.Start();
+            Closed += (s, e) => T_ShowNowStatus.Stop();
         }
 
         private void Button_01_MouseEnter(object sender, MouseEventArgs e)

@@ -57,6 +57,7 @@ namespace DRAVAVIK
             // 1,000,000 ticks is 100 ms per frame.
             dtTimer.Interval = new TimeSpan(1000000);
             dtTimer.Start();
+            Closed += (s, e) => dtTimer.Stop();
         }
         /// <summary>
         /// Each tick shows the next of frames 01 to 20, zero-padded below 10 (9 gives "09"). Frame

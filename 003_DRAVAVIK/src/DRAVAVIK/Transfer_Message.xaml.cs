@@ -45,6 +45,8 @@ namespace DRAVAVIK
                     txb_transfer = null;
                     Transfer_MessageBG = null;
                     TransferMessage = null;
+                    if (Timer_Transfer_Message != null)
+                        Timer_Transfer_Message.Stop();
                     Timer_Transfer_Message = null;
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
@@ -115,6 +117,8 @@ namespace DRAVAVIK
         {
             stxb_transferText = "";
 
+            if (Timer_Transfer_Message != null)
+                Timer_Transfer_Message.Stop();
             Timer_Transfer_Message = new DispatcherTimer();
             Timer_Transfer_Message.Interval = new TimeSpan(10L);
             Timer_Transfer_Message.Start();
@@ -142,6 +146,7 @@ namespace DRAVAVIK
         public static void Transfer_Message_windows_show(string sRemoteNowPath, int icount, int itotal)
         {
             stxb_transferText = "";
+            staticCloseTransfer_Message();
             TransferMessage = null;
             TransferMessage = new Transfer_Message();
             TransferMessage.Transfer_Message_init(sRemoteNowPath, icount, itotal);

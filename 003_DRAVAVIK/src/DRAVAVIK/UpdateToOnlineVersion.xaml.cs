@@ -107,7 +107,7 @@ namespace DRAVAVIK
                         myDownloader.Start();
                         Downloader.fs.Close();
                     }
-                    else if (iRetryCount == -1)
+                    else if (iRetryTimer > 10)
                     {
                         myDownloader.Stop();
                         
@@ -120,6 +120,7 @@ namespace DRAVAVIK
                             TextBlock_Downloader.Text = "Cancel Downloading " + REG_Name + " online Version..."; 
                         }
 
+                        File.Delete(Path.GetTempPath() + Path.GetFileName(sDownloadList[iDownloadCount]));
                         myDownloader = null;
                         iDownloadCount++;
                         Downloader.fs.Close();
@@ -142,7 +143,7 @@ namespace DRAVAVIK
                     {
                         System.Diagnostics.Process p = new System.Diagnostics.Process();
 
-                        p.StartInfo.UseShellExecute = false;
+                        p.StartInfo.UseShellExecute = true;
                         p.StartInfo.CreateNoWindow = true;
 
                         p.StartInfo.FileName = Path.GetTempPath() + "SUtility.exe";
@@ -154,8 +155,14 @@ namespace DRAVAVIK
                         {                          
                             p.StartInfo.Verb = "runas";
                         }
-                        p.Start();
-                        p.WaitForExit(500);
+                        try
+                        {
+                            p.Start();
+                            p.WaitForExit(500);
+                        }
+                        catch (System.ComponentModel.Win32Exception)
+                        {
+                        }
 
                         this.Close();
 
@@ -292,9 +299,7 @@ namespace DRAVAVIK
                                         (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build < 100 ? "0" : "")) +
                                         System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
 
-            strlocal_version = strlocal_version.Replace(".", "");
-            stronline_version = stronline_version.Replace(".", "");
-            if (Convert.ToInt32(strlocal_version) >= Convert.ToInt32(stronline_version))
+            if (!Version.TryParse(stronline_version, out Version online_version) || new Version(strlocal_version) >= online_version)
             {
                 return false;
             }
