@@ -1216,9 +1216,11 @@ namespace DRAVAVIK
         {
             Class_Lang Lang = new Class_Lang();
             string Path = null;
-            // The drop data is read as a file list. The handlers assume a FileDrop payload is
-            // present.
+            // The drop data is read as a file list. Text, links and other data without a FileDrop
+            // payload are ignored.
             String[] dragfiles = (String[])e.Data.GetData(DataFormats.FileDrop);
+            if (dragfiles == null)
+                return;
             string file_extension = null;
             string file_name = null;
             string strExt = "";
@@ -1268,19 +1270,28 @@ namespace DRAVAVIK
                 // The destination keeps the original file or folder name inside the chosen
                 // category folder under the drive-root share folder.
                 file_name = Path + SharedFolder_name + "\\" + file_name;
-                if (Directory.Exists(dragfiles[i]))
+                // A file that lies in its folder already, a locked file or a folder that would be
+                // copied into itself is skipped, and its folder is not shown as filled.
+                try
                 {
+                    if (Directory.Exists(dragfiles[i]))
+                    {
 
-                    CopyFolder(dragfiles[i], file_name);
+                        CopyFolder(dragfiles[i], file_name);
 
 
 
+                    }
+                    else
+                    {
+                        // Overwrite is true, so dropping a file with the same name replaces the
+                        // existing shared copy without asking.
+                        File.Copy(dragfiles[i], file_name, true);
+                    }
                 }
-                else
+                catch (IOException)
                 {
-                    // Overwrite is true, so dropping a file with the same name replaces the
-                    // existing shared copy without asking.
-                    File.Copy(dragfiles[i], file_name, true);
+                    continue;
                 }
 
                 for (int i2 = 0; i2 < Liststring.Count; i2++)
@@ -1633,7 +1644,11 @@ namespace DRAVAVIK
         private void CopyFolder(string sourceFolder, string destFolder)
         {
             // The copy is recursive and merging. Files that already exist at the destination are
-            // deleted and replaced, while other files already in the destination are kept.
+            // deleted and replaced, while other files already in the destination are kept. A
+            // destination that is the source or lies inside it is refused, as it would delete the
+            // source's files or copy the folder into itself without end.
+            if ((System.IO.Path.GetFullPath(destFolder).TrimEnd('\\') + "\\").StartsWith(System.IO.Path.GetFullPath(sourceFolder).TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+                throw new IOException("The destination folder is the source folder or lies inside it.");
             if (!Directory.Exists(destFolder))
                 Directory.CreateDirectory(destFolder);
             string[] files = Directory.GetFiles(sourceFolder);
@@ -1665,7 +1680,10 @@ namespace DRAVAVIK
             string newPath = null;
 
             ImageBrush imgDefault = null;
+            // Data without a FileDrop payload, such as text or a link, is ignored.
             String[] dragfiles = (String[])e.Data.GetData(DataFormats.FileDrop);
+            if (dragfiles == null)
+                return;
 
             string rootDirectory = Directory.GetDirectoryRoot(Directory.GetCurrentDirectory());
             path = rootDirectory + "\\PELRAVEL\\Share Folder\\";
@@ -1698,14 +1716,22 @@ namespace DRAVAVIK
                         newPath = path + "\\" + newPath;
 
 
-                        if (Directory.Exists(dragfiles[i]))
+                        // As on the arrows and the ball, a file or folder that cannot be copied
+                        // here is skipped.
+                        try
                         {
+                            if (Directory.Exists(dragfiles[i]))
+                            {
 
-                            CopyFolder(dragfiles[i], newPath);
+                                CopyFolder(dragfiles[i], newPath);
+                            }
+                            else
+                            {
+                                File.Copy(dragfiles[i], newPath, true);
+                            }
                         }
-                        else
+                        catch (IOException)
                         {
-                            File.Copy(dragfiles[i], newPath, true);
                         }
 
 

@@ -906,8 +906,9 @@ namespace DRAVAVIK
             Canvas.SetTop(Image_Sync, 340);
 
             // SystemEvents raises this static event on display changes. Its handler repositions
-            // the window.
+            // the window until it closes.
             Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
+            this.Closed += delegate { Microsoft.Win32.SystemEvents.DisplaySettingsChanged -= new EventHandler(SystemEvents_DisplaySettingsChanged); };
             #endregion
         }
         #region Page Button Event
@@ -1395,7 +1396,7 @@ namespace DRAVAVIK
                 // screenWidth holds the working area's Left and screenHeight its Right, so this
                 // centres a 754-wide window. Example: Left 0 and Right 1920 give (1920 - 0 - 754)
                 // / 2 = 583.
-                System.Windows.Controls.Canvas.SetLeft(this, (screenHeight - screenWidth - 754) / 2);
+                Left = (screenHeight - screenWidth - 754) / 2;
 
             }
         }
@@ -1774,16 +1775,16 @@ namespace DRAVAVIK
             Switcher.Children.Add(PageRightButton);
             Canvas.SetLeft(PageRightButton, 687 / DPI);
             Canvas.SetTop(PageRightButton, 150);
-            // The page count comes from integer division by iPageSize. Example: 20 items gives 20
-            // / 14 = 1, so pages 0 and 1 exist, and the right arrow hides on page 1.
-            if (iPage >= EndOrder / iPageSize) { PageRightButton.Visibility = System.Windows.Visibility.Hidden; }
+            // The last page comes from integer division by iPageSize. Example: 20 items gives
+            // (20 - 1) / 14 = 1, so pages 0 and 1 exist, and the right arrow hides on page 1.
+            if (iPage >= (EndOrder - 1) / iPageSize) { PageRightButton.Visibility = System.Windows.Visibility.Hidden; }
             #endregion
             #region Add PageGrid
-            // Page dots appear only when EndOrder / iPageSize is at least 1. A tab with fewer than
-            // 14 items shows no dots.
-            if ((EndOrder / iPageSize) > 0)
+            // Page dots appear only when (EndOrder - 1) / iPageSize is at least 1. A tab with 14
+            // items or fewer shows no dots.
+            if (((EndOrder - 1) / iPageSize) > 0)
             {
-                for (int i = 0; i <= (EndOrder / iPageSize); i++)
+                for (int i = 0; i <= ((EndOrder - 1) / iPageSize); i++)
                 {
                     Image Page = new Image()
                     {
@@ -1970,8 +1971,8 @@ namespace DRAVAVIK
                 if ((iUtility == 0 && tempBall.sType == "PELRAVEL") || (iUtility == 1 && tempBall.sType == "Other")) { EndOrder++; }
             }
             // EndOrder is recounted here because the tab's ball count can differ from when the
-            // page was built. iPage never goes past EndOrder / iPageSize.
-            if (iPage < (EndOrder / iPageSize))
+            // page was built. iPage never goes past (EndOrder - 1) / iPageSize.
+            if (iPage < ((EndOrder - 1) / iPageSize))
                 iPage++;
             SettingAPSwitch();
         }
@@ -2072,6 +2073,7 @@ namespace DRAVAVIK
                 // it keeps its value.
                 if (iVisibile < 8)
                     iShowCount = iVisibile;
+                Application.Current.MainWindow.Resources["iShowCount"] = iShowCount;
                 Application.Current.MainWindow.Resources["iVisibile"] = iVisibile;
                 // If the first shown index now points past the visible range, the window restarts
                 // at 0.

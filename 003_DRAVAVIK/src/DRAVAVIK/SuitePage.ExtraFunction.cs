@@ -93,6 +93,8 @@ namespace DRAVAVIK
 
         DispatcherTimer T_DefragReport = new DispatcherTimer();
         string sDefragReport = "";
+        // Raised by Cancel, so a cancelled DoWork_Defrag does not hand in its report.
+        int iDefragRun = 0;
 
         Class_Lang Lang = new Class_Lang();
 
@@ -1158,6 +1160,7 @@ namespace DRAVAVIK
 
         private void DoWork_Defrag(Object sender, DoWorkEventArgs e)
         {
+            int iRun = this.iDefragRun;
             string strCmdText = null;
 
             Common temp = new Common();
@@ -1296,8 +1299,9 @@ namespace DRAVAVIK
             }
 
             // Written once, after the file has been read and trimmed. sResult is local until here,
-            // so the timer never sees a partial report.
-            this.sDefragReport = sResult;
+            // so the timer never sees a partial report. A run cancelled meanwhile writes nothing.
+            if (iRun == this.iDefragRun)
+                this.sDefragReport = sResult;
         }
 
         private void EFButton_1_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
@@ -1492,6 +1496,8 @@ namespace DRAVAVIK
                 {
                     defragProcess.Kill();
                 }
+                iDefragRun++;
+                T_DefragReport.Stop();
 
                 SelectedItem.IsEnabled = true;
                 ListButton.IsEnabled = true;
@@ -1555,7 +1561,7 @@ namespace DRAVAVIK
             {
                 args = "/c del /f /s /q \"%userprofile%\\Local Settings\\Temporary Internet Files\\*.* \" ";
                 ProcessStartInfo info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1607,7 +1613,7 @@ namespace DRAVAVIK
             {
                 args = "/c del /f /s /q \"%userprofile%\\Local Settings\\Temp\\*.*\"";
                 ProcessStartInfo info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1663,7 +1669,7 @@ namespace DRAVAVIK
             {
                 args = "/c del /f /s /q \"%userprofile%\\Local Settings\\Temporary Internet Files\\*.* \" ";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1686,7 +1692,7 @@ namespace DRAVAVIK
                 //delete log files 
                 args = "/c del /f /s /q %systemdrive%\\*.log";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1697,7 +1703,7 @@ namespace DRAVAVIK
                 //刪除系統臨時檔del /f /s /q %systemdrive%\*.tmp	
                 args = "/c del /f /s /q %systemdrive%\\*.tmp";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1707,7 +1713,7 @@ namespace DRAVAVIK
                 //刪除臨時檔del /f /s /q %systemroot%\temp\*.*
                 args = "/c del /f /s /q %systemroot%\\Temp\\*.*";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1717,7 +1723,7 @@ namespace DRAVAVIK
                 //del /f /s /q %userprofile%\Local Settings\Temp\*.*
                 args = "/c del /f /s /q %userprofile%\\Local Settings\\Temp\\*.*";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1728,7 +1734,7 @@ namespace DRAVAVIK
                 //刪除剛瀏覽過的記錄del /f /s /q %userprofile%\recent\*.*
                 args = "/c del /f /s /q %userprofile%\\recent\\*.*";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1739,7 +1745,7 @@ namespace DRAVAVIK
                 //刪除預先讀取記錄del /f /s /q %windir%\prefetch\*.*
                 args = "/c del /f /s /q %windir%\\prefetch\\*.*";
                 info = new ProcessStartInfo("cmd", args);
-                info.RedirectStandardOutput = true;
+                info.RedirectStandardOutput = false;
                 info.UseShellExecute = false;
                 info.CreateNoWindow = true;
                 myp.StartInfo = info;
@@ -1760,7 +1766,7 @@ namespace DRAVAVIK
                 args = "/c del /f /s /q /a" + SelectedItemName + "\\RECYCLER\\*.*";
             }
             info = new ProcessStartInfo("cmd", args);
-            info.RedirectStandardOutput = true;
+            info.RedirectStandardOutput = false;
             info.UseShellExecute = false;
             info.CreateNoWindow = true;
             myp.StartInfo = info;
