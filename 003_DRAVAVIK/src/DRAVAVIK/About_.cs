@@ -66,7 +66,8 @@ namespace DRAVAVIK
 
         public void About_Close()
         {
-            this.Close();
+            // Closes as the close button does, so the tray menu and rectangle2 are restored.
+            Button_Close_MouseUp(null, null);
         }
 
         private void About_Loaded()
@@ -184,12 +185,11 @@ namespace DRAVAVIK
             ContextMenuStrip ms_Context = (ContextMenuStrip)System.Windows.Application.Current.MainWindow.FindResource("m_contextMenu");
             // Greys out tray menu items from index 1 to Count - 3, so the first item and the last
             // two stay usable. With 6 items, indexes 1 to 3 are disabled. With 3 items or fewer,
-            // nothing changes. About_Closed must re-enable exactly this range.
+            // nothing changes. Button_Close_MouseUp must re-enable exactly this range.
             for (int Array_Count = 1; Array_Count < ms_Context.Items.Count - 2; Array_Count++)
             {
                 ms_Context.Items[Array_Count].Enabled = false;
             }
-            this.Closed += new EventHandler(About_Closed);
         }        
         #endregion
 
@@ -218,14 +218,6 @@ namespace DRAVAVIK
         {
             ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
             Button_Close.Source = img;
-            this.Close();
-        }
-
-        /// <summary>
-        /// Runs however the window closes: the close button, About_Close or the system menu.
-        /// </summary>
-        private void About_Closed(object sender, EventArgs e)
-        {
             ContextMenuStrip ms_Context = (ContextMenuStrip)System.Windows.Application.Current.MainWindow.FindResource("m_contextMenu");
             // Same range that About_Init disabled. If either bound changes, change both, or items
             // stay greyed after the window closes.
@@ -235,6 +227,7 @@ namespace DRAVAVIK
             }
             // rectangle2 is a shared main window resource. WebConnectMsg also sets its fill.
             rectangle2.Visibility =System.Windows.Visibility.Hidden;
+            this.Close();
         }
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {

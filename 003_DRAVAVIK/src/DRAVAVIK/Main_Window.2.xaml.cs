@@ -117,8 +117,8 @@ namespace DRAVAVIK
                             Shortcut.Description = MB.sDisplayName;
                             Shortcut.IconLocation = MB.sWorkPath;
                             // Sets the working directory to the folder that holds the target
-                            // executable.
-                            Shortcut.WorkingDirectory = MB.sWorkPath.Substring(0, MB.sWorkPath.LastIndexOf("\\"));
+                            // executable; a path with no backslash gives none.
+                            Shortcut.WorkingDirectory = MB.sWorkPath.Substring(0, Math.Max(0, MB.sWorkPath.LastIndexOf("\\")));
                             try
                             {
                                 // A failed save is ignored, and the icon is still removed from the
@@ -1015,7 +1015,7 @@ namespace DRAVAVIK
                                 RealRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
                                 // Centres a 754 px wide dialog. For example, a 1920 px work area
                                 // at DPI factor 1 gives (1920-754)/2 = 583.
-                                Canvas.SetLeft(MessageBox12, (RealRight - RealLeft - 754) / dMessageDPI / 2);
+                                MessageBox12.Left = (RealRight - RealLeft - 754) / dMessageDPI / 2;
                             }
                             MessageBox12.Top = 250 / dMessageDPI;
                             MessageBox12.Visibility = Visibility.Visible;

@@ -413,11 +413,11 @@ namespace DRAVAVIK
                 }
                 else if (DPIStyle > 1)
                 {
-                    Canvas.SetLeft(Setting, SettingLeft / DPIStyle);
+                    Setting.Left = SettingLeft / DPIStyle;
                 }
                 else
                 {
-                    Canvas.SetLeft(Setting, SettingLeft);
+                    Setting.Left = SettingLeft;
                 }
 
 
