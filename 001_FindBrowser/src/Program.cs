@@ -11,7 +11,7 @@ namespace Find_Browser
         static void Main(string[] args)
         {
             string strUrl = "";
-            int ReadCmd = ReadcmdString(ref strUrl);
+            int ReadCmd = ReadCmdString(ref strUrl);
 
             // A return of -1 means no first argument was given, so there is nothing to open.
             if (ReadCmd == -1) 
@@ -24,7 +24,7 @@ namespace Find_Browser
                 Environment.Exit(0);
             }
 
-            Defaule_Browser();
+            Default_Browser();
 
             // The default-browser lookup may give nothing or a path that doesn't exist, so the
             // registry entries for installed browsers are tried next.
@@ -38,7 +38,7 @@ namespace Find_Browser
                 Environment.Exit(0);
             }
 
-            Open_Webside(strUrl);
+            Open_Website(strUrl);
 
         }
 
@@ -46,7 +46,7 @@ namespace Find_Browser
         {
         }
 
-        static int ReadcmdString(ref string strUrl)
+        static int ReadCmdString(ref string strUrl)
         {
             string strFirst = null;
             string strSecond = null;
@@ -72,7 +72,7 @@ namespace Find_Browser
 
             // When the first argument is "3", the third argument is appended after a space, so a
             // URL split in two by the shell is joined back together.
-            if (strFirst != null && strFirst.ToString() == "3") {
+            if (strFirst != null && strFirst == "3") {
                 try
                 {
                     strSecond = strSecond + " " + Environment.GetCommandLineArgs().GetValue(3).ToString();
@@ -104,10 +104,10 @@ namespace Find_Browser
             string strExe = "";
 
             // IE
-            RegistryKey brawser_reg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Clients\\StartMenuInternet\\IEXPLORE.EXE\\shell\\open\\command");
-            if (brawser_reg != null)
+            RegistryKey browser_reg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Clients\\StartMenuInternet\\IEXPLORE.EXE\\shell\\open\\command");
+            if (browser_reg != null)
             {
-                strExe = brawser_reg.GetValue("").ToString();
+                strExe = browser_reg.GetValue("").ToString();
                 if (System.IO.File.Exists(strExe))
                 {
                     strBrowserEXE = strExe;
@@ -116,19 +116,19 @@ namespace Find_Browser
             }
 
             // Fire Fox
-            brawser_reg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Clients\\StartMenuInternet\\FIREFOX.EXE\\shell\\open\\command");
-            if (brawser_reg == null)
+            browser_reg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Clients\\StartMenuInternet\\FIREFOX.EXE\\shell\\open\\command");
+            if (browser_reg == null)
             {
                 return;
             }
-            strExe = brawser_reg.GetValue("").ToString();
+            strExe = browser_reg.GetValue("").ToString();
             if (System.IO.File.Exists(strExe))
             {
                 strBrowserEXE = strExe;
             }
         }
 
-        static void Defaule_Browser()
+        static void Default_Browser()
         {
             RegistryKey ProgramsKey = Registry.ClassesRoot.OpenSubKey(@"http\shell\open\command", false);
             string strBrowser = "";
@@ -149,7 +149,7 @@ namespace Find_Browser
             }
         }
 
-        static void Open_Webside(string strUrl)
+        static void Open_Website(string strUrl)
         {
             if (strBrowserEXE == "") 
             {
@@ -158,18 +158,18 @@ namespace Find_Browser
       
             try
             {
-                Process myP = new Process();
-                myP.StartInfo.UseShellExecute = false;
-                myP.StartInfo.CreateNoWindow = true;
-                myP.StartInfo.RedirectStandardInput = true;
-                myP.StartInfo.RedirectStandardOutput = true;
-                myP.StartInfo.RedirectStandardError = true;
+                Process browserProc = new Process();
+                browserProc.StartInfo.UseShellExecute = false;
+                browserProc.StartInfo.CreateNoWindow = true;
+                browserProc.StartInfo.RedirectStandardInput = true;
+                browserProc.StartInfo.RedirectStandardOutput = true;
+                browserProc.StartInfo.RedirectStandardError = true;
 
-                myP.StartInfo.FileName = "\"" + strBrowserEXE + "\"";
+                browserProc.StartInfo.FileName = "\"" + strBrowserEXE + "\"";
                 // Quotes inside the URL are percent-encoded so they can't end the quoted argument
                 // early.
-                myP.StartInfo.Arguments = " \"" + strUrl.Replace("\"", "%22") + "\"";
-                myP.Start();
+                browserProc.StartInfo.Arguments = " \"" + strUrl.Replace("\"", "%22") + "\"";
+                browserProc.Start();
             }
             catch (Exception e)
             {
