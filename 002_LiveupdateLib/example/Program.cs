@@ -11,25 +11,25 @@ namespace LiveupdateExample
     {
         static void Main(string[] args)
         {
-            Liveupdate l = new Liveupdate();
-            Console.WriteLine("Update required: " + l.UpdateRequired());
-            l.Scan();
+            Liveupdate liveupdate = new Liveupdate();
+            Console.WriteLine("Update required: " + liveupdate.UpdateRequired());
+            liveupdate.Scan();
             string first = null;
-            foreach (Dictionary<string, string> ts in l)
+            foreach (Dictionary<string, string> update in liveupdate)
             {
-                Console.WriteLine("{0} | {1} | {2} | {3}", ts["Item"], ts["CurrVer"], ts["OnlineVer"], ts["WebPath"]);
+                Console.WriteLine("{0} | {1} | {2} | {3}", update["Item"], update["CurrVer"], update["OnlineVer"], update["WebPath"]);
                 if (first == null)
-                    first = ts["Item"];
+                    first = update["Item"];
             }
             if (first != null)
             {
-                l.Install(first);
-                Console.WriteLine("Installed " + first + ", update required: " + l.UpdateRequired());
+                liveupdate.Install(first);
+                Console.WriteLine("Installed " + first + ", update required: " + liveupdate.UpdateRequired());
             }
-            l.TotalInstaller();
-            Console.WriteLine("Total Installer, update required: " + l.UpdateRequired());
+            liveupdate.TotalInstaller();
+            Console.WriteLine("Total Installer, update required: " + liveupdate.UpdateRequired());
             Console.WriteLine("Dispose");
-            l.Dispose();
+            liveupdate.Dispose();
         }
     }
 }

@@ -163,19 +163,19 @@ namespace LiveupdateLib
                 // Set before connecting so the woken listener sees it and returns.
                 _bTerminated = true;
                 
-                NamedPipeClientStream ts = new NamedPipeClientStream(".", "Rainbow");
-                using (ts)
+                NamedPipeClientStream wakeClient = new NamedPipeClientStream(".", "Rainbow");
+                using (wakeClient)
                 {
                     // No listener is waiting while the service is connected: the thread then
                     // returns once the service closes its end.
                     try
                     {
-                        ts.Connect(2000);
+                        wakeClient.Connect(2000);
                     }
                     catch (TimeoutException)
                     {
                     }
-                    ts.Close();
+                    wakeClient.Close();
                 }
                 
                 _bClosed = true;
@@ -184,7 +184,7 @@ namespace LiveupdateLib
         #region IEnumerable member
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)GetEnumerator();
+            return GetEnumerator();
         }
 
         /// <summary>
@@ -203,8 +203,8 @@ namespace LiveupdateLib
         void OnConnected(NamedPipeServerStream pipeServer)
         {
             _PipeServer = pipeServer;
-            Thread st = new Thread(new ThreadStart(Run));
-            st.Start();
+            Thread runThread = new Thread(new ThreadStart(Run));
+            runThread.Start();
         }
         private void CheckConnect()
         {
@@ -279,7 +279,7 @@ namespace LiveupdateLib
         /// </returns>
         public int UpdateRequired()
         {
-            int bReturn = 0;
+            int nReturn = 0;
             try
             {
                 CheckConnect();
@@ -290,16 +290,16 @@ namespace LiveupdateLib
                 // Up to 8 ASCII digits. The whole buffer is parsed, e.g. reply "1" followed by
                 // seven zero bytes. A failed parse or a value outside Int16 range returns 0.
                 bSend = new byte[8];
-                int nReadCount = _PipeClient.Read(bSend, 0, 8);
+                int nReadCount = _PipeClient.Read(bSend, 0, bSend.Length);
                 if (nReadCount > 0)
                 {
-                    bReturn = Convert.ToInt16(System.Text.Encoding.ASCII.GetString(bSend));
+                    nReturn = Convert.ToInt16(System.Text.Encoding.ASCII.GetString(bSend));
                 }
             }
             catch (Exception e)
             {
             }
-            return bReturn;
+            return nReturn;
         }
         /// <summary>
         /// Collect the information which would be updated
@@ -330,32 +330,32 @@ namespace LiveupdateLib
                     // One record per 988-byte message, with fixed fields: Item at 37-86 (50),
                     // CurrVer at 87-116 (30), OnlineVer at 117-146 (30), WebPath at 217-472 (256).
                     bReply = new byte[988];
-                    nReadCount = _PipeClient.Read(bReply, 0, 988);
+                    nReadCount = _PipeClient.Read(bReply, 0, bReply.Length);
                     if (nReadCount <= 0)
                     {
                         throw new Exception();
                     }//Something Wrong
-                    string TS = System.Text.Encoding.ASCII.GetString(bReply);
+                    string sRecord = System.Text.Encoding.ASCII.GetString(bReply);
                     // A record beginning with "EOF" ends the list.
-                    if (TS.Substring(0, 3) == "EOF")
+                    if (sRecord.Substring(0, 3) == "EOF")
                     {
                         break;
                     }
-                    string Item = TS.Substring(37, 50);
-                    string CurrVer = TS.Substring(87, 30);
-                    string OnlineVer = TS.Substring(117, 30);
-                    string WebPath = TS.Substring(217, 256);
+                    string Item = sRecord.Substring(37, 50);
+                    string CurrVer = sRecord.Substring(87, 30);
+                    string OnlineVer = sRecord.Substring(117, 30);
+                    string WebPath = sRecord.Substring(217, 256);
 
-                    Dictionary<string, string> _NewScan = new Dictionary<string, string>();
+                    Dictionary<string, string> newScan = new Dictionary<string, string>();
 
                     // Each field must hold a NUL within its width; otherwise Substring throws and
                     // the scan stops there.
-                    _NewScan.Add("Item", Item.Substring(0, Item.IndexOf('\0')));
-                    _NewScan.Add("CurrVer", CurrVer.Substring(0, CurrVer.IndexOf('\0')));
-                    _NewScan.Add("OnlineVer", OnlineVer.Substring(0, OnlineVer.IndexOf('\0')));
-                    _NewScan.Add("WebPath", WebPath.Substring(0, WebPath.IndexOf('\0')));
+                    newScan.Add("Item", Item.Substring(0, Item.IndexOf('\0')));
+                    newScan.Add("CurrVer", CurrVer.Substring(0, CurrVer.IndexOf('\0')));
+                    newScan.Add("OnlineVer", OnlineVer.Substring(0, OnlineVer.IndexOf('\0')));
+                    newScan.Add("WebPath", WebPath.Substring(0, WebPath.IndexOf('\0')));
                     // Keys run 0, 1, 2... as LiveupdateEnum requires.
-                    _List.Add(Count++, _NewScan);
+                    _List.Add(Count++, newScan);
 
                 }
             }
