@@ -110,7 +110,6 @@ namespace LanvoNex
             }
 
             //generating log information
-            var dt = DateTime.Now;
             try
             {
                 using (StreamWriter writer = new StreamWriter(CurrentWorkPath + "Service_Log.txt", true))
@@ -118,7 +117,7 @@ namespace LanvoNex
 
                     // "hh" is a 12-hour clock with no AM/PM marker, so 14:05:09 and 02:05:09 are
                     // both written as 02:05:09.
-                    writer.WriteLine(dt.ToLocalTime().ToString("yyyy/MM/dd hh:mm:ss") + "        " + Context);
+                    writer.WriteLine(DateTime.Now.ToLocalTime().ToString("yyyy/MM/dd hh:mm:ss") + "        " + Context);
                     writer.Close();
                 }
             }

@@ -105,25 +105,25 @@ namespace LanvoNex
                         {
                             Directory.CreateDirectory(Directory.GetDirectoryRoot(Directory.GetCurrentDirectory()) + @"PELRAVEL\Share Folder Backup");
                         }
-                        FileStream stream1 = File.OpenRead(MyFiles[i].Split('＆')[0]);
+                        FileStream sourceStream = File.OpenRead(MyFiles[i].Split('＆')[0]);
                         lstAddedFiles.Add(MyFiles[i].Split('＆')[0]);
                         string sDestFilePath = Path.GetDirectoryName(MyFiles[i].Split('＆')[0].Replace(Path.DirectorySeparatorChar + "Share Folder" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "Share Folder Backup" + Path.DirectorySeparatorChar));
                         if (!Directory.Exists(sDestFilePath))
                         {
                             Directory.CreateDirectory(sDestFilePath);
                         }
-                        FileStream stream2 = File.Create(MyFiles[i].Split('＆')[0].Replace(Path.DirectorySeparatorChar + "Share Folder" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "Share Folder Backup" + Path.DirectorySeparatorChar) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xip");
-                        GZipStream zipStream = new GZipStream(stream2, CompressionMode.Compress);
-                        int data = stream1.ReadByte();
+                        FileStream backupStream = File.Create(MyFiles[i].Split('＆')[0].Replace(Path.DirectorySeparatorChar + "Share Folder" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "Share Folder Backup" + Path.DirectorySeparatorChar) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xip");
+                        GZipStream zipStream = new GZipStream(backupStream, CompressionMode.Compress);
+                        int data = sourceStream.ReadByte();
                         while (data != -1)
                         {
                             zipStream.WriteByte((byte)data);
-                            data = stream1.ReadByte();
+                            data = sourceStream.ReadByte();
                         }
 
                         zipStream.Dispose();
-                        stream2.Dispose();
-                        stream1.Dispose();
+                        backupStream.Dispose();
+                        sourceStream.Dispose();
                     }
                 }
                 //刪除檔
@@ -248,13 +248,11 @@ namespace LanvoNex
                 }
             }
 
-            DateTime Now = DateTime.Now;
-
             try
             {
                 using (StreamWriter log = new StreamWriter(CurrentWorkPath + "Service_Log.txt", true))
                 {
-                    log.WriteLine(Now.ToLocalTime().ToString("yyyy/MM/dd hh:mm:ss") + "        " + Context);
+                    log.WriteLine(DateTime.Now.ToLocalTime().ToString("yyyy/MM/dd hh:mm:ss") + "        " + Context);
                     log.Close();
                 }
             }
