@@ -16,16 +16,16 @@ namespace BelmeLia
 
             // The switch must be the first argument and start with "/RW=" exactly. The prefix
             // check is case-sensitive, so "/rw=1" exits without touching the registry.
-            var isOn = args[0];
+            var switchValue = args[0];
 
             // Compare args[0] using a case sensitive string comparison
 
-            if (!isOn.StartsWith("/RW="))
+            if (!switchValue.StartsWith("/RW="))
                 return;
 
             // Drop the four-character prefix, so "/RW=1" leaves "1". Only "1" turns the entry on;
             // any other value, even an empty one, takes the removal path.
-            isOn = isOn.Substring(4);
+            switchValue = switchValue.Substring(4);
 
             // Only access-denied errors are swallowed here; any other exception from the registry
             // calls still ends the program with an error.
@@ -39,7 +39,7 @@ namespace BelmeLia
 
                 var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\PELRAVEL\PELRAVEL Suite");
 
-                object wd = null;
+                object value = null;
 
                 string exePath = null;
 
@@ -47,10 +47,10 @@ namespace BelmeLia
                 // The Wow6432Node path below is tried only when this key is missing.
                 if (key != null) // True For Windows 7
                 {
-                    wd = key.GetValue("WorkDir");
+                    value = key.GetValue("WorkDir");
 
-                    if (wd != null)
-                        exePath = (string)wd;
+                    if (value != null)
+                        exePath = (string)value;
 
                     // Append the executable name to the data file name
 
@@ -60,13 +60,13 @@ namespace BelmeLia
                     // access. Writing under LocalMachine usually needs administrator rights.
                     key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 
-                    wd = key.GetValue("PELRAVEL Suite");
+                    value = key.GetValue("PELRAVEL Suite");
 
-                    if (isOn == "1")
+                    if (switchValue == "1")
                     {
                         // An existing entry is left as it is, even if it points to a different
                         // path.
-                        if (wd != null)
+                        if (value != null)
                             return; // No need to write as Suite Driver is already there
 
                         key.SetValue("PELRAVEL Suite", exePath);
@@ -75,7 +75,7 @@ namespace BelmeLia
                     {
                         // DeleteValue throws when the value is absent, so this check keeps the
                         // removal path from failing.
-                        if (wd == null)
+                        if (value == null)
                             return; // No need to delete since SuiteDriver is not there.
 
                         key.DeleteValue("PELRAVEL Suite");
@@ -87,21 +87,15 @@ namespace BelmeLia
 
                 else
                 {
-                    wd = null;
-
-                    exePath = null;
-
-                    key = null;
-
                     // On 64-bit Windows, this is where a 32-bit install records its settings.
                     key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\PELRAVEL\PELRAVEL Suite", false);
 
                     if (key != null)
                     {
-                        wd = key.GetValue("WorkDir");
+                        value = key.GetValue("WorkDir");
 
-                        if (wd != null)
-                            exePath = (string)wd;
+                        if (value != null)
+                            exePath = (string)value;
 
 
                         // Append the executable name to the data file name
@@ -110,12 +104,12 @@ namespace BelmeLia
 
                         key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 
-                        wd = key.GetValue("PELRAVEL Suite");
+                        value = key.GetValue("PELRAVEL Suite");
 
-                        if (isOn == "1")
+                        if (switchValue == "1")
                         {
 
-                            if (wd != null)
+                            if (value != null)
                                 return; // No need to write as Suite Driver is already there
 
 
@@ -124,7 +118,7 @@ namespace BelmeLia
                         else
                         {
 
-                            if (wd == null)
+                            if (value == null)
                                 return; // No need to delete since SuiteDriver is not there.
 
                             key.DeleteValue("PELRAVEL Suite");
