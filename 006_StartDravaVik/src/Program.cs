@@ -38,9 +38,9 @@ namespace StartDravaVik
             try
             {
                 // The relative file name resolves against the working directory set above.
-                Process cmdProc = Process.Start(sFileName); // PELRAVEL Suite 실행.
+                Process suiteProcess = Process.Start(sFileName); // PELRAVEL Suite 실행.
 
-                cmdProc.EnableRaisingEvents = true;
+                suiteProcess.EnableRaisingEvents = true;
 
             }
             catch (Exception e)
@@ -80,7 +80,6 @@ namespace StartDravaVik
                 }
                 else
                 {
-                    hDravaVik = null;
                     hDravaVik = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\PELRAVEL\PELRAVEL Suite", false);
                     if (hDravaVik != null)
                     {
