@@ -462,7 +462,6 @@ namespace DRAVAVIK
 
                 if (i < 3)
                 {
-                    img = null;
                     img = new System.Windows.Controls.Image();
                     img.Source = new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\" + listPath[i] + ".png"));
                     img.Width = 75;
@@ -482,7 +481,6 @@ namespace DRAVAVIK
                     TooltipCanvas.Children.Add(img2);
                 }
 
-                label = null;
                 label = new System.Windows.Controls.Label();
                 label.Height = 30;
                 label.Width = 100;
@@ -646,7 +644,6 @@ namespace DRAVAVIK
 
             ButtonClose.Height = 42;
             ButtonClose.Width = 42;
-            imgSource = null;
             imgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png"));
             ButtonClose.Source = imgSource;
             ButtonClose.MouseEnter += new MouseEventHandler(Button_Close_MouseEnter);
@@ -689,7 +686,6 @@ namespace DRAVAVIK
             RectangleShareUP.MouseLeftButtonUp += new MouseButtonEventHandler(RectangleShareDown_MouseLeftButtonUp);
 
 
-            imgSource = null;
             imgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Share\\UP_area.png"));
             ImgShareUP.Height = 18;
             ImgShareUP.Width = 220;
@@ -725,7 +721,6 @@ namespace DRAVAVIK
             RectangleShareDown.MouseLeftButtonUp += new MouseButtonEventHandler(RectangleShareDown_MouseLeftButtonUp);
 
 
-            imgSource = null;
             imgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Share\\Down_area.png"));
             ImgShareDown.Height = 18;
             ImgShareDown.Width = 220;
@@ -750,9 +745,7 @@ namespace DRAVAVIK
             // the row index as a string, which the handlers parse back.
             for (int i = 0; i < Liststring.Count; i++)
             {
-                rectangle = null;
                 rectangle = new Rectangle();
-                label = null;
                 label = new System.Windows.Controls.Label();
                 rectangle.Height = 56;
                 rectangle.Width = 68;
@@ -809,7 +802,6 @@ namespace DRAVAVIK
                 label.MouseLeftButtonDown += new MouseButtonEventHandler(RectangleTemp_MouseLeftButtonDown);
 
 
-                img = null;
                 // There is one hidden animated indicator per row. SharedFolder_playpng moves it
                 // onto its row before showing it.
                 img = new GIFImage("Pack://application:,,,/Image\\Share\\Sharedfolderpng\\%.png", 1000000, 12, false);
@@ -1078,7 +1070,6 @@ namespace DRAVAVIK
                        
                     }
 
-                    imgDefault = null;
                     imgDefault = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_default.png")));
                     // After opening a folder, every row's highlight is reset. The loop runs to
                     // ListLabel.Count, and ListRectangle has the same length because both are
@@ -1743,7 +1734,6 @@ namespace DRAVAVIK
 
                 // This reset loop runs over Liststring.Count, relying on one rectangle and one
                 // label existing per folder entry.
-                imgDefault = null;
                 imgDefault = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_default.png")));
                 for (int i = 0; i < Liststring.Count; i++)
                 {

@@ -67,10 +67,6 @@ namespace DRAVAVIK
 
             Canvas canvas_text = new Canvas();
 
-            ProgressBar_transfer = null;
-            txb_transfer = null;
-            Timer_Transfer_Message = null;
-
             txb_transfer = new TextBlock();
             ProgressBar_transfer = new ProgressBar();
             Timer_Transfer_Message = new DispatcherTimer();
@@ -147,7 +143,6 @@ namespace DRAVAVIK
         {
             stxb_transferText = "";
             staticCloseTransfer_Message();
-            TransferMessage = null;
             TransferMessage = new Transfer_Message();
             TransferMessage.Transfer_Message_init(sRemoteNowPath, icount, itotal);
             TransferMessage.Show();
