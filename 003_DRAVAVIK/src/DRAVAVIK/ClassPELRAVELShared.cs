@@ -303,8 +303,7 @@ namespace DRAVAVIK
             // file, then through the client executable under Program Files. Either one is enough.
             String location = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + "\\Trend Micro SafeSync\\HrfsClient.exe";
 
-            RegistryKey key = null;
-            key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\HFRS_is1");
+            RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\HFRS_is1");
             String sUninstallString = "";
 
             //確認安裝
@@ -399,8 +398,7 @@ namespace DRAVAVIK
         {
             bool bPass = false;
 
-            RegistryKey key = null;
-            key = Registry.CurrentUser.OpenSubKey("Software\\Humyo\\RFRA\\CurrentUser");
+            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Humyo\\RFRA\\CurrentUser");
             String sDefaultEmail = null;
 
             // Being signed in means a non-empty Login value under the CurrentUser key; a missing
@@ -909,8 +907,7 @@ namespace DRAVAVIK
         public static string Get_sessionStatus()
         {
             string sSessionStatus = "";
-            RegistryKey key = null;
-            key = Registry.CurrentUser.OpenSubKey("Software\\Humyo\\RFRA");
+            RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Humyo\\RFRA");
             if (key != null && key.GetValue("sessionStatus") != null)
             {
                 sSessionStatus = key.GetValue("sessionStatus").ToString();
@@ -1358,8 +1355,7 @@ namespace DRAVAVIK
                 return;
             }
 
-            Canvas bg_all = null;
-            bg_all = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
+            Canvas bg_all = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
             // Everything the panel added is removed, and the ball's width and height are animated
             // to 0 with zero duration. This cancels any running opening animation and collapses
             // the ball at once.
