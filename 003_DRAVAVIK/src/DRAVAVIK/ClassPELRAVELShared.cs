@@ -139,8 +139,8 @@ namespace DRAVAVIK
             DRAVAVIK.Animation.ClassMouseOver MouseOver = new DRAVAVIK.Animation.ClassMouseOver();
             double screenDPI = MouseOver.DPIGet();
             MouseOver = null;
-            double left3 = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
-            double right3 = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
+            double workingLeft = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
+            double workingRight = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
             if (reg_key_Humyo != null && reg_key_Humyo.GetValue("sessionStatus") != null)
             {
                 sessionStatus = reg_key_Humyo.GetValue("sessionStatus").ToString();
@@ -235,7 +235,7 @@ namespace DRAVAVIK
                 }
                 else
                 {
-                    Canvas.SetLeft(Messagebox, (right3 - left3 - 754) / screenDPI / 2);
+                    Canvas.SetLeft(Messagebox, (workingRight - workingLeft - 754) / screenDPI / 2);
                 }
                 sessionStatus = "41";
 
@@ -341,7 +341,7 @@ namespace DRAVAVIK
         /// </summary>
         public void Share_TrendMicroSafeSyncNotInstall_Show_Msg(ref Canvas Messagebox)
         {
-            Canvas Canvas_temp = new Canvas();
+            Canvas Canvas_Content = new Canvas();
             Class_Lang Lang = new Class_Lang();
             DRAVAVIK.Animation.ClassMouseOver MouseOver = new DRAVAVIK.Animation.ClassMouseOver();
             double screenDPI = MouseOver.DPIGet();
@@ -359,21 +359,21 @@ namespace DRAVAVIK
             lblMessage1.HorizontalContentAlignment = HorizontalAlignment.Left;
             lblMessage1.FontFamily = new System.Windows.Media.FontFamily("Arial");
 
-            Canvas_temp.Children.Add(lblMessage1);
+            Canvas_Content.Children.Add(lblMessage1);
             Canvas.SetTop(lblMessage1, 51 / screenDPI);
             Canvas.SetLeft(lblMessage1, 100 / screenDPI);
 
             ImageButton Image_SafeSync_Download = new ImageButton(Lang.sLangGetString("IDS_SafeSync"), 210,24);
-              Canvas_temp.Children.Add(Image_SafeSync_Download);
+              Canvas_Content.Children.Add(Image_SafeSync_Download);
 
             Canvas.SetTop(Image_SafeSync_Download, 100 / screenDPI);
             Canvas.SetLeft(Image_SafeSync_Download, 420 / screenDPI);
             Canvas.SetLeft(Image_SafeSync_Download, 320 / screenDPI);
 
-            Canvas.SetLeft(Canvas_temp, 0);
-            Canvas.SetTop(Canvas_temp, 0);
+            Canvas.SetLeft(Canvas_Content, 0);
+            Canvas.SetTop(Canvas_Content, 0);
 
-            Messagebox.Children.Add(Canvas_temp);
+            Messagebox.Children.Add(Canvas_Content);
 
             Image_SafeSync_Download.MouseLeftButtonUp+=new MouseButtonEventHandler(Image_SafeSync_Install_MouseLeftButtonUp);
         }
@@ -424,13 +424,13 @@ namespace DRAVAVIK
             List<System.Windows.Controls.Image> ListImg = new List<System.Windows.Controls.Image>();
             List<System.Windows.Controls.Label> ListLable = new List<System.Windows.Controls.Label>();
             List<String> listPath = new List<string>();
-            GIFImage img2 = null;
+            GIFImage gifLoading = null;
 
             DRAVAVIK.Animation.ClassMouseOver MouseOver = new DRAVAVIK.Animation.ClassMouseOver();
             double screenDPI = MouseOver.DPIGet();
             MouseOver = null;
-            double left3 = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
-            double right3 = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
+            double workingLeft = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
+            double workingRight = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
 
             TooltipCanvas.Children.Add(new System.Windows.Controls.Label()
             {
@@ -471,12 +471,12 @@ namespace DRAVAVIK
                 }
                 else
                 {
-                    img2 = new GIFImage("Pack://application:,,,/Image\\Share\\Loading\\%.png", 1000000, 8, false);
-                    img2.Width = 75;
-                    img2.Height = 35;
-                    Canvas.SetLeft(img2, 3);
-                    Canvas.SetTop(img2, 25 + 35 * i);
-                    TooltipCanvas.Children.Add(img2);
+                    gifLoading = new GIFImage("Pack://application:,,,/Image\\Share\\Loading\\%.png", 1000000, 8, false);
+                    gifLoading.Width = 75;
+                    gifLoading.Height = 35;
+                    Canvas.SetLeft(gifLoading, 3);
+                    Canvas.SetTop(gifLoading, 25 + 35 * i);
+                    TooltipCanvas.Children.Add(gifLoading);
                 }
 
                 label = new System.Windows.Controls.Label();
@@ -538,13 +538,13 @@ namespace DRAVAVIK
             bool bReturn = false;
             string path = "";
 
-            double left3 = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
-            double right3 = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
+            double workingLeft = System.Windows.Forms.SystemInformation.WorkingArea.Left / screenDPI;
+            double workingRight = System.Windows.Forms.SystemInformation.WorkingArea.Right / screenDPI;
             int iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
             if (!Share_TrendMicroSafeSync_IsInstall())
             { 
                 PELRAVELMessageBox Messagebox = new PELRAVELMessageBox(2);
-                Canvas.SetLeft(Messagebox, (right3 - left3 - (684 / screenDPI + 70 / screenDPI)) / screenDPI / 2);
+                Canvas.SetLeft(Messagebox, (workingRight - workingLeft - (684 / screenDPI + 70 / screenDPI)) / screenDPI / 2);
                 SlideButton btn = (SlideButton)Application.Current.MainWindow.FindResource("SlideButton");
                 // iShowCount == 0 hides the slide button, and any other value shows it.
                 if (iShowCount == 0)
@@ -737,7 +737,7 @@ namespace DRAVAVIK
 
 
             GIFImage img = null;
-            ImageBrush im = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_default.png")));
+            ImageBrush imgDefault = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_default.png")));
             // Each row is 56 px below the previous one, starting at top + 43 for the rectangle and
             // top + 60 for the label. For example, row 2 has its rectangle at top + 155. Tag holds
             // the row index as a string, which the handlers parse back.
@@ -750,7 +750,7 @@ namespace DRAVAVIK
                 rectangle.RadiusX = 10;
                 rectangle.RadiusY = 10;
                 rectangle.Tag = i + "";
-                rectangle.Fill = im;
+                rectangle.Fill = imgDefault;
                 Canvas.SetLeft(rectangle, left + 32);
                 Canvas.SetTop(rectangle, top + 43 + i * 56);
                 Panel.SetZIndex(rectangle, 2);
@@ -949,12 +949,12 @@ namespace DRAVAVIK
             }
             else if (sender.GetType().ToString() == "System.Windows.Controls.Image")
             {
-                System.Windows.Controls.Image r = sender as System.Windows.Controls.Image;
-                if (r.Name == "ImgShareUP")
+                System.Windows.Controls.Image img = sender as System.Windows.Controls.Image;
+                if (img.Name == "ImgShareUP")
                 {
                     bRectangleShareUP_DropEnter = true;
                 }
-                else if (r.Name == "ImgShareDown")
+                else if (img.Name == "ImgShareDown")
                 {
                     bRectangleShareUP_DropEnter = false;
                 }
@@ -981,11 +981,11 @@ namespace DRAVAVIK
             int iNumber = -1;
             Rectangle Rec = null;
             System.Windows.Controls.Label lbl = null;
-            SolidColorBrush os = new SolidColorBrush();
-            os.Color = Color.FromRgb(255, 181, 58);
-            ImageBrush imgDefault = null;
+            SolidColorBrush scbHighlight = new SolidColorBrush();
+            scbHighlight.Color = Color.FromRgb(255, 181, 58);
+            ImageBrush imgHighlight = null;
       
-            imgDefault = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_over_down.png")));
+            imgHighlight = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_over_down.png")));
             if (sender.GetType().ToString() == "System.Windows.Shapes.Rectangle")
             {
                 Rec = sender as Rectangle;
@@ -1005,8 +1005,8 @@ namespace DRAVAVIK
                     if (iNumber < ListLabel.Count)
                     {
 
-                        ListLabel[iNumber].Foreground = os;
-                        ListRectangle[iNumber].Fill = imgDefault;
+                        ListLabel[iNumber].Foreground = scbHighlight;
+                        ListRectangle[iNumber].Fill = imgHighlight;
 
 
                     }
@@ -1115,38 +1115,38 @@ namespace DRAVAVIK
         {
             Rectangle Rec = null;
             System.Windows.Controls.Label lbl = null;
-            SolidColorBrush os = new SolidColorBrush();
-            os.Color = Color.FromRgb(255, 181, 58);
-            ImageBrush imgDefault = null;
+            SolidColorBrush scbHighlight = new SolidColorBrush();
+            scbHighlight.Color = Color.FromRgb(255, 181, 58);
+            ImageBrush imgHighlight = null;
             int iTag = -1;
 
 
-            imgDefault = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_over_down.png")));
+            imgHighlight = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/image\\Share\\file_over_down.png")));
 
             //圖片
             if (sender.GetType().ToString() == "System.Windows.Shapes.Rectangle")
             {
                 Rec = sender as Rectangle;
-                Rec.Fill = imgDefault;
+                Rec.Fill = imgHighlight;
                 int.TryParse(Rec.Tag.ToString(), out iTag);
 
                 // Tag is checked against the label count before it is used, so a bad or missing
                 // index highlights only the element under the cursor.
                 if (iTag > -1 && iTag < ListLabel.Count)
                 {
-                    ListLabel[iTag].Foreground = os;
+                    ListLabel[iTag].Foreground = scbHighlight;
                 }
             }
             //文字
             else if (sender.GetType().ToString() == "System.Windows.Controls.Label")
             {
                 lbl = sender as System.Windows.Controls.Label;
-                lbl.Foreground = os;
+                lbl.Foreground = scbHighlight;
                 int.TryParse(lbl.Tag.ToString(), out iTag);
 
                 if (iTag > -1 && iTag < ListLabel.Count)
                 {
-                    ListRectangle[iTag].Fill = imgDefault;
+                    ListRectangle[iTag].Fill = imgHighlight;
                 }
 
             }
@@ -1211,7 +1211,7 @@ namespace DRAVAVIK
                 return;
             string file_extension = null;
             string file_name = null;
-            string strExt = "";
+            string strLabelText = "";
             string SharedFolder_name = null;
 
             // The share folder sits at the root of the drive holding the current directory, for
@@ -1288,18 +1288,18 @@ namespace DRAVAVIK
                     {
                         if (Liststring[i2].Length > 10)
                         {
-                            strExt = Liststring[i2].Substring(0, 10) + " ...";
+                            strLabelText = Liststring[i2].Substring(0, 10) + " ...";
                         }
                         else
                         {
-                            strExt = Liststring[i2];
+                            strLabelText = Liststring[i2];
                         }
                         for (int i3 = 0; i3 < ListLabel.Count; i3++)
                         {
                             // The folder is found by its displayed text, so the same 10-character
-                            // truncation used for the labels has to be applied to strExt first.
+                            // truncation used for the labels has to be applied to strLabelText first.
                             // Without it, long names would never match.
-                            if (ListLabel[i3].Content.ToString() == strExt)
+                            if (ListLabel[i3].Content.ToString() == strLabelText)
                             {
                                 // The matching label index i3 is a screen slot (0 to 4), compared
                                 // against iFolderNum + 5. The indicator is only played when that
@@ -1411,12 +1411,12 @@ namespace DRAVAVIK
             }
             else if (sender.GetType().ToString() == "System.Windows.Controls.Image")
             {
-                System.Windows.Controls.Image r = sender as System.Windows.Controls.Image;
-                if (r.Name == "ImgShareUP")
+                System.Windows.Controls.Image img = sender as System.Windows.Controls.Image;
+                if (img.Name == "ImgShareUP")
                 {
                     bRectangleShareUP_DropEnter = true;
                 }
-                else if (r.Name == "ImgShareDown")
+                else if (img.Name == "ImgShareDown")
                 {
                     bRectangleShareUP_DropEnter = false;
                 }
@@ -1599,7 +1599,7 @@ namespace DRAVAVIK
 
             DirectoryInfo theFolder = new DirectoryInfo(Path);
             string[] dirArr = Directory.GetDirectories(Path);
-            string temp = null;
+            string folderName = null;
             bool isSearch = false;
             foreach (string dir in dirArr)
             {
@@ -1607,12 +1607,12 @@ namespace DRAVAVIK
                 // The folder name is the last path segment, compared case-insensitively against
                 // the names already listed.
                 string[] split = dir.Split(new Char[] { '\\' });
-                temp = split[split.Length - 1];
+                folderName = split[split.Length - 1];
 
                 isSearch = false;
                 for (int i = 0; i < Liststring.Count; i++)
                 {
-                    if (temp.ToUpper() == Liststring[i].ToUpper())
+                    if (folderName.ToUpper() == Liststring[i].ToUpper())
                     {
                         isSearch = true;
                         break;
@@ -1620,7 +1620,7 @@ namespace DRAVAVIK
                 }
                 if (isSearch == false)
                 {
-                    Liststring.Add(temp);
+                    Liststring.Add(folderName);
                 }
             }
 
