@@ -19,13 +19,10 @@ namespace DRAVAVIK
         {
             InitializeComponent();
 
-            int Height, Width;
             // The window takes the primary screen's bounds. It always covers the main display,
             // whichever screen the pointer is on.
-            Height = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
-            Width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            this.Width = Width;
-            this.Height = Height;
+            this.Width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
+            this.Height = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
 
             ImageBrush ibrush;
             ibrush = new ImageBrush(); ibrush.ImageSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\RemoteControl\\RC-BG.png")); BG.Background = ibrush;

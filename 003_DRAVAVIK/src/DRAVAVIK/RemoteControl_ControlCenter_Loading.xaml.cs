@@ -27,14 +27,9 @@ namespace DRAVAVIK
         public RemoteControl_ControlCenter_Loading()
         {
             InitializeComponent();
-            int RCCCHeight, RCCCWidth;
-
             BitmapImage image;
-            System.Drawing.Rectangle pRectangle = System.Windows.Forms.Screen.PrimaryScreen.Bounds;        
-            RCCCHeight = pRectangle.Height;
-            RCCCWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;        
-            this.Width = RCCCWidth;
-            this.Height = RCCCHeight;
+            this.Width = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
+            this.Height = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
             image = new BitmapImage(new Uri(@"Pack://application:,,,/Image\RemoteControl\RC-CC-Loading_BG.png"));
             RC_CC_BG_Loading.Source = image;
  
@@ -90,8 +85,7 @@ namespace DRAVAVIK
             }
             sPath += iLoadingCount + ".png";
 
-            ImageSource imagesource = new BitmapImage(new Uri(sPath));
-            RC_CC_BG_Loading_Status.Source = imagesource;
+            RC_CC_BG_Loading_Status.Source = new BitmapImage(new Uri(sPath));
             iTimer++;
             if (iTimer == 60)
             {
