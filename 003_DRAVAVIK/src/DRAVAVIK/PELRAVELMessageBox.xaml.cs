@@ -52,8 +52,8 @@ namespace DRAVAVIK
             // The shared "rectangle2" resource dims the main window. Every path that closes this
             // dialog has to hide it again.
             Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Visible;
-            _Rectangle2.Fill = (Brush)System.Windows.Media.Brushes.Gray;
+            _Rectangle2.Visibility = System.Windows.Visibility.Visible;
+            _Rectangle2.Fill = System.Windows.Media.Brushes.Gray;
 
             Animation.ClassMouseOver DPIset = new Animation.ClassMouseOver();
             DPIset.Image_Recover(true);
@@ -67,8 +67,8 @@ namespace DRAVAVIK
 
 
             SlideButton element = (SlideButton)Application.Current.MainWindow.FindResource("SlideButton");
-            element.Visibility = (Visibility)System.Windows.Visibility.Visible;
-            Application.Current.MainWindow.Resources["bMoving"] = (Boolean)false;
+            element.Visibility = System.Windows.Visibility.Visible;
+            Application.Current.MainWindow.Resources["bMoving"] = false;
 
 
             // The resource is unboxed straight to bool, so it must exist and hold a bool.
@@ -129,7 +129,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
 
             if (fDPIset > 1)
                 Message.FontSize = 11;
@@ -198,7 +198,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
 
             if (fDPIset > 1)
                 Message.FontSize = 12;
@@ -297,7 +297,7 @@ namespace DRAVAVIK
         void Image_ConnectWebSide_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+            _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
 
@@ -325,7 +325,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
             if (fDPIset > 1)
                 Message.FontSize = 12;
             else
@@ -360,7 +360,7 @@ namespace DRAVAVIK
                          Button = new ImageButton(sOptions[i], Convert.ToInt32(290 / fDPIset), Convert.ToInt32(24 / fDPIset));
                       }else {
                         {
-                           Button = new ImageButton(sOptions[i], Convert.ToInt32(270), Convert.ToInt32(24));
+                           Button = new ImageButton(sOptions[i], 270, 24);
                         }
                       }
                 }
@@ -368,7 +368,7 @@ namespace DRAVAVIK
                 {
                     if (Lang.sGetsLangID() == "411" && sOptions[i] == Lang.sLangGetString("IDS_MessageBox4")) { Button = new ImageButton(sOptions[i], Convert.ToInt32(240 / fDPIset), Convert.ToInt32(24 / fDPIset)); }else{ 
 
-                       Button = new ImageButton(sOptions[i], Convert.ToInt32(210), Convert.ToInt32(24));  }
+                       Button = new ImageButton(sOptions[i], 210, 24);  }
                 }
                 Button.Name = "ImageButton_" + i;
                 // Tag is not set in this overload, so the click handler falls through to the
@@ -469,9 +469,9 @@ namespace DRAVAVIK
                 // This hides the overlay even when "bSetting" is true, which Button_Close_MouseUp
                 // alone would not do.
                 Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                if ((Visibility)_Rectangle2.Visibility == Visibility.Visible)
+                if (_Rectangle2.Visibility == Visibility.Visible)
                 {
-                    _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+                    _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
                 }
                 Button_Close_MouseUp(null, null); 
             }
@@ -526,7 +526,7 @@ namespace DRAVAVIK
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
-                System.Console.WriteLine("About Webside_MouseDown ex : " + ex.Message.ToString());
+                System.Console.WriteLine("About Webside_MouseDown ex : " + ex.Message);
                 return -1;
             }
             return 0;
@@ -617,7 +617,7 @@ namespace DRAVAVIK
             if (isSetting == false)
             {
                 Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+                _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
             }
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
