@@ -82,15 +82,13 @@ namespace DRAVAVIK
                 C_Menu_.Items[iCount].Enabled = false;
 
             
-            ImageBrush BG = new ImageBrush(new BitmapImage(new Uri(@"Pack://application:,,,/Image\PELRAVELMessageBox\PELRAVELMessageBox_BG.png")));               
-            Messagebox.Background = BG; 
+            Messagebox.Background = new ImageBrush(new BitmapImage(new Uri(@"Pack://application:,,,/Image\PELRAVELMessageBox\PELRAVELMessageBox_BG.png")));
 
             //Create close icon         
             Button_Close.Width = 42 / fDPIset;
             Button_Close.Height = 43 / fDPIset;
 
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
 
             Button_Close.MouseEnter += new MouseEventHandler(Button_Close_MouseEnter);
@@ -150,7 +148,6 @@ namespace DRAVAVIK
             {
                 Image Sync_Ready = new Image();
 
-                ImageURI = null;
                 ImageURI = new BitmapImage(new Uri(@"Pack://application:,,,/Image\Share\Synchronization_done.jpg"));
                 Sync_Ready.Source = ImageURI;
                 // The integer division runs first, giving 60, and then the DPI scaling applies. At
@@ -173,8 +170,7 @@ namespace DRAVAVIK
 
                 d.Height = 120 / 2 / fDPIset;
                 d.Width = 120 / 2 / fDPIset;
-                System.Drawing.Bitmap bImage = new System.Drawing.Bitmap(imageStreamSource);
-                d.Image = bImage;
+                d.Image = new System.Drawing.Bitmap(imageStreamSource);
 
                 Messagebox.Children.Add(d);
                 Canvas.SetTop(d, 41 / fDPIset);
@@ -608,8 +604,7 @@ namespace DRAVAVIK
         void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
             // The pointer is still over the icon on mouse-up, so the hover image is shown.
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
 
             bool isSetting = (bool)Application.Current.MainWindow.Resources["bSetting"];
             
@@ -630,18 +625,15 @@ namespace DRAVAVIK
         }
         void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_down.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_down.png"));
         }
         void Button_Close_MouseLeave(object sender, MouseEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
         }
         void Button_Close_MouseEnter(object sender, MouseEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
         }
 
 
