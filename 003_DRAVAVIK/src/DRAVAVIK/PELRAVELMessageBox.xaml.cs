@@ -51,9 +51,9 @@ namespace DRAVAVIK
            
             // The shared "rectangle2" resource dims the main window. Every path that closes this
             // dialog has to hide it again.
-            Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = System.Windows.Visibility.Visible;
-            _Rectangle2.Fill = System.Windows.Media.Brushes.Gray;
+            Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+            rectangle2.Visibility = System.Windows.Visibility.Visible;
+            rectangle2.Fill = System.Windows.Media.Brushes.Gray;
 
             Animation.ClassMouseOver DPIset = new Animation.ClassMouseOver();
             DPIset.Image_Recover(true);
@@ -161,20 +161,20 @@ namespace DRAVAVIK
             }
             else if (istatus == (int)Useful_Function.Useful_Class.TM_Operating_State.SyncEditing)
             {
-                ImageExpender d = new ImageExpender();
+                ImageExpender Sync_Editing = new ImageExpender();
 
                 // This path is relative to the current directory. That is why
                 // TempImageButton_Install restores the directory on every exit.
                 Stream imageStreamSource = new FileStream(Directory.GetCurrentDirectory() + "\\Image\\Share\\Synchronizating.gif"
                                                            , FileMode.Open, FileAccess.Read, FileShare.Read);
 
-                d.Height = 120 / 2 / fDPIset;
-                d.Width = 120 / 2 / fDPIset;
-                d.Image = new System.Drawing.Bitmap(imageStreamSource);
+                Sync_Editing.Height = 120 / 2 / fDPIset;
+                Sync_Editing.Width = 120 / 2 / fDPIset;
+                Sync_Editing.Image = new System.Drawing.Bitmap(imageStreamSource);
 
-                Messagebox.Children.Add(d);
-                Canvas.SetTop(d, 41 / fDPIset);
-                Canvas.SetLeft(d, 29 / fDPIset);
+                Messagebox.Children.Add(Sync_Editing);
+                Canvas.SetTop(Sync_Editing, 41 / fDPIset);
+                Canvas.SetLeft(Sync_Editing, 29 / fDPIset);
             }
         }
 
@@ -272,15 +272,15 @@ namespace DRAVAVIK
             }
             else if (icase == (int)Useful_Function.Useful_Class.TM_Operating_State.Connect_WebSide)
             {
-                Class.ClassWebConnect _webConnect = new Class.ClassWebConnect();
+                Class.ClassWebConnect cWebConnect = new Class.ClassWebConnect();
 
-                ImageButton _Button = null;
-                // _Button is filled in by the call. The handler can only be attached after the
+                ImageButton Button = null;
+                // Button is filled in by the call. The handler can only be attached after the
                 // call returns.
-                _webConnect.ConnectWebSide_Show_Msg(ref Messagebox, ref _Button); 
+                cWebConnect.ConnectWebSide_Show_Msg(ref Messagebox, ref Button); 
                 
-                _webConnect = null;
-                _Button.MouseLeftButtonUp += new MouseButtonEventHandler(Image_ConnectWebSide_MouseLeftButtonUp); 
+                cWebConnect = null;
+                Button.MouseLeftButtonUp += new MouseButtonEventHandler(Image_ConnectWebSide_MouseLeftButtonUp); 
 
 
             }
@@ -292,8 +292,8 @@ namespace DRAVAVIK
         /// </summary>
         void Image_ConnectWebSide_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
+            Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+            rectangle2.Visibility = System.Windows.Visibility.Hidden;
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
 
@@ -444,11 +444,11 @@ namespace DRAVAVIK
                 this.DialogResult = true;
                 // This is a forced, immediate restart. It runs only when the message is exactly
                 // IDS_OC1.
-                string _cmdLine = @"/c shutdown -r -f -t 0";
+                string sCmdLine = @"/c shutdown -r -f -t 0";
                 if (sMsg == Lang.sLangGetString("IDS_OC1"))
                 {
                     Process myProcess = new Process();
-                    ProcessStartInfo myProcessStartInfo = new ProcessStartInfo("cmd", _cmdLine);
+                    ProcessStartInfo myProcessStartInfo = new ProcessStartInfo("cmd", sCmdLine);
                     myProcessStartInfo.RedirectStandardOutput = true;
                     myProcessStartInfo.UseShellExecute = false;
                     myProcessStartInfo.CreateNoWindow = true;
@@ -464,10 +464,10 @@ namespace DRAVAVIK
                 this.DialogResult = false;
                 // This hides the overlay even when "bSetting" is true, which Button_Close_MouseUp
                 // alone would not do.
-                Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                if (_Rectangle2.Visibility == Visibility.Visible)
+                Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+                if (rectangle2.Visibility == Visibility.Visible)
                 {
-                    _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
+                    rectangle2.Visibility = System.Windows.Visibility.Hidden;
                 }
                 Button_Close_MouseUp(null, null); 
             }
@@ -501,22 +501,22 @@ namespace DRAVAVIK
         /// </summary>
         private int TempImageButton_Webside()
         {
-            string _sWebSide = null;
+            string sWebSide = null;
             try
             {
-                _sWebSide = TempMoveball.sWebsiteDownload;
-                if (String.IsNullOrEmpty(_sWebSide))
+                sWebSide = TempMoveball.sWebsiteDownload;
+                if (String.IsNullOrEmpty(sWebSide))
                 {
                     return -1;
                 }
 
-                if (_sWebSide != null && _sWebSide != "")
+                if (sWebSide != null && sWebSide != "")
                 {
                     // On a 64-bit OS, the X86 viewer link is swapped for the X64 one.
-                    if ((_sWebSide.IndexOf("EASY_VIEWER") != -1) && Environment.Is64BitOperatingSystem == true) //64Bits
-                        _sWebSide = _sWebSide.Replace("EASY_VIEWER_X86", "EASY_VIEWER_X64");
+                    if ((sWebSide.IndexOf("EASY_VIEWER") != -1) && Environment.Is64BitOperatingSystem == true) //64Bits
+                        sWebSide = sWebSide.Replace("EASY_VIEWER_X86", "EASY_VIEWER_X64");
 
-                    Class.Class_GoogleChrome.Open_WebSide(_sWebSide);
+                    Class.Class_GoogleChrome.Open_WebSide(sWebSide);
                 }
 
             }
@@ -535,8 +535,8 @@ namespace DRAVAVIK
         /// </summary>
         private int TempImageButton_Install()
         {
-            string _sInstall = TempMoveball.sSubItemSetupItem;//link i.e. "setup.exe"
-            if (_sInstall == null)
+            string sInstall = TempMoveball.sSubItemSetupItem;//link i.e. "setup.exe"
+            if (sInstall == null)
             {
                 return -1;
             }
@@ -557,7 +557,7 @@ namespace DRAVAVIK
             // For example, "D:\" + "Tools\setup.exe" becomes "D:\Tools\setup.exe", and the working
             // directory becomes "D:\Tools".
             if (sCD_ROM_temp != null && sCD_ROM_temp != "")
-                sCD_ROM_temp += _sInstall;
+                sCD_ROM_temp += sInstall;
             else
             {
                 Directory.SetCurrentDirectory(sDir_temp);
@@ -572,13 +572,13 @@ namespace DRAVAVIK
                 // there. It is restored on every return path.
                 Directory.SetCurrentDirectory(sCD_ROM_temp.Substring(0, sCD_ROM_temp.LastIndexOf('\\')));
 
-                Process _processNow = new Process()
+                Process processNow = new Process()
                 {
                     EnableRaisingEvents = true,
                     StartInfo = { FileName = sCD_ROM_temp },
                 };
 
-                _processNow.Start();
+                processNow.Start();
             }
             catch (System.ComponentModel.Win32Exception nEx)
             {
@@ -611,8 +611,8 @@ namespace DRAVAVIK
             // While "bSetting" is true, the dim overlay stays visible.
             if (isSetting == false)
             {
-                Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                _Rectangle2.Visibility = System.Windows.Visibility.Hidden;
+                Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+                rectangle2.Visibility = System.Windows.Visibility.Hidden;
             }
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
