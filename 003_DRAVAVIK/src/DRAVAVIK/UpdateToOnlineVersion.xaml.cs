@@ -323,7 +323,6 @@ namespace DRAVAVIK
                 }
                 else
                 {
-                    TmpMAINRegistryKey = null;
                     TmpMAINRegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\PELRAVEL\PELRAVEL SUITE", false);
                     if (TmpMAINRegistryKey != null)
                     {
@@ -364,8 +363,7 @@ namespace DRAVAVIK
 
         public string sGetsLangID()
         {
-            string lcidStr = null;
-            lcidStr = String.Format("{0:X}", (System.Globalization.CultureInfo.InstalledUICulture.LCID));
+            string lcidStr = String.Format("{0:X}", (System.Globalization.CultureInfo.InstalledUICulture.LCID));
             if (File.Exists("Lang\\res" + lcidStr + ".xaml") == false)
             {
                 lcidStr = "409";
