@@ -226,14 +226,14 @@ namespace DRAVAVIK
                         //compare version
                         RegistryKey TmpRegistryKey = Registry.LocalMachine.OpenSubKey(iOSArchitecture == 32 ?
                                                     @"SOFTWARE\PELRAVEL\Drivers\" + REG_Name : @"SOFTWARE\Wow6432Node\PELRAVEL\Drivers\" + REG_Name);
-                        string TmpString = "";
+                        string sRegistryVersion = "";
 
                         if (TmpRegistryKey != null)
                         {
-                            TmpString = (string)TmpRegistryKey.GetValue("Version");
+                            sRegistryVersion = (string)TmpRegistryKey.GetValue("Version");
                         }
 
-                        if (versionNode.InnerText != TmpString)
+                        if (versionNode.InnerText != sRegistryVersion)
                         {
                             if (!Compare_Version(versionNode.InnerText))
                             {
@@ -308,9 +308,9 @@ namespace DRAVAVIK
 
         private static string ReadPelravelRegistryKey()
         {
-            string OSD_Version_Registry = null;
+            string sWorkDir = null;
 
-            object MAIN_Version = null;
+            object objWorkDir = null;
             RegistryKey TmpMAINRegistryKey = null;
 
             try
@@ -318,16 +318,16 @@ namespace DRAVAVIK
                 TmpMAINRegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\PELRAVEL\PELRAVEL SUITE", false);
                 if (TmpMAINRegistryKey != null)
                 {
-                    MAIN_Version = TmpMAINRegistryKey.GetValue("WorkDir");
-                    OSD_Version_Registry = MAIN_Version.ToString();
+                    objWorkDir = TmpMAINRegistryKey.GetValue("WorkDir");
+                    sWorkDir = objWorkDir.ToString();
                 }
                 else
                 {
                     TmpMAINRegistryKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\PELRAVEL\PELRAVEL SUITE", false);
                     if (TmpMAINRegistryKey != null)
                     {
-                        MAIN_Version = TmpMAINRegistryKey.GetValue("WorkDir");
-                        OSD_Version_Registry = MAIN_Version.ToString();
+                        objWorkDir = TmpMAINRegistryKey.GetValue("WorkDir");
+                        sWorkDir = objWorkDir.ToString();
                     }
                 }
 
@@ -336,7 +336,7 @@ namespace DRAVAVIK
             {
                 Console.WriteLine("ReadPelravelRegistryKey Exception : " + e.Message);
             }
-            return OSD_Version_Registry;
+            return sWorkDir;
 
         }
 
