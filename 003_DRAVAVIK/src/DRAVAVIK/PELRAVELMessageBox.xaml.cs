@@ -51,9 +51,9 @@ namespace DRAVAVIK
            
             // The shared "rectangle2" resource dims the main window. Every path that closes this
             // dialog has to hide it again.
-            Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Visible;
-            _Rectangle2.Fill = (Brush)System.Windows.Media.Brushes.Gray;
+            Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+            rectangle2.Visibility = System.Windows.Visibility.Visible;
+            rectangle2.Fill = System.Windows.Media.Brushes.Gray;
 
             Animation.ClassMouseOver DPIset = new Animation.ClassMouseOver();
             DPIset.Image_Recover(true);
@@ -67,8 +67,8 @@ namespace DRAVAVIK
 
 
             SlideButton element = (SlideButton)Application.Current.MainWindow.FindResource("SlideButton");
-            element.Visibility = (Visibility)System.Windows.Visibility.Visible;
-            Application.Current.MainWindow.Resources["bMoving"] = (Boolean)false;
+            element.Visibility = System.Windows.Visibility.Visible;
+            Application.Current.MainWindow.Resources["bMoving"] = false;
 
 
             // The resource is unboxed straight to bool, so it must exist and hold a bool.
@@ -82,15 +82,13 @@ namespace DRAVAVIK
                 C_Menu_.Items[iCount].Enabled = false;
 
             
-            ImageBrush BG = new ImageBrush(new BitmapImage(new Uri(@"Pack://application:,,,/Image\PELRAVELMessageBox\PELRAVELMessageBox_BG.png")));               
-            Messagebox.Background = BG; 
+            Messagebox.Background = new ImageBrush(new BitmapImage(new Uri(@"Pack://application:,,,/Image\PELRAVELMessageBox\PELRAVELMessageBox_BG.png")));
 
             //Create close icon         
             Button_Close.Width = 42 / fDPIset;
             Button_Close.Height = 43 / fDPIset;
 
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
 
             Button_Close.MouseEnter += new MouseEventHandler(Button_Close_MouseEnter);
@@ -129,7 +127,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
 
             if (fDPIset > 1)
                 Message.FontSize = 11;
@@ -150,7 +148,6 @@ namespace DRAVAVIK
             {
                 Image Sync_Ready = new Image();
 
-                ImageURI = null;
                 ImageURI = new BitmapImage(new Uri(@"Pack://application:,,,/Image\Share\Synchronization_done.jpg"));
                 Sync_Ready.Source = ImageURI;
                 // The integer division runs first, giving 60, and then the DPI scaling applies. At
@@ -164,21 +161,20 @@ namespace DRAVAVIK
             }
             else if (istatus == (int)Useful_Function.Useful_Class.TM_Operating_State.SyncEditing)
             {
-                ImageExpender d = new ImageExpender();
+                ImageExpender Sync_Editing = new ImageExpender();
 
                 // This path is relative to the current directory. That is why
                 // TempImageButton_Install restores the directory on every exit.
                 Stream imageStreamSource = new FileStream(Directory.GetCurrentDirectory() + "\\Image\\Share\\Synchronizating.gif"
                                                            , FileMode.Open, FileAccess.Read, FileShare.Read);
 
-                d.Height = 120 / 2 / fDPIset;
-                d.Width = 120 / 2 / fDPIset;
-                System.Drawing.Bitmap bImage = new System.Drawing.Bitmap(imageStreamSource);
-                d.Image = bImage;
+                Sync_Editing.Height = 120 / 2 / fDPIset;
+                Sync_Editing.Width = 120 / 2 / fDPIset;
+                Sync_Editing.Image = new System.Drawing.Bitmap(imageStreamSource);
 
-                Messagebox.Children.Add(d);
-                Canvas.SetTop(d, 41 / fDPIset);
-                Canvas.SetLeft(d, 29 / fDPIset);
+                Messagebox.Children.Add(Sync_Editing);
+                Canvas.SetTop(Sync_Editing, 41 / fDPIset);
+                Canvas.SetLeft(Sync_Editing, 29 / fDPIset);
             }
         }
 
@@ -198,7 +194,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
 
             if (fDPIset > 1)
                 Message.FontSize = 12;
@@ -276,15 +272,15 @@ namespace DRAVAVIK
             }
             else if (icase == (int)Useful_Function.Useful_Class.TM_Operating_State.Connect_WebSide)
             {
-                Class.ClassWebConnect _webConnect = new Class.ClassWebConnect();
+                Class.ClassWebConnect cWebConnect = new Class.ClassWebConnect();
 
-                ImageButton _Button = null;
-                // _Button is filled in by the call. The handler can only be attached after the
+                ImageButton Button = null;
+                // Button is filled in by the call. The handler can only be attached after the
                 // call returns.
-                _webConnect.ConnectWebSide_Show_Msg(ref Messagebox, ref _Button); 
+                cWebConnect.ConnectWebSide_Show_Msg(ref Messagebox, ref Button); 
                 
-                _webConnect = null;
-                _Button.MouseLeftButtonUp += new MouseButtonEventHandler(Image_ConnectWebSide_MouseLeftButtonUp); 
+                cWebConnect = null;
+                Button.MouseLeftButtonUp += new MouseButtonEventHandler(Image_ConnectWebSide_MouseLeftButtonUp); 
 
 
             }
@@ -296,8 +292,8 @@ namespace DRAVAVIK
         /// </summary>
         void Image_ConnectWebSide_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-            _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+            Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+            rectangle2.Visibility = System.Windows.Visibility.Hidden;
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
 
@@ -325,7 +321,7 @@ namespace DRAVAVIK
             Message.Content = Label_TextBlock;
             Message.Height = 95 / fDPIset;
             Message.Width = 507 / fDPIset;
-            Message.Foreground = (Brush)System.Windows.Media.Brushes.DarkGray;
+            Message.Foreground = System.Windows.Media.Brushes.DarkGray;
             if (fDPIset > 1)
                 Message.FontSize = 12;
             else
@@ -360,7 +356,7 @@ namespace DRAVAVIK
                          Button = new ImageButton(sOptions[i], Convert.ToInt32(290 / fDPIset), Convert.ToInt32(24 / fDPIset));
                       }else {
                         {
-                           Button = new ImageButton(sOptions[i], Convert.ToInt32(270), Convert.ToInt32(24));
+                           Button = new ImageButton(sOptions[i], 270, 24);
                         }
                       }
                 }
@@ -368,7 +364,7 @@ namespace DRAVAVIK
                 {
                     if (Lang.sGetsLangID() == "411" && sOptions[i] == Lang.sLangGetString("IDS_MessageBox4")) { Button = new ImageButton(sOptions[i], Convert.ToInt32(240 / fDPIset), Convert.ToInt32(24 / fDPIset)); }else{ 
 
-                       Button = new ImageButton(sOptions[i], Convert.ToInt32(210), Convert.ToInt32(24));  }
+                       Button = new ImageButton(sOptions[i], 210, 24);  }
                 }
                 Button.Name = "ImageButton_" + i;
                 // Tag is not set in this overload, so the click handler falls through to the
@@ -448,11 +444,11 @@ namespace DRAVAVIK
                 this.DialogResult = true;
                 // This is a forced, immediate restart. It runs only when the message is exactly
                 // IDS_OC1.
-                string _cmdLine = @"/c shutdown -r -f -t 0";
+                string sCmdLine = @"/c shutdown -r -f -t 0";
                 if (sMsg == Lang.sLangGetString("IDS_OC1"))
                 {
                     Process myProcess = new Process();
-                    ProcessStartInfo myProcessStartInfo = new ProcessStartInfo("cmd", _cmdLine);
+                    ProcessStartInfo myProcessStartInfo = new ProcessStartInfo("cmd", sCmdLine);
                     myProcessStartInfo.RedirectStandardOutput = true;
                     myProcessStartInfo.UseShellExecute = false;
                     myProcessStartInfo.CreateNoWindow = true;
@@ -468,10 +464,10 @@ namespace DRAVAVIK
                 this.DialogResult = false;
                 // This hides the overlay even when "bSetting" is true, which Button_Close_MouseUp
                 // alone would not do.
-                Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                if ((Visibility)_Rectangle2.Visibility == Visibility.Visible)
+                Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+                if (rectangle2.Visibility == Visibility.Visible)
                 {
-                    _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+                    rectangle2.Visibility = System.Windows.Visibility.Hidden;
                 }
                 Button_Close_MouseUp(null, null); 
             }
@@ -505,28 +501,28 @@ namespace DRAVAVIK
         /// </summary>
         private int TempImageButton_Webside()
         {
-            string _sWebSide = null;
+            string sWebSide = null;
             try
             {
-                _sWebSide = TempMoveball.sWebsiteDownload;
-                if (String.IsNullOrEmpty(_sWebSide))
+                sWebSide = TempMoveball.sWebsiteDownload;
+                if (String.IsNullOrEmpty(sWebSide))
                 {
                     return -1;
                 }
 
-                if (_sWebSide != null && _sWebSide != "")
+                if (sWebSide != null && sWebSide != "")
                 {
                     // On a 64-bit OS, the X86 viewer link is swapped for the X64 one.
-                    if ((_sWebSide.IndexOf("EASY_VIEWER") != -1) && Environment.Is64BitOperatingSystem == true) //64Bits
-                        _sWebSide = _sWebSide.Replace("EASY_VIEWER_X86", "EASY_VIEWER_X64");
+                    if ((sWebSide.IndexOf("EASY_VIEWER") != -1) && Environment.Is64BitOperatingSystem == true) //64Bits
+                        sWebSide = sWebSide.Replace("EASY_VIEWER_X86", "EASY_VIEWER_X64");
 
-                    Class.Class_GoogleChrome.Open_WebSide(_sWebSide);
+                    Class.Class_GoogleChrome.Open_WebSide(sWebSide);
                 }
 
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
-                System.Console.WriteLine("About Webside_MouseDown ex : " + ex.Message.ToString());
+                System.Console.WriteLine("About Webside_MouseDown ex : " + ex.Message);
                 return -1;
             }
             return 0;
@@ -539,8 +535,8 @@ namespace DRAVAVIK
         /// </summary>
         private int TempImageButton_Install()
         {
-            string _sInstall = TempMoveball.sSubItemSetupItem;//link i.e. "setup.exe"
-            if (_sInstall == null)
+            string sInstall = TempMoveball.sSubItemSetupItem;//link i.e. "setup.exe"
+            if (sInstall == null)
             {
                 return -1;
             }
@@ -561,7 +557,7 @@ namespace DRAVAVIK
             // For example, "D:\" + "Tools\setup.exe" becomes "D:\Tools\setup.exe", and the working
             // directory becomes "D:\Tools".
             if (sCD_ROM_temp != null && sCD_ROM_temp != "")
-                sCD_ROM_temp += _sInstall;
+                sCD_ROM_temp += sInstall;
             else
             {
                 Directory.SetCurrentDirectory(sDir_temp);
@@ -576,13 +572,13 @@ namespace DRAVAVIK
                 // there. It is restored on every return path.
                 Directory.SetCurrentDirectory(sCD_ROM_temp.Substring(0, sCD_ROM_temp.LastIndexOf('\\')));
 
-                Process _processNow = new Process()
+                Process processNow = new Process()
                 {
                     EnableRaisingEvents = true,
                     StartInfo = { FileName = sCD_ROM_temp },
                 };
 
-                _processNow.Start();
+                processNow.Start();
             }
             catch (System.ComponentModel.Win32Exception nEx)
             {
@@ -608,16 +604,15 @@ namespace DRAVAVIK
         void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
             // The pointer is still over the icon on mouse-up, so the hover image is shown.
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
 
             bool isSetting = (bool)Application.Current.MainWindow.Resources["bSetting"];
             
             // While "bSetting" is true, the dim overlay stays visible.
             if (isSetting == false)
             {
-                Rectangle _Rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
-                _Rectangle2.Visibility = (Visibility)System.Windows.Visibility.Hidden;
+                Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)(Application.Current.MainWindow.Resources["rectangle2"]);
+                rectangle2.Visibility = System.Windows.Visibility.Hidden;
             }
 
             System.Windows.Forms.ContextMenuStrip C_Menu_ = (System.Windows.Forms.ContextMenuStrip)Application.Current.MainWindow.FindResource("m_contextMenu");
@@ -630,18 +625,15 @@ namespace DRAVAVIK
         }
         void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_down.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_down.png"));
         }
         void Button_Close_MouseLeave(object sender, MouseEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_default.png"));
         }
         void Button_Close_MouseEnter(object sender, MouseEventArgs e)
         {
-            ImageSource ImageURI_H_close_1 = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
-            Button_Close.Source = ImageURI_H_close_1;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\PELRAVELMessageBox\\close_over.png"));
         }
 
 
