@@ -84,90 +84,90 @@ namespace DRAVAVIK
                 }                
             }            
             // create and write 1 User setting item node to file.
-            XmlElement feeling = doc.CreateElement("Setting");            
-            feeling.SetAttribute("Type", "InitIndex");
+            XmlElement elSetting = doc.CreateElement("Setting");            
+            elSetting.SetAttribute("Type", "InitIndex");
             // Writing "" + Index converts the int to its decimal text, for example 3 becomes "3".
-            feeling.InnerText = "" + Index;
-            node.AppendChild(feeling);
+            elSetting.InnerText = "" + Index;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Visibile");
-            feeling.InnerText = "" + (Visibile);
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Visibile");
+            elSetting.InnerText = "" + (Visibile);
+            node.AppendChild(elSetting);
 
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_1");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_1");
             if (Setting_1)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }                  
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_2");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_2");
             if (Setting_2)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_3");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_3");
             if (Setting_3)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_4");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_4");
             if (Setting_4)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_5");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_5");
             if (Setting_5)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_6");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_6");
             if (Setting_6)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
             
             //write xml file to path from virable path direction.                                                
@@ -362,47 +362,47 @@ namespace DRAVAVIK
             bSetting_6 = (bool)Application.Current.MainWindow.FindResource("bSetting_6");
 
             // create and write 1 User setting item node to file.
-            XmlElement feeling = doc.CreateElement("Setting");
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "InitIndex");
-            feeling.InnerText = "" + InitIndex;
-            node.AppendChild(feeling);
+            XmlElement elSetting = doc.CreateElement("Setting");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "InitIndex");
+            elSetting.InnerText = "" + InitIndex;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Visibile");
-            feeling.InnerText = "" + Visibility;
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Visibile");
+            elSetting.InnerText = "" + Visibility;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_1");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_1");
             // Booleans are stored as "1" or "0", the form Read_Setting parses back.
-            feeling.InnerText = (bSetting_1) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting.InnerText = (bSetting_1) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_2");
-            feeling.InnerText = (bSetting_2) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_2");
+            elSetting.InnerText = (bSetting_2) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_3");
-            feeling.InnerText = (bSetting_3) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_3");
+            elSetting.InnerText = (bSetting_3) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_4");
-            feeling.InnerText = (bSetting_4) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_4");
+            elSetting.InnerText = (bSetting_4) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_5");
-            feeling.InnerText = (bSetting_5) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_5");
+            elSetting.InnerText = (bSetting_5) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_6");
-            feeling.InnerText = (bSetting_6) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_6");
+            elSetting.InnerText = (bSetting_6) ? "1" : "0";
+            node.AppendChild(elSetting);
             //write xml file to path from virable path direction.                                                
             doc.Save(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");
         }
