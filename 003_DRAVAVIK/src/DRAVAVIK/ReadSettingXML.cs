@@ -239,77 +239,77 @@ namespace DRAVAVIK
         }     
         /// <summary>
         /// Deletes every file in the Image folder under the current directory unless the file is on
-        /// the fixed keep list below or is claimed by the utilities list. Can_Delete set to true
-        /// means the file is kept, not deleted; it is reset to false for each file.
+        /// the fixed keep list below or is claimed by the utilities list. Keep_File set to true
+        /// means the file is kept; it is reset to false for each file.
         /// </summary>
         public void Delete_unUse_Png(int iVisibile)
         {
-            String sTemp=null;
+            String sImageName=null;
             MoveBall MB;
-            Boolean Can_Delete = false;
+            Boolean Keep_File = false;
             string sDirectory = Directory.GetCurrentDirectory()+"\\Image\\";
-            string sContain = null;
-            string[] sAllHashCode = Directory.GetFiles(sDirectory);
+            string sFileName = null;
+            string[] sAllFiles = Directory.GetFiles(sDirectory);
             
             Common _Common = new Common();
-            ArrayList Array = _Common.GetAPListByXML("APList.xml");
-            for (int x = 0; x < sAllHashCode.Length; x++)
+            ArrayList APList = _Common.GetAPListByXML("APList.xml");
+            for (int x = 0; x < sAllFiles.Length; x++)
             {
-                Can_Delete = false;
-                sContain = Path.GetFileName(sAllHashCode[x]);
+                Keep_File = false;
+                sFileName = Path.GetFileName(sAllFiles[x]);
                 // Interface images in these branches are always kept, whatever the utilities list
                 // says.
-                if (sContain == "About.png")
+                if (sFileName == "About.png")
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "backup.png") || (sContain == "Exit.png") || (sContain == "Information_BG.png"))
+                else if ((sFileName == "backup.png") || (sFileName == "Exit.png") || (sFileName == "Information_BG.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "LineBG.png") || (sContain == "PELRAVEL.png") || (sContain == "PELRAVEL_(overdown).png"))
+                else if ((sFileName == "LineBG.png") || (sFileName == "PELRAVEL.png") || (sFileName == "PELRAVEL_(overdown).png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "Remove(Over).png") || (sContain == "Information_BG.png") || (sContain == "Remove.png") || (sContain == "sharefolder.png"))
+                else if ((sFileName == "Remove(Over).png") || (sFileName == "Information_BG.png") || (sFileName == "Remove.png") || (sFileName == "sharefolder.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "SplashtopConnect.png") || (sContain == "Status_BG.png") || (sContain == "unknown.png"))
+                else if ((sFileName == "SplashtopConnect.png") || (sFileName == "Status_BG.png") || (sFileName == "unknown.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "Waiting.png") || (sContain == "BIOSCodeUnlockedTechnology.png") || (sContain == "rollover.png"))
+                else if ((sFileName == "Waiting.png") || (sFileName == "BIOSCodeUnlockedTechnology.png") || (sFileName == "rollover.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if (sContain == ("Remote button.png"))
+                else if (sFileName == ("Remote button.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
                 else
                 {
                     // The ControlCenterII image is matched as if it were named ControlCenter.png,
                     // so it shares that utility's entry.
-                    if (sContain == "ControlCenterII.png")
+                    if (sFileName == "ControlCenterII.png")
                     {
-                        sContain = "ControlCenter.png";
+                        sFileName = "ControlCenter.png";
                     }
-                    for (int y = 0; y < Array.Count; y++)
+                    for (int y = 0; y < APList.Count; y++)
                     {
-                        MB = (MoveBall)Array[y];
+                        MB = (MoveBall)APList[y];
                         // Once any listed utility is visible, the file is kept. The loop goes on,
                         // but nothing later sets the flag back.
                         if (MB.bItemVisibility == true)
                         {
-                            Can_Delete = true;
+                            Keep_File = true;
                             continue;
                         }
                         else
@@ -317,18 +317,18 @@ namespace DRAVAVIK
                             // Builds the expected image name from the display name with spaces,
                             // hyphens and dots removed. For example, "Smart Tool 2.0" becomes
                             // "SmartTool20.png". The match ignores case.
-                            sTemp = MB.sDisplayName.Replace(" ", "").Replace("-", "").Replace(".", "") + ".png";                            
-                            if ((sTemp == sContain) || (sTemp.ToUpper() == sContain.ToUpper()))
+                            sImageName = MB.sDisplayName.Replace(" ", "").Replace("-", "").Replace(".", "") + ".png";                            
+                            if ((sImageName == sFileName) || (sImageName.ToUpper() == sFileName.ToUpper()))
                             {
-                                Can_Delete = true;
+                                Keep_File = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (!Can_Delete)
+                if (!Keep_File)
                 {
-                    File.Delete(sAllHashCode[x]);
+                    File.Delete(sAllFiles[x]);
                 }                
             }
         }
