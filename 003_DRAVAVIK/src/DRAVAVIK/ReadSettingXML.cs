@@ -505,19 +505,19 @@ namespace DRAVAVIK
                     }
                 }                
             }
-            foreach (MoveBall MBTemp3 in ScanDeviceList)
+            foreach (MoveBall MBScanned in ScanDeviceList)
             {
                 // Scanned items with an empty type and an empty download link are never added.
-                if (MBTemp3.sType == "" && MBTemp3.sWebsiteDownload == "")
+                if (MBScanned.sType == "" && MBScanned.sWebsiteDownload == "")
                 {
                     continue;
                 }
-                foreach (MoveBall MBTemp2 in MoveBalls)
+                foreach (MoveBall MBExisting in MoveBalls)
                 {
 
                     // Names are compared in their stripped form, with spaces, hyphens and dots
                     // removed, as built in MoveBall_Add_ScanDevice.
-                    if (MBTemp3.sName == MBTemp2.sName)
+                    if (MBScanned.sName == MBExisting.sName)
                     {
                         Setup = true;
                         break;
@@ -531,9 +531,9 @@ namespace DRAVAVIK
                 // so the first scanned item is added.
                 if (Setup == false)
                 {
-                    if ((((MBTemp3.sType == "") && (MBTemp3.sWebsiteDownload == "")) == false))
+                    if ((((MBScanned.sType == "") && (MBScanned.sWebsiteDownload == "")) == false))
                     {
-                        MoveBalls.Add(MBTemp3);
+                        MoveBalls.Add(MBScanned);
                     }                    
                 }
             }            
