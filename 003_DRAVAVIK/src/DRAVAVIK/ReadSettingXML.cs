@@ -191,7 +191,6 @@ namespace DRAVAVIK
             Root_Nodelist = doc.SelectNodes("/Root/Setting");
             foreach (XmlNode xn in Root_Nodelist)
             {
-                attrs = null;
                 attrs = xn.Attributes;
                 sType = attrs["Type"].Value;
                 if (sType == sGetSetting)
@@ -352,7 +351,6 @@ namespace DRAVAVIK
             // FindResource throws if a key is absent, and the cast throws if a resource is not of
             // the expected type, so every key listed here must be defined.
             InitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
-            InitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
             Visibility = (int)Application.Current.MainWindow.FindResource("iVisibile");
             bSetting_1 = (bool)Application.Current.MainWindow.FindResource("bSetting_1");
             bSetting_2 = (bool)Application.Current.MainWindow.FindResource("bSetting_2");
@@ -363,7 +361,6 @@ namespace DRAVAVIK
 
             // create and write 1 User setting item node to file.
             XmlElement elSetting = doc.CreateElement("Setting");
-            elSetting = doc.CreateElement("Setting");
             elSetting.SetAttribute("Type", "InitIndex");
             elSetting.InnerText = "" + InitIndex;
             node.AppendChild(elSetting);
