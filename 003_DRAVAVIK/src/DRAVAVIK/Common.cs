@@ -1355,31 +1355,31 @@ namespace DRAVAVIK
                 }
 
                 //get Work Path form registry
-                string iWorkPathReg = "";
+                string sWorkPathReg = "";
                 XmlNode xnWorkPathReg = item.SelectSingleNode("ItemPathReg");
                 if (xnWorkPathReg != null)
                 {
-                    iWorkPathReg = xnWorkPathReg.InnerText;
+                    sWorkPathReg = xnWorkPathReg.InnerText;
                 }
 
-                string iItemLink = "";
+                string sItemLink = "";
                 XmlNode xnLink = item.SelectSingleNode("ItemLink");
                 if (xnLink != null)
                 {
-                    iItemLink = xnLink.InnerText;
+                    sItemLink = xnLink.InnerText;
                 }
 
-                string iItemSetupItemPath = "";
+                string sItemSetupItemPath = "";
                 XmlNode xnSetupItemPath = item.SelectSingleNode("ItemSetupItemPath");
                 if (xnSetupItemPath != null)
                 {
-                    iItemSetupItemPath = xnSetupItemPath.InnerText;
+                    sItemSetupItemPath = xnSetupItemPath.InnerText;
                 }
 
                 xnLink = item.SelectSingleNode("ItemLink");
                 if (xnLink != null)
                 {
-                    iItemLink = xnLink.InnerText;
+                    sItemLink = xnLink.InnerText;
                 }
 
                 // Only this entry has a separate 64-bit installer path. It is selected through the
@@ -1391,7 +1391,7 @@ namespace DRAVAVIK
                         xnSetupItemPath = item.SelectSingleNode("ItemSetupItemPath_64");
                         if (xnSetupItemPath != null)
                         {
-                            iItemSetupItemPath = xnSetupItemPath.InnerText;
+                            sItemSetupItemPath = xnSetupItemPath.InnerText;
                         }
                     }
                 }
@@ -1417,12 +1417,12 @@ namespace DRAVAVIK
                 theMB.sDisplayName = Name;
                 theMB.sWorkPath = WorkPath;
                 // The fullwidth "；" in the catalogue is converted to a normal ";".
-                theMB.sWorkPathReg = iWorkPathReg.Replace("；", ";");
+                theMB.sWorkPathReg = sWorkPathReg.Replace("；", ";");
                 theMB.sType = Type;
                 theMB.iStatus = 0;
                 theMB.sItemLnkName = ItemLnkName;
-                theMB.sWebsiteDownload = iItemLink;
-                theMB.sSubItemSetupItem = iItemSetupItemPath;
+                theMB.sWebsiteDownload = sItemLink;
+                theMB.sSubItemSetupItem = sItemSetupItemPath;
                 // Only the exact, case-sensitive text "True" makes the entry visible.
                 theMB.bItemVisibility = ItemVisibility == ("True") ? true : false;
                 APList.Add(theMB);
