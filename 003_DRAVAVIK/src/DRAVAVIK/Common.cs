@@ -656,13 +656,13 @@ namespace DRAVAVIK
 
             try
             {
-                string input = "[^\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF\\u4e00-\\u9fa5]";
+                string pattern = "[^\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF\\u4e00-\\u9fa5]";
                 StreamReader srControl = new StreamReader(XMLPath);
                 string conString = srControl.ReadToEnd();
                 srControl.Close();
-                string conString2 = Regex.Replace(conString, input, "");
+                string conStringCleaned = Regex.Replace(conString, pattern, "");
                 StreamWriter swControl = new StreamWriter(XMLPath);
-                // The original text, not conString2, is written back, so the file is rewritten
+                // The original text, not conStringCleaned, is written back, so the file is rewritten
                 // unchanged.
                 swControl.Write(conString);
                 swControl.Close();
