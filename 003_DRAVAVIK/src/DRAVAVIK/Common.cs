@@ -348,7 +348,7 @@ namespace DRAVAVIK
             }
             catch (System.ComponentModel.Win32Exception e)
             {
-                Console.WriteLine("ReadDevice Process " + e.Message.ToString());
+                Console.WriteLine("ReadDevice Process " + e.Message);
             }
 
             try
@@ -454,7 +454,6 @@ namespace DRAVAVIK
             }
             Thread.Sleep(800);
 
-            list = null;
             doc.Load("PELRAVELDevices.xml");
             list = doc.SelectNodes("/Root/Setting");
 
@@ -575,7 +574,7 @@ namespace DRAVAVIK
 
             catch (System.ComponentModel.Win32Exception e)
             {
-                Console.WriteLine("ReadDevice Process " + e.Message.ToString());
+                Console.WriteLine("ReadDevice Process " + e.Message);
             }
 
             try
