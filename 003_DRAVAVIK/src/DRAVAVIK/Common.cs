@@ -348,7 +348,7 @@ namespace DRAVAVIK
             }
             catch (System.ComponentModel.Win32Exception e)
             {
-                Console.WriteLine("ReadDevice Process " + e.Message.ToString());
+                Console.WriteLine("ReadDevice Process " + e.Message);
             }
 
             try
@@ -454,7 +454,6 @@ namespace DRAVAVIK
             }
             Thread.Sleep(800);
 
-            list = null;
             doc.Load("PELRAVELDevices.xml");
             list = doc.SelectNodes("/Root/Setting");
 
@@ -575,7 +574,7 @@ namespace DRAVAVIK
 
             catch (System.ComponentModel.Win32Exception e)
             {
-                Console.WriteLine("ReadDevice Process " + e.Message.ToString());
+                Console.WriteLine("ReadDevice Process " + e.Message);
             }
 
             try
@@ -656,13 +655,13 @@ namespace DRAVAVIK
 
             try
             {
-                string input = "[^\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF\\u4e00-\\u9fa5]";
+                string pattern = "[^\\x0D\\x20-\\xD7FF\\xE000-\\xFFFD\\x10000-x10FFFF\\u4e00-\\u9fa5]";
                 StreamReader srControl = new StreamReader(XMLPath);
                 string conString = srControl.ReadToEnd();
                 srControl.Close();
-                string conString2 = Regex.Replace(conString, input, "");
+                string conStringCleaned = Regex.Replace(conString, pattern, "");
                 StreamWriter swControl = new StreamWriter(XMLPath);
-                // The original text, not conString2, is written back, so the file is rewritten
+                // The original text, not conStringCleaned, is written back, so the file is rewritten
                 // unchanged.
                 swControl.Write(conString);
                 swControl.Close();
@@ -1355,31 +1354,31 @@ namespace DRAVAVIK
                 }
 
                 //get Work Path form registry
-                string iWorkPathReg = "";
+                string sWorkPathReg = "";
                 XmlNode xnWorkPathReg = item.SelectSingleNode("ItemPathReg");
                 if (xnWorkPathReg != null)
                 {
-                    iWorkPathReg = xnWorkPathReg.InnerText;
+                    sWorkPathReg = xnWorkPathReg.InnerText;
                 }
 
-                string iItemLink = "";
+                string sItemLink = "";
                 XmlNode xnLink = item.SelectSingleNode("ItemLink");
                 if (xnLink != null)
                 {
-                    iItemLink = xnLink.InnerText;
+                    sItemLink = xnLink.InnerText;
                 }
 
-                string iItemSetupItemPath = "";
+                string sItemSetupItemPath = "";
                 XmlNode xnSetupItemPath = item.SelectSingleNode("ItemSetupItemPath");
                 if (xnSetupItemPath != null)
                 {
-                    iItemSetupItemPath = xnSetupItemPath.InnerText;
+                    sItemSetupItemPath = xnSetupItemPath.InnerText;
                 }
 
                 xnLink = item.SelectSingleNode("ItemLink");
                 if (xnLink != null)
                 {
-                    iItemLink = xnLink.InnerText;
+                    sItemLink = xnLink.InnerText;
                 }
 
                 // Only this entry has a separate 64-bit installer path. It is selected through the
@@ -1391,7 +1390,7 @@ namespace DRAVAVIK
                         xnSetupItemPath = item.SelectSingleNode("ItemSetupItemPath_64");
                         if (xnSetupItemPath != null)
                         {
-                            iItemSetupItemPath = xnSetupItemPath.InnerText;
+                            sItemSetupItemPath = xnSetupItemPath.InnerText;
                         }
                     }
                 }
@@ -1417,12 +1416,12 @@ namespace DRAVAVIK
                 theMB.sDisplayName = Name;
                 theMB.sWorkPath = WorkPath;
                 // The fullwidth "；" in the catalogue is converted to a normal ";".
-                theMB.sWorkPathReg = iWorkPathReg.Replace("；", ";");
+                theMB.sWorkPathReg = sWorkPathReg.Replace("；", ";");
                 theMB.sType = Type;
                 theMB.iStatus = 0;
                 theMB.sItemLnkName = ItemLnkName;
-                theMB.sWebsiteDownload = iItemLink;
-                theMB.sSubItemSetupItem = iItemSetupItemPath;
+                theMB.sWebsiteDownload = sItemLink;
+                theMB.sSubItemSetupItem = sItemSetupItemPath;
                 // Only the exact, case-sensitive text "True" makes the entry visible.
                 theMB.bItemVisibility = ItemVisibility == ("True") ? true : false;
                 APList.Add(theMB);

@@ -84,90 +84,90 @@ namespace DRAVAVIK
                 }                
             }            
             // create and write 1 User setting item node to file.
-            XmlElement feeling = doc.CreateElement("Setting");            
-            feeling.SetAttribute("Type", "InitIndex");
+            XmlElement elSetting = doc.CreateElement("Setting");            
+            elSetting.SetAttribute("Type", "InitIndex");
             // Writing "" + Index converts the int to its decimal text, for example 3 becomes "3".
-            feeling.InnerText = "" + Index;
-            node.AppendChild(feeling);
+            elSetting.InnerText = "" + Index;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Visibile");
-            feeling.InnerText = "" + (Visibile);
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Visibile");
+            elSetting.InnerText = "" + (Visibile);
+            node.AppendChild(elSetting);
 
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_1");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_1");
             if (Setting_1)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }                  
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_2");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_2");
             if (Setting_2)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_3");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_3");
             if (Setting_3)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_4");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_4");
             if (Setting_4)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_5");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_5");
             if (Setting_5)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }            
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_6");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_6");
             if (Setting_6)
             {
-                feeling.InnerText = "1";
+                elSetting.InnerText = "1";
             }
             else
             {
-                feeling.InnerText = "0";
+                elSetting.InnerText = "0";
             }
-            node.AppendChild(feeling);
+            node.AppendChild(elSetting);
 
             
             //write xml file to path from virable path direction.                                                
@@ -191,7 +191,6 @@ namespace DRAVAVIK
             Root_Nodelist = doc.SelectNodes("/Root/Setting");
             foreach (XmlNode xn in Root_Nodelist)
             {
-                attrs = null;
                 attrs = xn.Attributes;
                 sType = attrs["Type"].Value;
                 if (sType == sGetSetting)
@@ -239,77 +238,77 @@ namespace DRAVAVIK
         }     
         /// <summary>
         /// Deletes every file in the Image folder under the current directory unless the file is on
-        /// the fixed keep list below or is claimed by the utilities list. Can_Delete set to true
-        /// means the file is kept, not deleted; it is reset to false for each file.
+        /// the fixed keep list below or is claimed by the utilities list. Keep_File set to true
+        /// means the file is kept; it is reset to false for each file.
         /// </summary>
         public void Delete_unUse_Png(int iVisibile)
         {
-            String sTemp=null;
+            String sImageName=null;
             MoveBall MB;
-            Boolean Can_Delete = false;
+            Boolean Keep_File = false;
             string sDirectory = Directory.GetCurrentDirectory()+"\\Image\\";
-            string sContain = null;
-            string[] sAllHashCode = Directory.GetFiles(sDirectory);
+            string sFileName = null;
+            string[] sAllFiles = Directory.GetFiles(sDirectory);
             
             Common _Common = new Common();
-            ArrayList Array = _Common.GetAPListByXML("APList.xml");
-            for (int x = 0; x < sAllHashCode.Length; x++)
+            ArrayList APList = _Common.GetAPListByXML("APList.xml");
+            for (int x = 0; x < sAllFiles.Length; x++)
             {
-                Can_Delete = false;
-                sContain = Path.GetFileName(sAllHashCode[x]);
+                Keep_File = false;
+                sFileName = Path.GetFileName(sAllFiles[x]);
                 // Interface images in these branches are always kept, whatever the utilities list
                 // says.
-                if (sContain == "About.png")
+                if (sFileName == "About.png")
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "backup.png") || (sContain == "Exit.png") || (sContain == "Information_BG.png"))
+                else if ((sFileName == "backup.png") || (sFileName == "Exit.png") || (sFileName == "Information_BG.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "LineBG.png") || (sContain == "PELRAVEL.png") || (sContain == "PELRAVEL_(overdown).png"))
+                else if ((sFileName == "LineBG.png") || (sFileName == "PELRAVEL.png") || (sFileName == "PELRAVEL_(overdown).png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "Remove(Over).png") || (sContain == "Information_BG.png") || (sContain == "Remove.png") || (sContain == "sharefolder.png"))
+                else if ((sFileName == "Remove(Over).png") || (sFileName == "Information_BG.png") || (sFileName == "Remove.png") || (sFileName == "sharefolder.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "SplashtopConnect.png") || (sContain == "Status_BG.png") || (sContain == "unknown.png"))
+                else if ((sFileName == "SplashtopConnect.png") || (sFileName == "Status_BG.png") || (sFileName == "unknown.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if ((sContain == "Waiting.png") || (sContain == "BIOSCodeUnlockedTechnology.png") || (sContain == "rollover.png"))
+                else if ((sFileName == "Waiting.png") || (sFileName == "BIOSCodeUnlockedTechnology.png") || (sFileName == "rollover.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
-                else if (sContain == ("Remote button.png"))
+                else if (sFileName == ("Remote button.png"))
                 {
-                    Can_Delete = false;
+                    Keep_File = false;
                     continue;
                 }
                 else
                 {
                     // The ControlCenterII image is matched as if it were named ControlCenter.png,
                     // so it shares that utility's entry.
-                    if (sContain == "ControlCenterII.png")
+                    if (sFileName == "ControlCenterII.png")
                     {
-                        sContain = "ControlCenter.png";
+                        sFileName = "ControlCenter.png";
                     }
-                    for (int y = 0; y < Array.Count; y++)
+                    for (int y = 0; y < APList.Count; y++)
                     {
-                        MB = (MoveBall)Array[y];
+                        MB = (MoveBall)APList[y];
                         // Once any listed utility is visible, the file is kept. The loop goes on,
                         // but nothing later sets the flag back.
                         if (MB.bItemVisibility == true)
                         {
-                            Can_Delete = true;
+                            Keep_File = true;
                             continue;
                         }
                         else
@@ -317,18 +316,18 @@ namespace DRAVAVIK
                             // Builds the expected image name from the display name with spaces,
                             // hyphens and dots removed. For example, "Smart Tool 2.0" becomes
                             // "SmartTool20.png". The match ignores case.
-                            sTemp = MB.sDisplayName.Replace(" ", "").Replace("-", "").Replace(".", "") + ".png";                            
-                            if ((sTemp == sContain) || (sTemp.ToUpper() == sContain.ToUpper()))
+                            sImageName = MB.sDisplayName.Replace(" ", "").Replace("-", "").Replace(".", "") + ".png";                            
+                            if ((sImageName == sFileName) || (sImageName.ToUpper() == sFileName.ToUpper()))
                             {
-                                Can_Delete = true;
+                                Keep_File = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (!Can_Delete)
+                if (!Keep_File)
                 {
-                    File.Delete(sAllHashCode[x]);
+                    File.Delete(sAllFiles[x]);
                 }                
             }
         }
@@ -352,7 +351,6 @@ namespace DRAVAVIK
             // FindResource throws if a key is absent, and the cast throws if a resource is not of
             // the expected type, so every key listed here must be defined.
             InitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
-            InitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
             Visibility = (int)Application.Current.MainWindow.FindResource("iVisibile");
             bSetting_1 = (bool)Application.Current.MainWindow.FindResource("bSetting_1");
             bSetting_2 = (bool)Application.Current.MainWindow.FindResource("bSetting_2");
@@ -362,47 +360,46 @@ namespace DRAVAVIK
             bSetting_6 = (bool)Application.Current.MainWindow.FindResource("bSetting_6");
 
             // create and write 1 User setting item node to file.
-            XmlElement feeling = doc.CreateElement("Setting");
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "InitIndex");
-            feeling.InnerText = "" + InitIndex;
-            node.AppendChild(feeling);
+            XmlElement elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "InitIndex");
+            elSetting.InnerText = "" + InitIndex;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Visibile");
-            feeling.InnerText = "" + Visibility;
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Visibile");
+            elSetting.InnerText = "" + Visibility;
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_1");
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_1");
             // Booleans are stored as "1" or "0", the form Read_Setting parses back.
-            feeling.InnerText = (bSetting_1) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting.InnerText = (bSetting_1) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_2");
-            feeling.InnerText = (bSetting_2) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_2");
+            elSetting.InnerText = (bSetting_2) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_3");
-            feeling.InnerText = (bSetting_3) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_3");
+            elSetting.InnerText = (bSetting_3) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_4");
-            feeling.InnerText = (bSetting_4) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_4");
+            elSetting.InnerText = (bSetting_4) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_5");
-            feeling.InnerText = (bSetting_5) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_5");
+            elSetting.InnerText = (bSetting_5) ? "1" : "0";
+            node.AppendChild(elSetting);
 
-            feeling = doc.CreateElement("Setting");
-            feeling.SetAttribute("Type", "Setting_6");
-            feeling.InnerText = (bSetting_6) ? "1" : "0";
-            node.AppendChild(feeling);
+            elSetting = doc.CreateElement("Setting");
+            elSetting.SetAttribute("Type", "Setting_6");
+            elSetting.InnerText = (bSetting_6) ? "1" : "0";
+            node.AppendChild(elSetting);
             //write xml file to path from virable path direction.                                                
             doc.Save(AppDomain.CurrentDomain.BaseDirectory + "//Setting_Save.xml");
         }
@@ -505,19 +502,19 @@ namespace DRAVAVIK
                     }
                 }                
             }
-            foreach (MoveBall MBTemp3 in ScanDeviceList)
+            foreach (MoveBall MBScanned in ScanDeviceList)
             {
                 // Scanned items with an empty type and an empty download link are never added.
-                if (MBTemp3.sType == "" && MBTemp3.sWebsiteDownload == "")
+                if (MBScanned.sType == "" && MBScanned.sWebsiteDownload == "")
                 {
                     continue;
                 }
-                foreach (MoveBall MBTemp2 in MoveBalls)
+                foreach (MoveBall MBExisting in MoveBalls)
                 {
 
                     // Names are compared in their stripped form, with spaces, hyphens and dots
                     // removed, as built in MoveBall_Add_ScanDevice.
-                    if (MBTemp3.sName == MBTemp2.sName)
+                    if (MBScanned.sName == MBExisting.sName)
                     {
                         Setup = true;
                         break;
@@ -531,9 +528,9 @@ namespace DRAVAVIK
                 // so the first scanned item is added.
                 if (Setup == false)
                 {
-                    if ((((MBTemp3.sType == "") && (MBTemp3.sWebsiteDownload == "")) == false))
+                    if ((((MBScanned.sType == "") && (MBScanned.sWebsiteDownload == "")) == false))
                     {
-                        MoveBalls.Add(MBTemp3);
+                        MoveBalls.Add(MBScanned);
                     }                    
                 }
             }            
