@@ -1241,18 +1241,18 @@ namespace DRAVAVIK
             Comm.ReadDevice();
             Comm.ReadDevice();
             #region "(V)  Modify install XML for Intel 8 chipset & AMD Chipset "
-            string iChipset = "", iNorth = "";
+            string sChipset = "", sNorth = "";
             Class_INI INI = new Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
-            iChipset = INI.IniReadValue("CC", "Chipset");
-            iNorth = INI.IniReadValue("CC", "NBChip");// North scan chipset get
+            sChipset = INI.IniReadValue("CC", "Chipset");
+            sNorth = INI.IniReadValue("CC", "NBChip");// North scan chipset get
             // This step runs only when the Chipset value is not "NA". Intel picks
             // Install_INTEL_8.xml only when NBChip is "8"; AMD picks Install_AMD.xml. The chosen
             // file replaces Install.xml.
-            if (iChipset.ToUpper() != "NA")
+            if (sChipset.ToUpper() != "NA")
             {
-                if (iChipset.ToUpper() == "INTEL")
+                if (sChipset.ToUpper() == "INTEL")
                 {
-                    if (iNorth == "8")
+                    if (sNorth == "8")
                     {
                         if (File.Exists(Environment.CurrentDirectory + "\\Install_INTEL_8.xml"))
                         {
@@ -1262,7 +1262,7 @@ namespace DRAVAVIK
                         }
                     }
                 }
-                else if (iChipset.ToUpper() == "AMD")
+                else if (sChipset.ToUpper() == "AMD")
                 {
                     if (File.Exists(Environment.CurrentDirectory + "\\Install_AMD.xml"))
                     {
@@ -1388,15 +1388,15 @@ namespace DRAVAVIK
             }
             else
             {
-                int screenWidth, screenHeight;
+                int screenLeft, screenRight;
 
                 System.Drawing.Rectangle WorkingArea = System.Windows.Forms.SystemInformation.WorkingArea;
-                screenWidth = WorkingArea.Left;
-                screenHeight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
-                // screenWidth holds the working area's Left and screenHeight its Right, so this
+                screenLeft = WorkingArea.Left;
+                screenRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
+                // screenLeft holds the working area's Left and screenRight its Right, so this
                 // centres a 754-wide window. Example: Left 0 and Right 1920 give (1920 - 0 - 754)
                 // / 2 = 583.
-                Left = (screenHeight - screenWidth - 754) / 2;
+                Left = (screenRight - screenLeft - 754) / 2;
 
             }
         }
