@@ -914,11 +914,11 @@ namespace DRAVAVIK
         #region Page Button Event
         private void imgItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
 
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
                 // stackPanel_Select.Tag "0" means the list is closed and "1" that it is open. The
                 // list, its background and the highlight are always shown and hidden together.
                 if (stackPanel_Select.Tag.ToString() == "0")
@@ -939,28 +939,28 @@ namespace DRAVAVIK
         }
         private void imgItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
             }
         }
 
         private void imgItem_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
             }
         }
 
         private void imgItem_MouseEnter(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
             }
 
         }
@@ -1067,8 +1067,8 @@ namespace DRAVAVIK
         #region DeivceScan
         private void Image_Device_Check_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image gd = sender as System.Windows.Controls.Image;
-            gd.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
         }
 
         private void Image_Device_Check_MouseEnter(object sender, MouseEventArgs e)
@@ -1404,23 +1404,23 @@ namespace DRAVAVIK
 
         private void Image_SelectSyncModeButton_MouseEnter(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
         }
         private void Image_SelectSyncModeButton_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
         }
         private void Image_SelectSyncModeButton_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
         }
         private void Image_SelectSyncModeButton_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
 
             ShowHideSyncMenu();
         }
