@@ -1536,16 +1536,16 @@ namespace DRAVAVIK
             System.Windows.Controls.Label TempLabel = sender as System.Windows.Controls.Label;
             // Tag must hold "1", "2" or "3". int.Parse throws on anything else.
             iSyncOption = int.Parse(TempLabel.Tag as string);
-            System.Windows.Controls.Label TempLabel2;
-            foreach (Object obj in Switcher.Children)
+            System.Windows.Controls.Label ChildLabel;
+            foreach (Object child in Switcher.Children)
             {
-                if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                if (child.GetType().ToString() == "System.Windows.Controls.Label")
                 {
-                    TempLabel2 = obj as System.Windows.Controls.Label;
+                    ChildLabel = child as System.Windows.Controls.Label;
                     // The visible selector label is found by name among the canvas children and
                     // shows the chosen option's text.
-                    if (TempLabel2.Name == "Label_SelectSyncMode")
-                        TempLabel2.Content = TempLabel.Content;
+                    if (ChildLabel.Name == "Label_SelectSyncMode")
+                        ChildLabel.Content = TempLabel.Content;
                 }
             }
             // Picking an option always closes the menu through the same toggle.
