@@ -993,7 +993,7 @@ namespace DRAVAVIK
                 labSelectCloud.Content = TempLabel.Content.ToString();
                 // The number after "labCloudselect" in the label's name is the cloud index. If
                 // parsing fails, TryParse leaves index at 0.
-                Int32.TryParse(TempLabel.Name.ToString().Replace("labCloudselect", ""), out index);
+                Int32.TryParse(TempLabel.Name.Replace("labCloudselect", ""), out index);
                 strpath = MulitCloud.Get_DefaultFolder_Path(index);
 
                 // If the cloud's default folder does not exist, the path is cleared rather than
@@ -1052,7 +1052,7 @@ namespace DRAVAVIK
             }
             else if (TempLabel.Name.IndexOf("labCloudselect") > -1)
             {
-                Int32.TryParse(TempLabel.Name.ToString().Replace("labCloudselect", ""), out index);
+                Int32.TryParse(TempLabel.Name.Replace("labCloudselect", ""), out index);
                 // Rows are 18 high from top 112, which matches where the list opens at DPI 1.
                 // Example: index 2 moves the highlight to 148.
                 Canvas.SetTop(this.rectBG, 112 + 18 * index);
