@@ -318,8 +318,7 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, 38 / DPI);
                 Canvas.SetTop(TempLabel, 125 - 3 / DPI);
 
-                System.Windows.Controls.Image not_popup = null;
-                not_popup = new Image();
+                System.Windows.Controls.Image not_popup = new Image();
                 not_popup.Width = 96;
                 not_popup.Height = 25;
                 not_popup.Name = "imgselect";
@@ -589,7 +588,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap);
             }
-            Switch = null;
             Switch = new SwitchOnOff("1", bSetting_2);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -627,7 +625,6 @@ namespace DRAVAVIK
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 2);
             }
 
-            Switch = null;
             Switch = new SwitchOnOff("2", bSetting_3);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -665,7 +662,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 3);
             }
-            Switch = null;
             Switch = new SwitchOnOff("3", bSetting_4);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -702,7 +698,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 4);
             }
-            Switch = null;
             Switch = new SwitchOnOff("4", bSetting_5);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -1563,10 +1558,9 @@ namespace DRAVAVIK
             // Rectangle_Block is made visible as the modal box opens.
             Rectangle_Block.Visibility = System.Windows.Visibility.Visible;
             string strIP = "";
-            System.Net.IPHostEntry Host = new System.Net.IPHostEntry();
             // Every local address goes on its own "IP : " line. The list follows whatever order
             // the resolver returns.
-            Host = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
+            System.Net.IPHostEntry Host = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
             for (int i = 0; i < Host.AddressList.Length; i++)
             {
                 if (i > 0)
