@@ -1553,8 +1553,7 @@ namespace DRAVAVIK
         #region RemoteControlInfo
         private void RemoteControlInfo_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(default).png"));
-            RemoteControlInfo.Source = TempImgSource;
+            RemoteControlInfo.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(default).png"));
             // Rectangle_Block is made visible as the modal box opens.
             Rectangle_Block.Visibility = System.Windows.Visibility.Visible;
             string strIP = "";
@@ -1594,8 +1593,7 @@ namespace DRAVAVIK
         }
         private void RemoteControlInfo_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(down).png"));
-            RemoteControlInfo.Source = TempImgSource;
+            RemoteControlInfo.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(down).png"));
         }
         #endregion
         public void Setting_Close()
@@ -1611,16 +1609,14 @@ namespace DRAVAVIK
             // its pressed look.
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(over).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(over).png"));
             }
         }
         private void Button_PELRAVELUtility_MouseLeave(object sender, MouseEventArgs e)
         {
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
             }
         }
         private void Button_PELRAVELUtility_MouseDown(object sender, MouseButtonEventArgs e)
@@ -1644,24 +1640,21 @@ namespace DRAVAVIK
         {
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
             }
         }
         private void Button_OtherUtility_MouseEnter(object sender, MouseEventArgs e)
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(over).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(over).png"));
             }
         }
         private void Button_OtherUtility_MouseLeave(object sender, MouseEventArgs e)
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
             }
         }
         private void Button_OtherUtility_MouseDown(object sender, MouseButtonEventArgs e)
@@ -1685,8 +1678,7 @@ namespace DRAVAVIK
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
             }
         }
 
@@ -1829,14 +1821,12 @@ namespace DRAVAVIK
                     // exactly when it sits among the first iVisibile entries.
                     if (i < iVisibile)
                     {
-                        ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
-                        TempImage.Source = TempImgSource;
+                        TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
                         TempImage.Tag = "1";
                     }
                     else
                     {
-                        ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
-                        TempImage.Source = TempImgSource;
+                        TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
                         TempImage.Tag = "0";
                     }
                     TempImage.MouseUp += new MouseButtonEventHandler(TempImage_MouseUp);
@@ -1998,7 +1988,6 @@ namespace DRAVAVIK
             if (TempImage.Tag as string == "0")
             {
                 #region Add
-                ImageSource TempImgSource;
                 int iMoveBallStart = -1;
                 int iMoveBallEnd = -1;
                 // Adding a ball moves it by adjacent swaps into the slot just after the shown
@@ -2031,8 +2020,7 @@ namespace DRAVAVIK
                     MoveBalls[i] = (MoveBall)MoveBalls[i - 1];
                     MoveBalls[i - 1] = TempSwitchBall;
                 }
-                TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
-                TempImage.Source = TempImgSource;
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
                 TempImage.Tag = "1";
                 // iShowCount is capped at 8. iVisibile has no cap and always grows by one per add.
                 if (iShowCount < 8)
@@ -2059,8 +2047,7 @@ namespace DRAVAVIK
                     MoveBalls[i] = (MoveBall)MoveBalls[i + 1];
                     MoveBalls[i + 1] = TempSwitchBall;
                 }
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
-                TempImage.Source = TempImgSource;
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
                 TempImage.Tag = "0";
                 iVisibile--;
                 // Below 8 visible balls, the shown count follows the visible count. At 8 or more
