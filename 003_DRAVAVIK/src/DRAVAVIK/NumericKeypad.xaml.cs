@@ -32,8 +32,7 @@ namespace DRAVAVIK
             TextBG.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Left;
             TextBG.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
             BrushConverter converter = new BrushConverter();
-            Brush brush = (Brush)converter.ConvertFrom("#01FFFF");
-            TextBG.Foreground = brush;
+            TextBG.Foreground = (Brush)converter.ConvertFrom("#01FFFF");
         }
         /// <summary>
         /// sInput is shown and edited as it is, with no parsing.
@@ -49,8 +48,7 @@ namespace DRAVAVIK
             TextBG.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Left;
             TextBG.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
             BrushConverter converter = new BrushConverter();
-            Brush brush = (Brush)converter.ConvertFrom("#01FFFF");
-            TextBG.Foreground = brush;
+            TextBG.Foreground = (Brush)converter.ConvertFrom("#01FFFF");
         }
 
 
