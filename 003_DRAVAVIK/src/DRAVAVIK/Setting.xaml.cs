@@ -318,8 +318,7 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, 38 / DPI);
                 Canvas.SetTop(TempLabel, 125 - 3 / DPI);
 
-                System.Windows.Controls.Image not_popup = null;
-                not_popup = new Image();
+                System.Windows.Controls.Image not_popup = new Image();
                 not_popup.Width = 96;
                 not_popup.Height = 25;
                 not_popup.Name = "imgselect";
@@ -589,7 +588,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap);
             }
-            Switch = null;
             Switch = new SwitchOnOff("1", bSetting_2);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -627,7 +625,6 @@ namespace DRAVAVIK
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 2);
             }
 
-            Switch = null;
             Switch = new SwitchOnOff("2", bSetting_3);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -665,7 +662,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 3);
             }
-            Switch = null;
             Switch = new SwitchOnOff("3", bSetting_4);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -702,7 +698,6 @@ namespace DRAVAVIK
                 Canvas.SetLeft(TempLabel, LeftMargin / DPI);
                 Canvas.SetTop(TempLabel, 179 + iHeightGap * 4);
             }
-            Switch = null;
             Switch = new SwitchOnOff("4", bSetting_5);
             this.Switcher.Children.Add(Switch);
             if (!bISRemote)
@@ -914,11 +909,11 @@ namespace DRAVAVIK
         #region Page Button Event
         private void imgItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
 
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
                 // stackPanel_Select.Tag "0" means the list is closed and "1" that it is open. The
                 // list, its background and the highlight are always shown and hidden together.
                 if (stackPanel_Select.Tag.ToString() == "0")
@@ -939,28 +934,28 @@ namespace DRAVAVIK
         }
         private void imgItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
             }
         }
 
         private void imgItem_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
             }
         }
 
         private void imgItem_MouseEnter(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            if (TempLabel.Name == "imgMuiltCloudarrow")
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            if (TempImage.Name == "imgMuiltCloudarrow")
             {
-                TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
             }
 
         }
@@ -993,7 +988,7 @@ namespace DRAVAVIK
                 labSelectCloud.Content = TempLabel.Content.ToString();
                 // The number after "labCloudselect" in the label's name is the cloud index. If
                 // parsing fails, TryParse leaves index at 0.
-                Int32.TryParse(TempLabel.Name.ToString().Replace("labCloudselect", ""), out index);
+                Int32.TryParse(TempLabel.Name.Replace("labCloudselect", ""), out index);
                 strpath = MulitCloud.Get_DefaultFolder_Path(index);
 
                 // If the cloud's default folder does not exist, the path is cleared rather than
@@ -1052,7 +1047,7 @@ namespace DRAVAVIK
             }
             else if (TempLabel.Name.IndexOf("labCloudselect") > -1)
             {
-                Int32.TryParse(TempLabel.Name.ToString().Replace("labCloudselect", ""), out index);
+                Int32.TryParse(TempLabel.Name.Replace("labCloudselect", ""), out index);
                 // Rows are 18 high from top 112, which matches where the list opens at DPI 1.
                 // Example: index 2 moves the highlight to 148.
                 Canvas.SetTop(this.rectBG, 112 + 18 * index);
@@ -1067,8 +1062,8 @@ namespace DRAVAVIK
         #region DeivceScan
         private void Image_Device_Check_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image gd = sender as System.Windows.Controls.Image;
-            gd.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\DeviceScan_(default).png"));
         }
 
         private void Image_Device_Check_MouseEnter(object sender, MouseEventArgs e)
@@ -1241,18 +1236,18 @@ namespace DRAVAVIK
             Comm.ReadDevice();
             Comm.ReadDevice();
             #region "(V)  Modify install XML for Intel 8 chipset & AMD Chipset "
-            string iChipset = "", iNorth = "";
+            string sChipset = "", sNorth = "";
             Class_INI INI = new Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
-            iChipset = INI.IniReadValue("CC", "Chipset");
-            iNorth = INI.IniReadValue("CC", "NBChip");// North scan chipset get
+            sChipset = INI.IniReadValue("CC", "Chipset");
+            sNorth = INI.IniReadValue("CC", "NBChip");// North scan chipset get
             // This step runs only when the Chipset value is not "NA". Intel picks
             // Install_INTEL_8.xml only when NBChip is "8"; AMD picks Install_AMD.xml. The chosen
             // file replaces Install.xml.
-            if (iChipset.ToUpper() != "NA")
+            if (sChipset.ToUpper() != "NA")
             {
-                if (iChipset.ToUpper() == "INTEL")
+                if (sChipset.ToUpper() == "INTEL")
                 {
-                    if (iNorth == "8")
+                    if (sNorth == "8")
                     {
                         if (File.Exists(Environment.CurrentDirectory + "\\Install_INTEL_8.xml"))
                         {
@@ -1262,7 +1257,7 @@ namespace DRAVAVIK
                         }
                     }
                 }
-                else if (iChipset.ToUpper() == "AMD")
+                else if (sChipset.ToUpper() == "AMD")
                 {
                     if (File.Exists(Environment.CurrentDirectory + "\\Install_AMD.xml"))
                     {
@@ -1388,15 +1383,15 @@ namespace DRAVAVIK
             }
             else
             {
-                int screenWidth, screenHeight;
+                int screenLeft, screenRight;
 
                 System.Drawing.Rectangle WorkingArea = System.Windows.Forms.SystemInformation.WorkingArea;
-                screenWidth = WorkingArea.Left;
-                screenHeight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
-                // screenWidth holds the working area's Left and screenHeight its Right, so this
+                screenLeft = WorkingArea.Left;
+                screenRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
+                // screenLeft holds the working area's Left and screenRight its Right, so this
                 // centres a 754-wide window. Example: Left 0 and Right 1920 give (1920 - 0 - 754)
                 // / 2 = 583.
-                Left = (screenHeight - screenWidth - 754) / 2;
+                Left = (screenRight - screenLeft - 754) / 2;
 
             }
         }
@@ -1404,23 +1399,23 @@ namespace DRAVAVIK
 
         private void Image_SelectSyncModeButton_MouseEnter(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(over).png"));
         }
         private void Image_SelectSyncModeButton_MouseLeave(object sender, MouseEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
         }
         private void Image_SelectSyncModeButton_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(down).png"));
         }
         private void Image_SelectSyncModeButton_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
-            System.Windows.Controls.Image TempLabel = sender as System.Windows.Controls.Image;
-            TempLabel.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
+            System.Windows.Controls.Image TempImage = sender as System.Windows.Controls.Image;
+            TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\slidbox_arrow_(default).png"));
 
             ShowHideSyncMenu();
         }
@@ -1536,16 +1531,16 @@ namespace DRAVAVIK
             System.Windows.Controls.Label TempLabel = sender as System.Windows.Controls.Label;
             // Tag must hold "1", "2" or "3". int.Parse throws on anything else.
             iSyncOption = int.Parse(TempLabel.Tag as string);
-            System.Windows.Controls.Label TempLabel2;
-            foreach (Object obj in Switcher.Children)
+            System.Windows.Controls.Label ChildLabel;
+            foreach (Object child in Switcher.Children)
             {
-                if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                if (child.GetType().ToString() == "System.Windows.Controls.Label")
                 {
-                    TempLabel2 = obj as System.Windows.Controls.Label;
+                    ChildLabel = child as System.Windows.Controls.Label;
                     // The visible selector label is found by name among the canvas children and
                     // shows the chosen option's text.
-                    if (TempLabel2.Name == "Label_SelectSyncMode")
-                        TempLabel2.Content = TempLabel.Content;
+                    if (ChildLabel.Name == "Label_SelectSyncMode")
+                        ChildLabel.Content = TempLabel.Content;
                 }
             }
             // Picking an option always closes the menu through the same toggle.
@@ -1558,15 +1553,13 @@ namespace DRAVAVIK
         #region RemoteControlInfo
         private void RemoteControlInfo_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(default).png"));
-            RemoteControlInfo.Source = TempImgSource;
+            RemoteControlInfo.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(default).png"));
             // Rectangle_Block is made visible as the modal box opens.
             Rectangle_Block.Visibility = System.Windows.Visibility.Visible;
             string strIP = "";
-            System.Net.IPHostEntry Host = new System.Net.IPHostEntry();
             // Every local address goes on its own "IP : " line. The list follows whatever order
             // the resolver returns.
-            Host = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
+            System.Net.IPHostEntry Host = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName());
             for (int i = 0; i < Host.AddressList.Length; i++)
             {
                 if (i > 0)
@@ -1600,8 +1593,7 @@ namespace DRAVAVIK
         }
         private void RemoteControlInfo_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(down).png"));
-            RemoteControlInfo.Source = TempImgSource;
+            RemoteControlInfo.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\RemoteInfo_(down).png"));
         }
         #endregion
         public void Setting_Close()
@@ -1617,16 +1609,14 @@ namespace DRAVAVIK
             // its pressed look.
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(over).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(over).png"));
             }
         }
         private void Button_PELRAVELUtility_MouseLeave(object sender, MouseEventArgs e)
         {
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
             }
         }
         private void Button_PELRAVELUtility_MouseDown(object sender, MouseButtonEventArgs e)
@@ -1650,24 +1640,21 @@ namespace DRAVAVIK
         {
             if (Button_PELRAVELUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
-                Button_PELRAVELUtility.Source = TempImgSource;
+                Button_PELRAVELUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\PELRAVELUtilities_(default).png"));
             }
         }
         private void Button_OtherUtility_MouseEnter(object sender, MouseEventArgs e)
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(over).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(over).png"));
             }
         }
         private void Button_OtherUtility_MouseLeave(object sender, MouseEventArgs e)
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
             }
         }
         private void Button_OtherUtility_MouseDown(object sender, MouseButtonEventArgs e)
@@ -1691,8 +1678,7 @@ namespace DRAVAVIK
         {
             if (Button_OtherUtility.Tag as string != "1")
             {
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
-                Button_OtherUtility.Source = TempImgSource;
+                Button_OtherUtility.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\OtherUtilities_(default).png"));
             }
         }
 
@@ -1835,14 +1821,12 @@ namespace DRAVAVIK
                     // exactly when it sits among the first iVisibile entries.
                     if (i < iVisibile)
                     {
-                        ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
-                        TempImage.Source = TempImgSource;
+                        TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
                         TempImage.Tag = "1";
                     }
                     else
                     {
-                        ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
-                        TempImage.Source = TempImgSource;
+                        TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
                         TempImage.Tag = "0";
                     }
                     TempImage.MouseUp += new MouseButtonEventHandler(TempImage_MouseUp);
@@ -2004,7 +1988,6 @@ namespace DRAVAVIK
             if (TempImage.Tag as string == "0")
             {
                 #region Add
-                ImageSource TempImgSource;
                 int iMoveBallStart = -1;
                 int iMoveBallEnd = -1;
                 // Adding a ball moves it by adjacent swaps into the slot just after the shown
@@ -2037,8 +2020,7 @@ namespace DRAVAVIK
                     MoveBalls[i] = (MoveBall)MoveBalls[i - 1];
                     MoveBalls[i - 1] = TempSwitchBall;
                 }
-                TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
-                TempImage.Source = TempImgSource;
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png"));
                 TempImage.Tag = "1";
                 // iShowCount is capped at 8. iVisibile has no cap and always grows by one per add.
                 if (iShowCount < 8)
@@ -2065,8 +2047,7 @@ namespace DRAVAVIK
                     MoveBalls[i] = (MoveBall)MoveBalls[i + 1];
                     MoveBalls[i + 1] = TempSwitchBall;
                 }
-                ImageSource TempImgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
-                TempImage.Source = TempImgSource;
+                TempImage.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png"));
                 TempImage.Tag = "0";
                 iVisibile--;
                 // Below 8 visible balls, the shown count follows the visible count. At 8 or more
