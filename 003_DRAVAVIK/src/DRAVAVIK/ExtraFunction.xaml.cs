@@ -135,8 +135,7 @@ namespace DRAVAVIK
             // 設定離開按鈕
             Button_Close.Width = 42;
             Button_Close.Height = 43;
-            ImageSource imgBattery_Close = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
-            Button_Close.Source = imgBattery_Close;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
             Button_Close.MouseEnter += new System.Windows.Input.MouseEventHandler(Button_Close_MouseEnter);
             Button_Close.MouseLeave += new System.Windows.Input.MouseEventHandler(Button_Close_MouseLeave);
@@ -807,15 +806,13 @@ namespace DRAVAVIK
 
             if (imageTemp.Tag as string == "0")
             {
-                ImageSource imgTempImage = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png", UriKind.Absolute));
-                imageTemp.Source = imgTempImage;
+                imageTemp.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png", UriKind.Absolute));
                 imageTemp.Tag = "1";
                 SelectedItemName += imageTemp.Name;
             }
             else
             {
-                ImageSource imgTempImage = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png", UriKind.Absolute));
-                imageTemp.Source = imgTempImage;
+                imageTemp.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png", UriKind.Absolute));
                 imageTemp.Tag = "0";
                 SelectedItemName = SelectedItemName.Replace(imageTemp.Name, "");
             }
@@ -844,27 +841,23 @@ namespace DRAVAVIK
 
         private void ListButton_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(down).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(down).png", UriKind.Absolute));
         }
 
         private void ListButton_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
             ListButton_OpenClose();
         }
 
         private void ListButton_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(over).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(over).png", UriKind.Absolute));
         }
 
         private void ListButton_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
         }
 
         private void Item_MouseDown(object sender, MouseButtonEventArgs e)
@@ -963,15 +956,13 @@ namespace DRAVAVIK
 
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down).png", UriKind.Absolute));
 
         }
 
         private void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
 
             System.Windows.Shapes.Rectangle rectangle1 = (System.Windows.Shapes.Rectangle)Application.Current.MainWindow.FindResource("rectangle1");
             System.Windows.Shapes.Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)Application.Current.MainWindow.FindResource("rectangle2");
@@ -995,20 +986,17 @@ namespace DRAVAVIK
 
         private void Button_Close_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
         }
 
         private void Button_Close_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_1_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(down).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1306,20 +1294,17 @@ namespace DRAVAVIK
 
         private void EFButton_1_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_1_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_2_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(down).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1384,20 +1369,17 @@ namespace DRAVAVIK
 
         private void EFButton_2_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_2_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_3_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(down).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1812,14 +1794,12 @@ namespace DRAVAVIK
 
         private void EFButton_3_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_3_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
         }
     }
 }
