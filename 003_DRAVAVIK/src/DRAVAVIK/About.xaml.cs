@@ -80,8 +80,7 @@ namespace DRAVAVIK
 
         private void About_Init()
         {
-            ImageBrush ibrush = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/Image\\" + "Information_BG.png")));
-            Information.Background = ibrush;
+            Information.Background = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/Image\\" + "Information_BG.png")));
 
             ClassMouseOver Classbtmover = new ClassMouseOver();
             // Sizes and positions are written for a DPI value of 1 and divided by it. With DPI
@@ -92,9 +91,8 @@ namespace DRAVAVIK
 
             Button_Close.Width = 42 / DPI;
             Button_Close.Height = 43 / DPI;
-            ImageSource img_close = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
 
-            Button_Close.Source = img_close;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
             Button_Close.MouseEnter += new System.Windows.Input.MouseEventHandler(Button_Close_MouseEnter);
             Button_Close.MouseLeave += new System.Windows.Input.MouseEventHandler(Button_Close_MouseLeave);
@@ -216,8 +214,7 @@ namespace DRAVAVIK
         /// </summary>
         private void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
             ContextMenuStrip ms_Context = (ContextMenuStrip)System.Windows.Application.Current.MainWindow.FindResource("m_contextMenu");
             // Same range that About_Init disabled. If either bound changes, change both, or items
             // stay greyed after the window closes.
@@ -231,19 +228,16 @@ namespace DRAVAVIK
         }
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down)" + ".png"));
             // The pressed image stays until the pointer leaves or the button is released.
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down)" + ".png"));
         }
         private void Button_Close_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
         }
         private void Button_Close_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over)" + ".png"));
         }
 
         #endregion
