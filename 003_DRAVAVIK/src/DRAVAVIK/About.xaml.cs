@@ -106,20 +106,20 @@ namespace DRAVAVIK
             // The version reads as Major.Minor.Build with the build padded to three digits. For
             // example, 2.1.7 shows as "2.1.007", 2.1.45 as "2.1.045" and 2.1.123 as "2.1.123". A
             // build of 1000 or more is shown unpadded.
-            string s = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Major.ToString();            
-            s = s + "." + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Minor + ".";            
+            string sVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Major.ToString();            
+            sVersion = sVersion + "." + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Minor + ".";            
             if (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build < 100)
             {
-                s = s + "0";
+                sVersion = sVersion + "0";
             }
             if (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build < 10)
             {
-                s = s + "0";
+                sVersion = sVersion + "0";
             }
-            s = s + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
+            sVersion = sVersion + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
 
             System.Windows.Controls.Label Label_DravaVik = new System.Windows.Controls.Label();
-            Label_DravaVik.Content = s;
+            Label_DravaVik.Content = sVersion;
             Label_DravaVik.Height = 30/DPI;
             Label_DravaVik.Width  = 98/DPI;            
             Label_DravaVik.Foreground = System.Windows.Media.Brushes.White;
