@@ -203,7 +203,7 @@ namespace DRAVAVIK
             }
             catch (Exception exc)
             {
-                System.Console.WriteLine("About Webside_MouseDown ex : " + exc.Message.ToString());
+                System.Console.WriteLine("About Webside_MouseDown ex : " + exc.Message);
             }
         }
 
