@@ -871,12 +871,10 @@ namespace DRAVAVIK
             SelectedRoad = SelectedRoad.Trim();
             DriveInfo d = new DriveInfo(SelectedRoad);
 
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
             EFButton_1_Label.IsEnabled = true;
             EFButton_1_Label.Opacity = 1;
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
             EFButton_2_Label.IsEnabled = true;
             EFButton_2_Label.Opacity = 1;
 
@@ -890,8 +888,7 @@ namespace DRAVAVIK
             // A newly chosen drive has no defrag report yet, so button 3 goes back to disabled.
             if (FunctionName == "DiskDefrag")
             {
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 EFButton_3_Label.Opacity = 0.2;
             }
@@ -1007,13 +1004,11 @@ namespace DRAVAVIK
         {
             // Close stays disabled until Timer_DefragReport re-enables it.
             Button_Close.IsEnabled = false;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
             ReportText.Text = Lang.sLangGetString("IDS_ExtraFunction11") + SelectedItem.Content + "  ...";
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
             EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
             EFButton_3_Label.IsEnabled = true;
             EFButton_3_Label.Opacity = 1;
@@ -1039,12 +1034,10 @@ namespace DRAVAVIK
                 // from this field.
                 iNowCmdType = 1;
 
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = false;
                 EFButton_1_Label.Opacity = 0.2;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = false;
                 EFButton_2_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
@@ -1089,8 +1082,7 @@ namespace DRAVAVIK
                     AnimationImage.Visibility = System.Windows.Visibility.Hidden;
                 TempImageExpender.Visibility = System.Windows.Visibility.Hidden;
                 Button_Close.IsEnabled = true;
-                ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
                 // Other tasks re-enable button 3 for another run. For DiskDefrag the label keeps
                 // its current state unless the run was canceled; then there is no report to show,
                 // and it is greyed out.
@@ -1108,12 +1100,10 @@ namespace DRAVAVIK
                 if (FunctionName == "DiskDefrag")
                 {
                     EFButton_3_Label.Content = Lang.sLangGetString("IDS_ExtraFunction5");
-                    temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-                    EFButton_1.Source = temp;
+                    EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
                     EFButton_1_Label.IsEnabled = true;
                     EFButton_1_Label.Opacity = 1;
-                    temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-                    EFButton_2.Source = temp;
+                    EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
                     EFButton_2_Label.IsEnabled = true;
                     EFButton_2_Label.Opacity = 1;
                 }
@@ -1314,13 +1304,11 @@ namespace DRAVAVIK
         private void EFButton_2_MouseUp(object sender, MouseButtonEventArgs e)
         {
             Button_Close.IsEnabled = false;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
             ReportText.Text = Lang.sLangGetString("IDS_ExtraFunction12") + SelectedItem.Content + "  ...";
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
             EFButton_3_Label.IsEnabled = true;
             EFButton_3_Label.Opacity = 1;
             if (FunctionName == "DiskDefrag")
@@ -1340,12 +1328,10 @@ namespace DRAVAVIK
                 AnimationImage.Tag = "2";
                 iNowCmdType = 2;
 
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = false;
                 EFButton_1_Label.Opacity = 0.2;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = false;
                 EFButton_2_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
@@ -1392,8 +1378,7 @@ namespace DRAVAVIK
         {
             if (AnimationImage != null)
                 AnimationImage.Visibility = System.Windows.Visibility.Hidden;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
 
@@ -1410,8 +1395,7 @@ namespace DRAVAVIK
                 ReportText.Text = "Deleteing  ...";
                 SelectedItem.IsEnabled = false;
                 ListButton.IsEnabled = false;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
 
                 T_DefragReport.Interval = new TimeSpan(0, 0, 0, 1);
@@ -1433,8 +1417,7 @@ namespace DRAVAVIK
             {
                 SelectedItem.IsEnabled = false;
                 ListButton.IsEnabled = false;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 ReportText.Text = "Clearing " + SelectedItem.Content + "  ...";
 
@@ -1483,16 +1466,13 @@ namespace DRAVAVIK
 
                 SelectedItem.IsEnabled = true;
                 ListButton.IsEnabled = true;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = true;
                 EFButton_1_Label.Opacity = 1;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = true;
                 EFButton_2_Label.Opacity = 1;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 EFButton_3_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_ExtraFunction5");
