@@ -941,11 +941,11 @@ namespace DRAVAVIK
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            System.Diagnostics.Process[] temp = Process.GetProcessesByName("Defrag");
+            System.Diagnostics.Process[] defragProcesses = Process.GetProcessesByName("Defrag");
 
-            foreach (Process tempp in temp)
+            foreach (Process defragProcess in defragProcesses)
             {
-                tempp.Kill();
+                defragProcess.Kill();
             }
 
             GC.Collect(1);
