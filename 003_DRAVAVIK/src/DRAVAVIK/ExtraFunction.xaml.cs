@@ -1141,9 +1141,9 @@ namespace DRAVAVIK
             int iRun = this.iDefragRun;
             string strCmdText = null;
 
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
 
             string strCmd = null;
             // A leftover defrag.txt is removed first, so the read below only sees output from this
@@ -1513,9 +1513,9 @@ namespace DRAVAVIK
 
             int miTime = 10000;
 
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
             //刪除瀏覽器暫存資料 del /f /s /q "%userprofile%\Local Settings\Temporary Internet Files\*.*"
             //1 Delete Temporary Internet Files
 
@@ -1621,9 +1621,9 @@ namespace DRAVAVIK
             string strReport = "";
             string strReport2 = "";
             int miTime = 10000;
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
             ProcessStartInfo info;
             // The profile, log, temp, recent and prefetch steps run only when the trimmed drive
             // name is "C:". The recycle-bin step below runs for every drive.
