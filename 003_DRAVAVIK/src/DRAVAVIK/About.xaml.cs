@@ -80,8 +80,7 @@ namespace DRAVAVIK
 
         private void About_Init()
         {
-            ImageBrush ibrush = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/Image\\" + "Information_BG.png")));
-            Information.Background = ibrush;
+            Information.Background = new ImageBrush(new BitmapImage(new Uri("Pack://application:,,,/Image\\" + "Information_BG.png")));
 
             ClassMouseOver Classbtmover = new ClassMouseOver();
             // Sizes and positions are written for a DPI value of 1 and divided by it. With DPI
@@ -92,9 +91,8 @@ namespace DRAVAVIK
 
             Button_Close.Width = 42 / DPI;
             Button_Close.Height = 43 / DPI;
-            ImageSource img_close = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
 
-            Button_Close.Source = img_close;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
             Button_Close.MouseEnter += new System.Windows.Input.MouseEventHandler(Button_Close_MouseEnter);
             Button_Close.MouseLeave += new System.Windows.Input.MouseEventHandler(Button_Close_MouseLeave);
@@ -108,20 +106,20 @@ namespace DRAVAVIK
             // The version reads as Major.Minor.Build with the build padded to three digits. For
             // example, 2.1.7 shows as "2.1.007", 2.1.45 as "2.1.045" and 2.1.123 as "2.1.123". A
             // build of 1000 or more is shown unpadded.
-            string s = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Major.ToString();            
-            s = s + "." + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Minor + ".";            
+            string sVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Major.ToString();            
+            sVersion = sVersion + "." + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Minor + ".";            
             if (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build < 100)
             {
-                s = s + "0";
+                sVersion = sVersion + "0";
             }
             if (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build < 10)
             {
-                s = s + "0";
+                sVersion = sVersion + "0";
             }
-            s = s + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
+            sVersion = sVersion + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build.ToString();
 
             System.Windows.Controls.Label Label_DravaVik = new System.Windows.Controls.Label();
-            Label_DravaVik.Content = s;
+            Label_DravaVik.Content = sVersion;
             Label_DravaVik.Height = 30/DPI;
             Label_DravaVik.Width  = 98/DPI;            
             Label_DravaVik.Foreground = System.Windows.Media.Brushes.White;
@@ -205,7 +203,7 @@ namespace DRAVAVIK
             }
             catch (Exception exc)
             {
-                System.Console.WriteLine("About Webside_MouseDown ex : " + exc.Message.ToString());
+                System.Console.WriteLine("About Webside_MouseDown ex : " + exc.Message);
             }
         }
 
@@ -216,8 +214,7 @@ namespace DRAVAVIK
         /// </summary>
         private void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
             ContextMenuStrip ms_Context = (ContextMenuStrip)System.Windows.Application.Current.MainWindow.FindResource("m_contextMenu");
             // Same range that About_Init disabled. If either bound changes, change both, or items
             // stay greyed after the window closes.
@@ -231,19 +228,16 @@ namespace DRAVAVIK
         }
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down)" + ".png"));
             // The pressed image stays until the pointer leaves or the button is released.
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down)" + ".png"));
         }
         private void Button_Close_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default)" + ".png"));
         }
         private void Button_Close_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource img = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over)" + ".png"));
-            Button_Close.Source = img;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over)" + ".png"));
         }
 
         #endregion

@@ -135,8 +135,7 @@ namespace DRAVAVIK
             // 設定離開按鈕
             Button_Close.Width = 42;
             Button_Close.Height = 43;
-            ImageSource imgBattery_Close = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
-            Button_Close.Source = imgBattery_Close;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
             Button_Close.Cursor = System.Windows.Input.Cursors.Hand;
             Button_Close.MouseEnter += new System.Windows.Input.MouseEventHandler(Button_Close_MouseEnter);
             Button_Close.MouseLeave += new System.Windows.Input.MouseEventHandler(Button_Close_MouseLeave);
@@ -807,15 +806,13 @@ namespace DRAVAVIK
 
             if (imageTemp.Tag as string == "0")
             {
-                ImageSource imgTempImage = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png", UriKind.Absolute));
-                imageTemp.Source = imgTempImage;
+                imageTemp.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-add.png", UriKind.Absolute));
                 imageTemp.Tag = "1";
                 SelectedItemName += imageTemp.Name;
             }
             else
             {
-                ImageSource imgTempImage = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png", UriKind.Absolute));
-                imageTemp.Source = imgTempImage;
+                imageTemp.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\checkbox-none.png", UriKind.Absolute));
                 imageTemp.Tag = "0";
                 SelectedItemName = SelectedItemName.Replace(imageTemp.Name, "");
             }
@@ -844,27 +841,23 @@ namespace DRAVAVIK
 
         private void ListButton_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(down).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(down).png", UriKind.Absolute));
         }
 
         private void ListButton_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
             ListButton_OpenClose();
         }
 
         private void ListButton_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(over).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(over).png", UriKind.Absolute));
         }
 
         private void ListButton_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
-            ListButton.Source = temp;
+            ListButton.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\slidbox_arrow_(default).png", UriKind.Absolute));
         }
 
         private void Item_MouseDown(object sender, MouseButtonEventArgs e)
@@ -878,12 +871,10 @@ namespace DRAVAVIK
             SelectedRoad = SelectedRoad.Trim();
             DriveInfo d = new DriveInfo(SelectedRoad);
 
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
             EFButton_1_Label.IsEnabled = true;
             EFButton_1_Label.Opacity = 1;
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
             EFButton_2_Label.IsEnabled = true;
             EFButton_2_Label.Opacity = 1;
 
@@ -897,8 +888,7 @@ namespace DRAVAVIK
             // A newly chosen drive has no defrag report yet, so button 3 goes back to disabled.
             if (FunctionName == "DiskDefrag")
             {
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 EFButton_3_Label.Opacity = 0.2;
             }
@@ -951,11 +941,11 @@ namespace DRAVAVIK
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            System.Diagnostics.Process[] temp = Process.GetProcessesByName("Defrag");
+            System.Diagnostics.Process[] defragProcesses = Process.GetProcessesByName("Defrag");
 
-            foreach (Process tempp in temp)
+            foreach (Process defragProcess in defragProcesses)
             {
-                tempp.Kill();
+                defragProcess.Kill();
             }
 
             GC.Collect(1);
@@ -963,15 +953,13 @@ namespace DRAVAVIK
 
         private void Button_Close_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(down).png", UriKind.Absolute));
 
         }
 
         private void Button_Close_MouseUp(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
 
             System.Windows.Shapes.Rectangle rectangle1 = (System.Windows.Shapes.Rectangle)Application.Current.MainWindow.FindResource("rectangle1");
             System.Windows.Shapes.Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)Application.Current.MainWindow.FindResource("rectangle2");
@@ -995,20 +983,17 @@ namespace DRAVAVIK
 
         private void Button_Close_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(default).png", UriKind.Absolute));
         }
 
         private void Button_Close_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
-            Button_Close.Source = temp;
+            Button_Close.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\Setting\\close_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_1_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(down).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1019,13 +1004,11 @@ namespace DRAVAVIK
         {
             // Close stays disabled until Timer_DefragReport re-enables it.
             Button_Close.IsEnabled = false;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
             ReportText.Text = Lang.sLangGetString("IDS_ExtraFunction11") + SelectedItem.Content + "  ...";
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
             EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
             EFButton_3_Label.IsEnabled = true;
             EFButton_3_Label.Opacity = 1;
@@ -1051,12 +1034,10 @@ namespace DRAVAVIK
                 // from this field.
                 iNowCmdType = 1;
 
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = false;
                 EFButton_1_Label.Opacity = 0.2;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = false;
                 EFButton_2_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
@@ -1101,8 +1082,7 @@ namespace DRAVAVIK
                     AnimationImage.Visibility = System.Windows.Visibility.Hidden;
                 TempImageExpender.Visibility = System.Windows.Visibility.Hidden;
                 Button_Close.IsEnabled = true;
-                ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
                 // Other tasks re-enable button 3 for another run. For DiskDefrag the label keeps
                 // its current state unless the run was canceled; then there is no report to show,
                 // and it is greyed out.
@@ -1120,12 +1100,10 @@ namespace DRAVAVIK
                 if (FunctionName == "DiskDefrag")
                 {
                     EFButton_3_Label.Content = Lang.sLangGetString("IDS_ExtraFunction5");
-                    temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-                    EFButton_1.Source = temp;
+                    EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
                     EFButton_1_Label.IsEnabled = true;
                     EFButton_1_Label.Opacity = 1;
-                    temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-                    EFButton_2.Source = temp;
+                    EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
                     EFButton_2_Label.IsEnabled = true;
                     EFButton_2_Label.Opacity = 1;
                 }
@@ -1163,9 +1141,9 @@ namespace DRAVAVIK
             int iRun = this.iDefragRun;
             string strCmdText = null;
 
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
 
             string strCmd = null;
             // A leftover defrag.txt is removed first, so the read below only sees output from this
@@ -1306,20 +1284,17 @@ namespace DRAVAVIK
 
         private void EFButton_1_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_1_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
-            EFButton_1.Source = temp;
+            EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_2_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(down).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1329,13 +1304,11 @@ namespace DRAVAVIK
         private void EFButton_2_MouseUp(object sender, MouseButtonEventArgs e)
         {
             Button_Close.IsEnabled = false;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
             ReportText.Text = Lang.sLangGetString("IDS_ExtraFunction12") + SelectedItem.Content + "  ...";
-            temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
             EFButton_3_Label.IsEnabled = true;
             EFButton_3_Label.Opacity = 1;
             if (FunctionName == "DiskDefrag")
@@ -1355,12 +1328,10 @@ namespace DRAVAVIK
                 AnimationImage.Tag = "2";
                 iNowCmdType = 2;
 
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(disable).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = false;
                 EFButton_1_Label.Opacity = 0.2;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(disable).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = false;
                 EFButton_2_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_Cancel");
@@ -1384,20 +1355,17 @@ namespace DRAVAVIK
 
         private void EFButton_2_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_2_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
-            EFButton_2.Source = temp;
+            EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(over).png", UriKind.Absolute));
         }
 
         private void EFButton_3_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(down).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(down).png", UriKind.Absolute));
         }
 
         /// <summary>
@@ -1410,8 +1378,7 @@ namespace DRAVAVIK
         {
             if (AnimationImage != null)
                 AnimationImage.Visibility = System.Windows.Visibility.Hidden;
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
             if (bListOpen)
                 this.ListButton_OpenClose();
 
@@ -1428,8 +1395,7 @@ namespace DRAVAVIK
                 ReportText.Text = "Deleteing  ...";
                 SelectedItem.IsEnabled = false;
                 ListButton.IsEnabled = false;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
 
                 T_DefragReport.Interval = new TimeSpan(0, 0, 0, 1);
@@ -1451,8 +1417,7 @@ namespace DRAVAVIK
             {
                 SelectedItem.IsEnabled = false;
                 ListButton.IsEnabled = false;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 ReportText.Text = "Clearing " + SelectedItem.Content + "  ...";
 
@@ -1501,16 +1466,13 @@ namespace DRAVAVIK
 
                 SelectedItem.IsEnabled = true;
                 ListButton.IsEnabled = true;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
-                EFButton_1.Source = temp;
+                EFButton_1.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button1_(default).png", UriKind.Absolute));
                 EFButton_1_Label.IsEnabled = true;
                 EFButton_1_Label.Opacity = 1;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
-                EFButton_2.Source = temp;
+                EFButton_2.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button2_(default).png", UriKind.Absolute));
                 EFButton_2_Label.IsEnabled = true;
                 EFButton_2_Label.Opacity = 1;
-                temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
-                EFButton_3.Source = temp;
+                EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(disable).png", UriKind.Absolute));
                 EFButton_3_Label.IsEnabled = false;
                 EFButton_3_Label.Opacity = 0.2;
                 EFButton_3_Label.Content = Lang.sLangGetString("IDS_ExtraFunction5");
@@ -1551,9 +1513,9 @@ namespace DRAVAVIK
 
             int miTime = 10000;
 
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
             //刪除瀏覽器暫存資料 del /f /s /q "%userprofile%\Local Settings\Temporary Internet Files\*.*"
             //1 Delete Temporary Internet Files
 
@@ -1659,9 +1621,9 @@ namespace DRAVAVIK
             string strReport = "";
             string strReport2 = "";
             int miTime = 10000;
-            Common temp = new Common();
-            string OSVersion = temp.getOSInfo();
-            temp = null;
+            Common common = new Common();
+            string OSVersion = common.getOSInfo();
+            common = null;
             ProcessStartInfo info;
             // The profile, log, temp, recent and prefetch steps run only when the trimmed drive
             // name is "C:". The recycle-bin step below runs for every drive.
@@ -1812,14 +1774,12 @@ namespace DRAVAVIK
 
         private void EFButton_3_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(default).png", UriKind.Absolute));
         }
 
         private void EFButton_3_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImageSource temp = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
-            EFButton_3.Source = temp;
+            EFButton_3.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\ExtraFunction\\Button3_(over).png", UriKind.Absolute));
         }
     }
 }
