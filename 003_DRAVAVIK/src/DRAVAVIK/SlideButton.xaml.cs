@@ -71,7 +71,7 @@ namespace DRAVAVIK
             // The shared Button1 handlers use this name to tell the close rectangle from the
             // remote image.
             Button1.Name = "rectbtn_Leave";         
-           SetButtonStatus(0,(int)ST_Status.ST_Default);
+           SetButtonStatus((int)ST_MemberShip.ST_Close,(int)ST_Status.ST_Default);
             Button1.Cursor = Cursors.Hand; //set Default Cursors
             Button1.ToolTip = Lang.sLangGetString("IDS_SlideButton1");
             Button1.MouseLeftButtonDown += new MouseButtonEventHandler(Button1_MouseDown);
@@ -84,7 +84,7 @@ namespace DRAVAVIK
             Slider.Children.Add(Button2_Image);
             Button2.Fill = Brushes.Transparent;
            
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
             Button2.Cursor = Cursors.Hand; //set Default Cursors
             Button2.ToolTip = Lang.sLangGetString("IDS_SlideButton2");
             Button2.MouseLeftButtonDown += new MouseButtonEventHandler(Button2_MouseDown);
@@ -96,7 +96,7 @@ namespace DRAVAVIK
             //Button4
             Slider.Children.Add(Button4_Image);
             Button4.Fill = Brushes.Transparent;
-            SetButtonStatus(3, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
          
             Button4.Cursor = Cursors.Hand; //set Default Cursors
             Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
@@ -139,7 +139,7 @@ namespace DRAVAVIK
                 ButtonRemote_Image.Cursor = Cursors.Hand; //set Default Cursors
                 ButtonRemote_Image.ToolTip = Lang.sLangGetString("IDS_RemoteManagement");
                 Slider.Children.Add(ButtonRemote_Image);
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
                 // The remote image has no hit rectangle. It takes the mouse itself and shares the
                 // close-button handlers, which route any sender that is not the close rectangle to
                 // index 5.
@@ -250,7 +250,7 @@ namespace DRAVAVIK
             {
                 // The pressed image is set before the strip is hidden and the leave animation
                 // starts.
-                SetButtonStatus(0, (int)ST_Status.ST_Down);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Down);
 
                 this.Visibility = Visibility.Hidden;
 
@@ -262,7 +262,7 @@ namespace DRAVAVIK
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Down);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Down);
             }
 
 
@@ -277,12 +277,12 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Default);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
                 new RemoteControl().Visibility = Visibility.Visible;
             }
 
@@ -297,12 +297,12 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Over);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Over);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Over);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Over);
             }
 
         }
@@ -315,19 +315,19 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Default);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
             }
         }
 
 
         private void Button2_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Down);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Down);
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace DRAVAVIK
         {
 
 
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
             Rectangle Rectangle1 = (Rectangle)Application.Current.MainWindow.FindResource("rectangle1");
             Rectangle Rectangle2 = (Rectangle)Application.Current.MainWindow.FindResource("rectangle2");
             iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
@@ -463,12 +463,12 @@ namespace DRAVAVIK
 
         private void Button2_MouseEnter(object sender, MouseEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Over);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Over);
         }
 
         private void Button2_MouseLeave(object sender, MouseEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
         }
         /// <summary>
         /// With bfalse true the button is enabled. Below index 8 it always shows "next"; from 8 on
@@ -490,25 +490,25 @@ namespace DRAVAVIK
                 {
                     if ((iInitIndex + 8) < iVisibile)
                     {
-                        SetButtonStatus(3, (int)ST_Status.ST_Default);
+                        SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                         Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                     }
                     else
                     {
-                        SetButtonStatus(4, (int)ST_Status.ST_Default);
+                        SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                         Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                     }
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                 }
 
             }
             else
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
 
@@ -526,7 +526,7 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                 return;
             }
@@ -536,12 +536,12 @@ namespace DRAVAVIK
                 // iInitIndex 8 gives 16 ≥ 12, so "back".
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                 }
             }
@@ -568,18 +568,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip =  Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Over);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Over);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Over);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Over);
                 }
             }
         }
@@ -591,18 +591,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                 }
 
             }
@@ -615,18 +615,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Down);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Down);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Down);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Down);
                 }
             }
         }
