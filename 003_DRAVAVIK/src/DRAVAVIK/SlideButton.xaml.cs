@@ -52,17 +52,17 @@ namespace DRAVAVIK
             string sOsInfo = oCommon.getOSInfo();
             // The remote button is left out when the OS string contains "XP" or this is not the
             // remote version. SetButtonStatus repeats the same test to choose the settings image.
-            bool Remote_btn = false; ;
+            bool NotRemote_btn = false; ;
             if (sOsInfo.IndexOf("XP") > -1)//if window XP
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             // This must be assigned before the first SetButtonStatus call, which reads the field
             // to choose "settings" or "NotRemote_settings".
             bISRemoteversion = Main_Window.bISRemoteVersion;
             if (!bISRemoteversion)
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             iInitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
             //Button1
@@ -119,7 +119,7 @@ namespace DRAVAVIK
             Button1_Image.Width = 66 / DPIStatus;
             // Without the remote button, settings also takes the remote button's 35-pixel slot and
             // is 70 tall instead of 35.
-            if (Remote_btn)
+            if (NotRemote_btn)
             {
                 Button2.Height = 70 / DPIStatus;
                 Button2.Width = 25 / DPIStatus;
@@ -148,7 +148,7 @@ namespace DRAVAVIK
                 ButtonRemote_Image.MouseEnter += new MouseEventHandler(Button1_MouseEnter);
                 ButtonRemote_Image.MouseLeave += new MouseEventHandler(Button1_MouseLeave);
             }
-            if (Remote_btn)
+            if (NotRemote_btn)
             {
                 Button4.Height = 55 / DPIStatus;
                 Button4.Width = 25 / DPIStatus;
@@ -170,7 +170,7 @@ namespace DRAVAVIK
             Canvas.SetLeft(Button2, 41 / DPIStatus); Canvas.SetTop(Button2, 39 / DPIStatus);
             Canvas.SetLeft(Button2_Image, 0); Canvas.SetTop(Button2_Image, 39 / DPIStatus);
 
-            if (!Remote_btn)
+            if (!NotRemote_btn)
             {
                 
                 Canvas.SetLeft(ButtonRemote_Image, 0); Canvas.SetTop(ButtonRemote_Image, 74 / DPIStatus);
@@ -257,8 +257,8 @@ namespace DRAVAVIK
                 Canvas Canvas_Name = (Canvas)Application.Current.MainWindow.Resources["Canvas_Name"];
                 Canvas_Name.Opacity = 0;
 
-                ClassLeave nc = new ClassLeave();//Animation
-                nc.Leave_Animation();
+                ClassLeave LeaveClass = new ClassLeave();//Animation
+                LeaveClass.Leave_Animation();
             }
             else
             {
@@ -344,7 +344,7 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
             iVisibile = (int)Application.Current.MainWindow.FindResource("iVisibile");
             iInitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
-            Canvas BG_MOVE1 = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
+            Canvas BG_ALL = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
             Canvas BG = (Canvas)Application.Current.MainWindow.FindResource("BG");
             Image imgOver = (Image)Application.Current.MainWindow.FindResource("imgBallMouseEnter");
             // Drops the hover image from BG if it is still shown, so it does not stay over the
@@ -360,9 +360,9 @@ namespace DRAVAVIK
 
             Rectangle2.Fill = Brushes.Gray;
             Application.Current.MainWindow.Tag = "1";
-            using (ClassMouseOver img = new ClassMouseOver())
+            using (ClassMouseOver MouseOver = new ClassMouseOver())
             {
-                img.Image_Recover(true); //icon flash all icons
+                MouseOver.Image_Recover(true); //icon flash all icons
             }
             if (Rectangle2 != null)
             {
@@ -409,7 +409,7 @@ namespace DRAVAVIK
                 // With iShowCount 8, the panel's Left follows BG_ALL instead of the centred value.
                 if (iShowCount == 8)
                 {
-                    this.Setting.Left = Canvas.GetLeft(BG_MOVE1);
+                    this.Setting.Left = Canvas.GetLeft(BG_ALL);
                 }
                 else if (DPIStyle > 1)
                 {
@@ -424,7 +424,7 @@ namespace DRAVAVIK
                 Setting.Top = -400;
 
                 DoubleAnimation An = null;
-                double temp = 0;
+                double SettingTop = 0;
                 // Target Top of the slide is 107 at scale 1. At 1.5 it is 0 when the working area
                 // ends at 800, 185 / 1.5 - 40 ≈ 83.3 when the primary screen is under 863 high,
                 // and 0 otherwise. Other scales above 1 use 185 - 78 / scale, e.g. 122.6 at 1.25.
@@ -434,20 +434,20 @@ namespace DRAVAVIK
                     {
                         if (pAreaWidthMax == 800)
                         {
-                            temp = 0;
+                            SettingTop = 0;
                         }
                         else if (pMeVer < 863)
                         {
-                            temp = 185 / DPIStyle - 40;
+                            SettingTop = 185 / DPIStyle - 40;
                         }
                     }
                     else
                     {
-                        temp = 185 - 78 / DPIStyle;
+                        SettingTop = 185 - 78 / DPIStyle;
                     }
 
                     // 5,000,000 ticks is 0.5 s.
-                    An = new DoubleAnimation(temp, new Duration(new TimeSpan(5000000)));  //setting Tops
+                    An = new DoubleAnimation(SettingTop, new Duration(new TimeSpan(5000000)));  //setting Tops
                 }
                 else
                 {
@@ -471,12 +471,12 @@ namespace DRAVAVIK
             SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
         }
         /// <summary>
-        /// With bfalse true the button is enabled. Below index 8 it always shows "next"; from 8 on
-        /// it shows "next" while iInitIndex + 8 is under iVisibile, otherwise "back". With bfalse
+        /// With bEnable true the button is enabled. Below index 8 it always shows "next"; from 8 on
+        /// it shows "next" while iInitIndex + 8 is under iVisibile, otherwise "back". With bEnable
         /// false it shows the disabled back image. iVisibile is not re-read here, so it holds what
         /// the last Button2 or Button4 handler read, or 0 before any has run.
         /// </summary>
-        public void NextPagebtn_image(bool bfalse)
+        public void NextPagebtn_image(bool bEnable)
         {
             if (Application.Current == null)
             {
@@ -484,7 +484,7 @@ namespace DRAVAVIK
             }
 
             iInitIndex = (int)Application.Current.MainWindow.Resources["iInitIndex"];
-            if (bfalse)//Button4
+            if (bEnable)//Button4
             {
                 if (iInitIndex >= 8)
                 {
@@ -549,9 +549,9 @@ namespace DRAVAVIK
             Canvas Canvas_Name = (Canvas)Application.Current.MainWindow.Resources["Canvas_Name"];
             Canvas_Name.Opacity = 0;
 
-            ClassMouseOver img = new ClassMouseOver();
-            img.Image_Recover(false);
-            img = null;
+            ClassMouseOver MouseOver = new ClassMouseOver();
+            MouseOver.Image_Recover(false);
+            MouseOver = null;
             Next_Page = null;
             Next_Page = new ClassNextPage();
             Next_Page.Nextpage_Animation();
@@ -645,15 +645,15 @@ namespace DRAVAVIK
             Image Button_Image = null;
             Common oCommon = new Common();
             string sOsInfo = oCommon.getOSInfo();
-            bool Remote_btn = false; ;
+            bool NotRemote_btn = false; ;
             if (sOsInfo.IndexOf("XP") > -1)//if window XP
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
 
             }
             if (!bISRemoteversion)
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             switch (iButton)
             {
@@ -663,7 +663,7 @@ namespace DRAVAVIK
                     Button_Image = Button1_Image;
                     break;
                 case (int)ST_MemberShip.ST_Setting:
-                    if (Remote_btn)
+                    if (NotRemote_btn)
                     {
                         sName = "NotRemote_settings";
                     }
