@@ -560,9 +560,7 @@ namespace DRAVAVIK.Animation
         /// </summary>
         void Storyboard_Animation(object sender, EventArgs e)
         {
-            int f = iStoryboard_Animation;
-
-            switch (f)
+            switch (iStoryboard_Animation)
             {
                 case 1:
                     Ball_Collect();

@@ -790,9 +790,7 @@ namespace DRAVAVIK.Animation
         /// </summary>
         private void Storyboard_Animation(object sender, EventArgs e)
         {
-            int s_Status = this.iStoryboard_Animation;
-
-            switch (s_Status)
+            switch (this.iStoryboard_Animation)
             {
                 case 1:
 
