@@ -552,7 +552,6 @@ namespace DRAVAVIK
             ClassMouseOver MouseOver = new ClassMouseOver();
             MouseOver.Image_Recover(false);
             MouseOver = null;
-            Next_Page = null;
             Next_Page = new ClassNextPage();
             Next_Page.Nextpage_Animation();
         }

@@ -297,9 +297,7 @@ namespace DRAVAVIK.Animation
         {
             Int32 iStart = iInitIndex;
             Int32 iEnd = iInitIndex + iShowCount;
-            Int32 iCount = iShowCount - 1;
-            // The count always starts at 0, whatever the value on the line above.
-            iCount = 0;
+            Int32 iCount = 0;
             Int32 iBallTop = -1;
             Int32 iMilliseconds = 0;
             Int32 iTopDone = -1;
@@ -496,7 +494,6 @@ namespace DRAVAVIK.Animation
 
         private void Storyboard_Animation(object sender, EventArgs e)
         {
-            Int32 a = iStoryboard_Animation;
         }
     }
 }

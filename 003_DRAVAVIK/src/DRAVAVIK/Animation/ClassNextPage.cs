@@ -1127,7 +1127,6 @@ namespace DRAVAVIK.Animation
                     System.Windows.Application.Current.MainWindow.Resources["iShowCount"] = this.iShowCount;
                     // Tag "1" is set on every path that finishes a page turn.
                     System.Windows.Application.Current.MainWindow.Tag = "1";
-                    fadeIn = null;
                     // This fades BG back in over 200 ms. Its Completed handler hides the overlay
                     // and re-enables the menu, which ends state 5 and 6.
                     fadeIn = new DoubleAnimation(1, new Duration(new TimeSpan(0, 0, 0, 0, 200)));
