@@ -365,7 +365,7 @@ namespace DRAVAVIK.Animation
             DoubleAnimation ani = null;
             // Integer division puts the ball at a whole slot. Example: iShowCount 4 gives
             // (5/2)*76+40 = 192.
-            int tBallLeft = ((iShowCount + 1) / 2) * 76 + 40;
+            int tBallLeft = ((iShowCount + 1) / 2) * ball_spacing + 40;
             iStoryboard_Animation = 6;
             // false means case 6 leaves rectangle2 transparent after the panel is centered.
             brectangle2color = false;

@@ -277,7 +277,7 @@ namespace DRAVAVIK.Animation
                 // Ball_Left and Ball_Down keep the same offset.
                 Canvas.SetLeft(mBall.Image_BG, BG_left + 11 / DpiScaleFactor);
 
-                Canvas.SetTop(mBall.Ellipse_BG, 90 / DpiScaleFactor);
+                Canvas.SetTop(mBall.Ellipse_BG, iball_down / DpiScaleFactor);
                 Canvas.SetTop(mBall.Image_BG, (101) / DpiScaleFactor);
 
 
@@ -561,7 +561,7 @@ namespace DRAVAVIK.Animation
 
             DoubleAnimation Animation;
 
-            Animation = new DoubleAnimation(((iShowCount * 76 + ((40))) / DpiScaleFactor), new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
+            Animation = new DoubleAnimation(((iShowCount * iball_spacing + ((40))) / DpiScaleFactor), new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
             Animation.Completed += new EventHandler(Storyboard_Animation);
             PELRAVELBall.BeginAnimation(Canvas.LeftProperty, Animation);
         }
@@ -702,7 +702,7 @@ namespace DRAVAVIK.Animation
         {
             // Target slot for this ball: (iStart_count2 - 1) * 76 + 40. With 3 balls, the first
             // revealed ball goes to 192, the next to 116 and the last to 40.
-            int Value = ((iStart_count2 - 1) * 76 + (40));
+            int Value = ((iStart_count2 - 1) * iball_spacing + (40));
             int MiddleValue = Value;
 
 
@@ -740,11 +740,11 @@ namespace DRAVAVIK.Animation
             // multi-ball row, X1 = -(2 * 76 + 42) = -194. A single ball uses 80 instead of 42.
             if ((iShowCount == 1))
             {
-                Animation = new DoubleAnimation(-(((iStart_count + 1) * 76 + (40 + 40))) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
+                Animation = new DoubleAnimation(-(((iStart_count + 1) * iball_spacing + (40 + 40))) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
             }
             else
             {
-                Animation = new DoubleAnimation(-(((iStart_count + 1) * 76 + (40 + 2))) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
+                Animation = new DoubleAnimation(-(((iStart_count + 1) * iball_spacing + (40 + 2))) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
             }
             Animation.Completed += new EventHandler(Storyboard_Animation);
             Line_04.BeginAnimation(Line.X1Property, Animation);
@@ -760,7 +760,6 @@ namespace DRAVAVIK.Animation
         {
             int Timing = 100;
             DoubleAnimation Animation;
-            int refint;
             iStoryboard_Animation = 3;
 
             ClassMouseOver ClassMouseOver_t = new ClassMouseOver();
@@ -772,8 +771,7 @@ namespace DRAVAVIK.Animation
             Animation = new DoubleAnimation((101) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
             mBall.Image_BG.BeginAnimation(Canvas.TopProperty, Animation);
 
-            refint = 90;
-            Animation = new DoubleAnimation((refint) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
+            Animation = new DoubleAnimation((iball_down) / DpiScaleFactor, new Duration(new TimeSpan(0, 0, 0, 0, Timing)));
             Animation.Completed += new EventHandler(Storyboard_Animation);
             mBall.Ellipse_BG.BeginAnimation(Canvas.TopProperty, Animation);
             iStart_count += 1;
