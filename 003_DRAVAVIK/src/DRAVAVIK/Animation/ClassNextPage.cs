@@ -342,7 +342,7 @@ namespace DRAVAVIK.Animation
                 // This is the index of the last ball on the current page, clamped to the visible
                 // count. For example, with iInitIndex 8 and iVisibile 11 it is min(16, 11) - 1 =
                 // 10.
-                this.iNextPage_To = ((this.iInitIndex + 8) >= this.iVisibile ? (this.iVisibile) : (this.iInitIndex + 8)) - 1;
+                this.iNextPage_To = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? (this.iVisibile) : (this.iInitIndex + MAXBALLCOUNT)) - 1;
                 this.iNextPage_Now = this.iNextPage_From;
                
 
@@ -362,10 +362,10 @@ namespace DRAVAVIK.Animation
                     // This is the first index of the next page. It wraps to 0 once the current
                     // page reaches the end. For example, with iVisibile 11 and iInitIndex 0 it is
                     // 8, and with iInitIndex 8 it is 0.
-                    int StartCount_k = ((this.iInitIndex + 8) >= this.iVisibile ? 0 : (this.iInitIndex + 8));
+                    int StartCount_k = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
                     // This is the number of balls on the next page, capped at eight. For example,
                     // 11 - 8 gives 3.
-                    int i = this.iVisibile - StartCount_k > 8 ? 8 : this.iVisibile - StartCount_k;
+                    int i = this.iVisibile - StartCount_k > MAXBALLCOUNT ? MAXBALLCOUNT : this.iVisibile - StartCount_k;
 
                     // A page with a single ball gets 40 more pixels than the usual 40-pixel
                     // margin. For example, 3 balls give (3 + 1) * 76 + 40 = 344, and 1 ball gives
@@ -663,7 +663,7 @@ namespace DRAVAVIK.Animation
             {
                 // This is the same wrap as at the start. For example, with iVisibile 11 it goes 0
                 // → 8 → 0.
-                this.iInitIndex = ((this.iInitIndex + 8) >= this.iVisibile ? 0 : (this.iInitIndex + 8));
+                this.iInitIndex = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
                 System.Windows.Application.Current.MainWindow.Resources["iInitIndex"] = this.iInitIndex;
                 System.Windows.Application.Current.MainWindow.Resources["iNow_Status"] = -1;
                 this.ExtraFunction_ALL.Opacity = 1;
@@ -966,8 +966,8 @@ namespace DRAVAVIK.Animation
                         // The next page starts 8 further on, or wraps to 0. Its last index is
                         // clamped to iVisibile - 1. For example, with iVisibile 11, From 8 gives
                         // To 10 and iShowCount 3.
-                        this.iNextPage_From = ((this.iInitIndex + 8) >= this.iVisibile ? 0 : (this.iInitIndex + 8));
-                        this.iNextPage_To = (((this.iNextPage_From + 8) >= this.iVisibile ? (this.iVisibile) : (this.iNextPage_From + 8)) - 1);
+                        this.iNextPage_From = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
+                        this.iNextPage_To = (((this.iNextPage_From + MAXBALLCOUNT) >= this.iVisibile ? (this.iVisibile) : (this.iNextPage_From + MAXBALLCOUNT)) - 1);
                         // Laying out runs backwards from To to From, so Now starts at To.
                         this.iNextPage_Now = this.iNextPage_To;
                         this.iShowCount = this.iNextPage_To - this.iNextPage_From + 1;
@@ -1003,11 +1003,11 @@ namespace DRAVAVIK.Animation
                         // advanced and stored, because the no-animation path does not commit it
                         // later.
                         this.BG.Children.Clear();
-                        this.iNextPage_From = ((this.iInitIndex + 8) >= this.iVisibile ? 0 : (this.iInitIndex + 8));
-                        this.iNextPage_To = (((this.iNextPage_From + 8) >= this.iVisibile ? (this.iVisibile) : (this.iNextPage_From + 8)) - 1);
+                        this.iNextPage_From = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
+                        this.iNextPage_To = (((this.iNextPage_From + MAXBALLCOUNT) >= this.iVisibile ? (this.iVisibile) : (this.iNextPage_From + MAXBALLCOUNT)) - 1);
                         this.iShowCount = this.iNextPage_To - this.iNextPage_From + 1;
                         System.Windows.Application.Current.MainWindow.Resources["iShowCount"] = this.iShowCount;
-                        this.iInitIndex = ((this.iInitIndex + 8) >= this.iVisibile ? 0 : (this.iInitIndex + 8));
+                        this.iInitIndex = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
                         System.Windows.Application.Current.MainWindow.Resources["iInitIndex"] = this.iInitIndex;
                         this.iNextPage_Now = this.iNextPage_To;
 
