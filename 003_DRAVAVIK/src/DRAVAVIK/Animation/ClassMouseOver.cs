@@ -404,29 +404,29 @@ namespace DRAVAVIK.Animation
         {
             DoubleAnimation db = null;
             Int32 iLeft = -1;
-            PathGeometry myHitTestPath = new PathGeometry();
-            PathFigure myHitTestPath1 = new PathFigure();
-            BezierSegment myHitTestPath2 = new BezierSegment();
+            PathGeometry leftGeometry = new PathGeometry();
+            PathFigure leftFigure = new PathFigure();
+            BezierSegment leftCurve = new BezierSegment();
             // The first flat curve is replaced further down by the raised one.
-            myHitTestPath1.StartPoint = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
-            myHitTestPath2.Point1 = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
-            myHitTestPath2.Point2 = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
-            myHitTestPath2.Point3 = new System.Windows.Point((k) * ball_spacing + 40, 0);
+            leftFigure.StartPoint = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
+            leftCurve.Point1 = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
+            leftCurve.Point2 = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
+            leftCurve.Point3 = new System.Windows.Point((k) * ball_spacing + 40, 0);
 
-            myHitTestPath1.Segments.Add(myHitTestPath2);
-            myHitTestPath.Figures.Add(myHitTestPath1);
-            Moveable_Left.Data = myHitTestPath;
+            leftFigure.Segments.Add(leftCurve);
+            leftGeometry.Figures.Add(leftFigure);
+            Moveable_Left.Data = leftGeometry;
 
-            PathGeometry myHitTestPath3 = new PathGeometry();
-            PathFigure myHitTestPath4 = new PathFigure();
-            BezierSegment myHitTestPath5 = new BezierSegment();
-            myHitTestPath4.StartPoint = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
-            myHitTestPath5.Point1 = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
-            myHitTestPath5.Point2 = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
-            myHitTestPath5.Point3 = new System.Windows.Point((k) * ball_spacing + 40, 0);
-            myHitTestPath4.Segments.Add(myHitTestPath5);
-            myHitTestPath3.Figures.Add(myHitTestPath4);
-            Moveable_Right.Data = myHitTestPath3;
+            PathGeometry rightGeometry = new PathGeometry();
+            PathFigure rightFigure = new PathFigure();
+            BezierSegment rightCurve = new BezierSegment();
+            rightFigure.StartPoint = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
+            rightCurve.Point1 = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
+            rightCurve.Point2 = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
+            rightCurve.Point3 = new System.Windows.Point((k) * ball_spacing + 40, 0);
+            rightFigure.Segments.Add(rightCurve);
+            rightGeometry.Figures.Add(rightFigure);
+            Moveable_Right.Data = rightGeometry;
 
             db = new DoubleAnimation(0, new Duration(new TimeSpan(0)));
             Line_01.BeginAnimation(Canvas.LeftProperty, db);
@@ -435,14 +435,14 @@ namespace DRAVAVIK.Animation
 
             // Right curve: starts at slot k + 1 and rises to (k * 76 + 40, -25). For k = 2 it runs
             // from 268 to 192.
-            myHitTestPath4.StartPoint = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
-            myHitTestPath5.Point1 = new System.Windows.Point((k + 1) * ball_spacing + 40 - 30, 0);
-            myHitTestPath5.Point2 = new System.Windows.Point((k + 1) * ball_spacing + 40 - 55, -23);
-            myHitTestPath5.Point3 = new System.Windows.Point(k * ball_spacing + 40, -25);
-            myHitTestPath4.Segments.Clear();
-            myHitTestPath4.Segments.Add(myHitTestPath5);
-            myHitTestPath3.Figures.Add(myHitTestPath4);
-            Moveable_Right.Data = myHitTestPath3;
+            rightFigure.StartPoint = new System.Windows.Point((k + 1) * ball_spacing + 40, 0);
+            rightCurve.Point1 = new System.Windows.Point((k + 1) * ball_spacing + 40 - 30, 0);
+            rightCurve.Point2 = new System.Windows.Point((k + 1) * ball_spacing + 40 - 55, -23);
+            rightCurve.Point3 = new System.Windows.Point(k * ball_spacing + 40, -25);
+            rightFigure.Segments.Clear();
+            rightFigure.Segments.Add(rightCurve);
+            rightGeometry.Figures.Add(rightFigure);
+            Moveable_Right.Data = rightGeometry;
 
             // Slot 0 has no left neighbour, so Line_03 is hidden and the lines and strip move
             // about 30 to the left.
@@ -460,14 +460,14 @@ namespace DRAVAVIK.Animation
 
             // Left curve: starts at slot k - 1 and mirrors the right one. For k = 2 it runs from
             // 116 to 192.
-            myHitTestPath1.StartPoint = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
-            myHitTestPath2.Point1 = new System.Windows.Point((k - 1) * ball_spacing + 40 + 30, 0);
-            myHitTestPath2.Point2 = new System.Windows.Point((k - 1) * ball_spacing + 40 + 55, -23);
-            myHitTestPath2.Point3 = new System.Windows.Point(k * ball_spacing + 40, -25);
-            myHitTestPath1.Segments.Clear();
-            myHitTestPath1.Segments.Add(myHitTestPath2);
-            myHitTestPath.Figures.Add(myHitTestPath1);
-            Moveable_Left.Data = myHitTestPath;
+            leftFigure.StartPoint = new System.Windows.Point((k - 1) * ball_spacing + 40, 0);
+            leftCurve.Point1 = new System.Windows.Point((k - 1) * ball_spacing + 40 + 30, 0);
+            leftCurve.Point2 = new System.Windows.Point((k - 1) * ball_spacing + 40 + 55, -23);
+            leftCurve.Point3 = new System.Windows.Point(k * ball_spacing + 40, -25);
+            leftFigure.Segments.Clear();
+            leftFigure.Segments.Add(leftCurve);
+            leftGeometry.Figures.Add(leftFigure);
+            Moveable_Left.Data = leftGeometry;
             // Stretches Line_04 back to the hovered slot. Example: iShowCount 8 and k 2 give -(5 *
             // 76 + 40) + 38 = -382. The last slot keeps X1 at 0.
             iLeft = -((this.iShowCount - 1 - k) * ball_spacing + 40) + 38;
