@@ -387,8 +387,8 @@ namespace DRAVAVIK.Animation
             int tShowCount = ((iInitIndex + iShowCount) >= iVisibile) ? iVisibile : (iInitIndex + iShowCount);
             MoveBall moveball;
             DoubleAnimation ani = null;
-            Canvas gd = ((Canvas)Application.Current.MainWindow.FindResource("Canvas_Name"));
-            gd.Opacity = 0;
+            Canvas Canvas_Name = ((Canvas)Application.Current.MainWindow.FindResource("Canvas_Name"));
+            Canvas_Name.Opacity = 0;
             for (int index = iInitIndex; index < tShowCount; index++)
             {
                 moveball = (MoveBall)ListMoveBalls[index];

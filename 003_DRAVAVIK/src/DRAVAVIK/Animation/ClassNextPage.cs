@@ -281,10 +281,10 @@ namespace DRAVAVIK.Animation
             this.Moveable_Right = (System.Windows.Shapes.Path)System.Windows.Application.Current.MainWindow.FindResource("Moveable_Right");
 
             // 分享圖
-            System.Windows.Controls.Image bu = (System.Windows.Controls.Image)System.Windows.Application.Current.MainWindow.Resources["ShareButton"];
+            System.Windows.Controls.Image ShareButton = (System.Windows.Controls.Image)System.Windows.Application.Current.MainWindow.Resources["ShareButton"];
             // The share image stays hidden for the whole page turn, and nothing in this class
             // shows it again.
-            bu.Visibility = Visibility.Hidden;
+            ShareButton.Visibility = Visibility.Hidden;
         }
 
         /// <summary>
@@ -365,18 +365,18 @@ namespace DRAVAVIK.Animation
                     int StartCount_k = ((this.iInitIndex + MAXBALLCOUNT) >= this.iVisibile ? 0 : (this.iInitIndex + MAXBALLCOUNT));
                     // This is the number of balls on the next page, capped at eight. For example,
                     // 11 - 8 gives 3.
-                    int i = this.iVisibile - StartCount_k > MAXBALLCOUNT ? MAXBALLCOUNT : this.iVisibile - StartCount_k;
+                    int iNextPage_Count = this.iVisibile - StartCount_k > MAXBALLCOUNT ? MAXBALLCOUNT : this.iVisibile - StartCount_k;
 
                     // A page with a single ball gets 40 more pixels than the usual 40-pixel
                     // margin. For example, 3 balls give (3 + 1) * 76 + 40 = 344, and 1 ball gives
                     // 2 * 76 + 80 = 232.
                     if ((this.iVisibile - StartCount_k) == 1)
                     {
-                        Ball_BG_locate_i = ((this.iVisibile - StartCount_k > i ? i : this.iVisibile - StartCount_k) + 1) * ClassNextPage.ball_spacing + 80;
+                        Ball_BG_locate_i = ((this.iVisibile - StartCount_k > iNextPage_Count ? iNextPage_Count : this.iVisibile - StartCount_k) + 1) * ClassNextPage.ball_spacing + 80;
                     }
                     else
                     {
-                        Ball_BG_locate_i = ((this.iVisibile - StartCount_k > i ? i : this.iVisibile - StartCount_k) + 1) * ClassNextPage.ball_spacing + 40;
+                        Ball_BG_locate_i = ((this.iVisibile - StartCount_k > iNextPage_Count ? iNextPage_Count : this.iVisibile - StartCount_k) + 1) * ClassNextPage.ball_spacing + 40;
                     }
 
                     // The background is only ever widened here and is never shrunk before the
