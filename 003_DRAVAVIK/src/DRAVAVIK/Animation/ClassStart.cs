@@ -41,10 +41,10 @@ namespace DRAVAVIK.Animation
         private bool bSetting_Initial;
         /// <summary>
         /// iStart_From counts up from iInitIndex and iStart_To counts down from the last shown
-        /// index. iStart_count counts the balls already placed, and iStart_count2 counts the balls
+        /// index. iStart_count counts the balls already placed, and iStart_remain counts the balls
         /// still to place. Ball_Down advances all four after each ball.
         /// </summary>
-        private int iStart_From, iStart_To, iStart_count, iStart_count2;
+        private int iStart_From, iStart_To, iStart_count, iStart_remain;
 
         private Line Line_01, Line_03, Line_04, Line_06;
         private System.Windows.Shapes.Path Line_02, Line_05, Moveable_Left, Moveable_Right;
@@ -237,9 +237,9 @@ namespace DRAVAVIK.Animation
 
             iShowCount = Dest - this.iInitIndex;
 
-            // The reveal runs from the last shown index backwards. iStart_count2 starts at the
+            // The reveal runs from the last shown index backwards. iStart_remain starts at the
             // number of balls still to place.
-            this.iStart_To = Dest - 1; iStart_count2 = iShowCount;
+            this.iStart_To = Dest - 1; iStart_remain = iShowCount;
             Application.Current.MainWindow.Resources["iShowCount"] = iShowCount;
             
             // A single ball gets an extra 40 px offset, so its right end is 1 * 76 + 80 = 156.
@@ -255,12 +255,12 @@ namespace DRAVAVIK.Animation
             Animation = new DoubleAnimation(BG_left, new Duration(new TimeSpan(0)));
             PELRAVELBall.BeginAnimation(Canvas.LeftProperty, Animation);
 
-            int i_t = 0;
+            int iSlot = 0;
             if (!banimation)
             {
-                // Without animation, each ball goes straight to its own slot. i_t counts the slots
+                // Without animation, each ball goes straight to its own slot. iSlot counts the slots
                 // from 0, so slot 1 is at 116 before scaling.
-                BG_left = ((((i_t / 1) * iball_spacing + 40))) / DpiScaleFactor;
+                BG_left = ((((iSlot / 1) * iball_spacing + 40))) / DpiScaleFactor;
             }
 
             for (i = this.iInitIndex; i < Dest; i++)
@@ -269,7 +269,7 @@ namespace DRAVAVIK.Animation
 
                 if (!banimation)
                 {
-                    BG_left = ((((i_t / 1) * iball_spacing + 40))) / DpiScaleFactor;
+                    BG_left = ((((iSlot / 1) * iball_spacing + 40))) / DpiScaleFactor;
                 }
 
                 Canvas.SetLeft(mBall.Ellipse_BG, BG_left);
@@ -318,7 +318,7 @@ namespace DRAVAVIK.Animation
 
                 Animation = new DoubleAnimation((BG_left), new Duration(new TimeSpan(0)));
                 mBall.Ellipse_BG.BeginAnimation(Canvas.LeftProperty, Animation);
-                i_t += 1;
+                iSlot += 1;
             }
 
 
@@ -700,9 +700,9 @@ namespace DRAVAVIK.Animation
 
         private void Ball_Left()
         {
-            // Target slot for this ball: (iStart_count2 - 1) * 76 + 40. With 3 balls, the first
+            // Target slot for this ball: (iStart_remain - 1) * 76 + 40. With 3 balls, the first
             // revealed ball goes to 192, the next to 116 and the last to 40.
-            int Value = ((iStart_count2 - 1) * iball_spacing + (40));
+            int Value = ((iStart_remain - 1) * iball_spacing + (40));
             int MiddleValue = Value;
 
 
@@ -777,7 +777,7 @@ namespace DRAVAVIK.Animation
             iStart_count += 1;
             iStart_From += 1;
             iStart_To -= 1;
-            iStart_count2 -= 1;
+            iStart_remain -= 1;
 
 
         }
