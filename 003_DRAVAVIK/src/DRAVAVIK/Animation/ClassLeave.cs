@@ -365,7 +365,7 @@ namespace DRAVAVIK.Animation
             DoubleAnimation ani = null;
             // Integer division puts the ball at a whole slot. Example: iShowCount 4 gives
             // (5/2)*76+40 = 192.
-            int tBallLeft = ((iShowCount + 1) / 2) * 76 + 40;
+            int tBallLeft = ((iShowCount + 1) / 2) * ball_spacing + 40;
             iStoryboard_Animation = 6;
             // false means case 6 leaves rectangle2 transparent after the panel is centered.
             brectangle2color = false;
@@ -387,8 +387,8 @@ namespace DRAVAVIK.Animation
             int tShowCount = ((iInitIndex + iShowCount) >= iVisibile) ? iVisibile : (iInitIndex + iShowCount);
             MoveBall moveball;
             DoubleAnimation ani = null;
-            Canvas gd = ((Canvas)Application.Current.MainWindow.FindResource("Canvas_Name"));
-            gd.Opacity = 0;
+            Canvas Canvas_Name = ((Canvas)Application.Current.MainWindow.FindResource("Canvas_Name"));
+            Canvas_Name.Opacity = 0;
             for (int index = iInitIndex; index < tShowCount; index++)
             {
                 moveball = (MoveBall)ListMoveBalls[index];
@@ -560,9 +560,7 @@ namespace DRAVAVIK.Animation
         /// </summary>
         void Storyboard_Animation(object sender, EventArgs e)
         {
-            int f = iStoryboard_Animation;
-
-            switch (f)
+            switch (iStoryboard_Animation)
             {
                 case 1:
                     Ball_Collect();

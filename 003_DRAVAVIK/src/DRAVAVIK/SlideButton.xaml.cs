@@ -52,17 +52,17 @@ namespace DRAVAVIK
             string sOsInfo = oCommon.getOSInfo();
             // The remote button is left out when the OS string contains "XP" or this is not the
             // remote version. SetButtonStatus repeats the same test to choose the settings image.
-            bool Remote_btn = false; ;
+            bool NotRemote_btn = false; ;
             if (sOsInfo.IndexOf("XP") > -1)//if window XP
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             // This must be assigned before the first SetButtonStatus call, which reads the field
             // to choose "settings" or "NotRemote_settings".
             bISRemoteversion = Main_Window.bISRemoteVersion;
             if (!bISRemoteversion)
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             iInitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
             //Button1
@@ -71,7 +71,7 @@ namespace DRAVAVIK
             // The shared Button1 handlers use this name to tell the close rectangle from the
             // remote image.
             Button1.Name = "rectbtn_Leave";         
-           SetButtonStatus(0,(int)ST_Status.ST_Default);
+           SetButtonStatus((int)ST_MemberShip.ST_Close,(int)ST_Status.ST_Default);
             Button1.Cursor = Cursors.Hand; //set Default Cursors
             Button1.ToolTip = Lang.sLangGetString("IDS_SlideButton1");
             Button1.MouseLeftButtonDown += new MouseButtonEventHandler(Button1_MouseDown);
@@ -84,7 +84,7 @@ namespace DRAVAVIK
             Slider.Children.Add(Button2_Image);
             Button2.Fill = Brushes.Transparent;
            
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
             Button2.Cursor = Cursors.Hand; //set Default Cursors
             Button2.ToolTip = Lang.sLangGetString("IDS_SlideButton2");
             Button2.MouseLeftButtonDown += new MouseButtonEventHandler(Button2_MouseDown);
@@ -96,7 +96,7 @@ namespace DRAVAVIK
             //Button4
             Slider.Children.Add(Button4_Image);
             Button4.Fill = Brushes.Transparent;
-            SetButtonStatus(3, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
          
             Button4.Cursor = Cursors.Hand; //set Default Cursors
             Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
@@ -119,7 +119,7 @@ namespace DRAVAVIK
             Button1_Image.Width = 66 / DPIStatus;
             // Without the remote button, settings also takes the remote button's 35-pixel slot and
             // is 70 tall instead of 35.
-            if (Remote_btn)
+            if (NotRemote_btn)
             {
                 Button2.Height = 70 / DPIStatus;
                 Button2.Width = 25 / DPIStatus;
@@ -139,7 +139,7 @@ namespace DRAVAVIK
                 ButtonRemote_Image.Cursor = Cursors.Hand; //set Default Cursors
                 ButtonRemote_Image.ToolTip = Lang.sLangGetString("IDS_RemoteManagement");
                 Slider.Children.Add(ButtonRemote_Image);
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
                 // The remote image has no hit rectangle. It takes the mouse itself and shares the
                 // close-button handlers, which route any sender that is not the close rectangle to
                 // index 5.
@@ -148,7 +148,7 @@ namespace DRAVAVIK
                 ButtonRemote_Image.MouseEnter += new MouseEventHandler(Button1_MouseEnter);
                 ButtonRemote_Image.MouseLeave += new MouseEventHandler(Button1_MouseLeave);
             }
-            if (Remote_btn)
+            if (NotRemote_btn)
             {
                 Button4.Height = 55 / DPIStatus;
                 Button4.Width = 25 / DPIStatus;
@@ -170,7 +170,7 @@ namespace DRAVAVIK
             Canvas.SetLeft(Button2, 41 / DPIStatus); Canvas.SetTop(Button2, 39 / DPIStatus);
             Canvas.SetLeft(Button2_Image, 0); Canvas.SetTop(Button2_Image, 39 / DPIStatus);
 
-            if (!Remote_btn)
+            if (!NotRemote_btn)
             {
                 
                 Canvas.SetLeft(ButtonRemote_Image, 0); Canvas.SetTop(ButtonRemote_Image, 74 / DPIStatus);
@@ -250,19 +250,19 @@ namespace DRAVAVIK
             {
                 // The pressed image is set before the strip is hidden and the leave animation
                 // starts.
-                SetButtonStatus(0, (int)ST_Status.ST_Down);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Down);
 
                 this.Visibility = Visibility.Hidden;
 
                 Canvas Canvas_Name = (Canvas)Application.Current.MainWindow.Resources["Canvas_Name"];
                 Canvas_Name.Opacity = 0;
 
-                ClassLeave nc = new ClassLeave();//Animation
-                nc.Leave_Animation();
+                ClassLeave LeaveClass = new ClassLeave();//Animation
+                LeaveClass.Leave_Animation();
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Down);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Down);
             }
 
 
@@ -277,12 +277,12 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Default);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
                 new RemoteControl().Visibility = Visibility.Visible;
             }
 
@@ -297,12 +297,12 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Over);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Over);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Over);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Over);
             }
 
         }
@@ -315,19 +315,19 @@ namespace DRAVAVIK
             }
             if (rect != null && rect.Name.Equals("rectbtn_Leave"))
             {
-                SetButtonStatus(0, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Close, (int)ST_Status.ST_Default);
 
             }
             else
             {
-                SetButtonStatus(5, (int)ST_Status.ST_Default);
+                SetButtonStatus((int)ST_MemberShip.ST_Remote, (int)ST_Status.ST_Default);
             }
         }
 
 
         private void Button2_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Down);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Down);
         }
 
         /// <summary>
@@ -338,13 +338,13 @@ namespace DRAVAVIK
         {
 
 
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
             Rectangle Rectangle1 = (Rectangle)Application.Current.MainWindow.FindResource("rectangle1");
             Rectangle Rectangle2 = (Rectangle)Application.Current.MainWindow.FindResource("rectangle2");
             iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
             iVisibile = (int)Application.Current.MainWindow.FindResource("iVisibile");
             iInitIndex = (int)Application.Current.MainWindow.FindResource("iInitIndex");
-            Canvas BG_MOVE1 = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
+            Canvas BG_ALL = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
             Canvas BG = (Canvas)Application.Current.MainWindow.FindResource("BG");
             Image imgOver = (Image)Application.Current.MainWindow.FindResource("imgBallMouseEnter");
             // Drops the hover image from BG if it is still shown, so it does not stay over the
@@ -360,9 +360,9 @@ namespace DRAVAVIK
 
             Rectangle2.Fill = Brushes.Gray;
             Application.Current.MainWindow.Tag = "1";
-            using (ClassMouseOver img = new ClassMouseOver())
+            using (ClassMouseOver MouseOver = new ClassMouseOver())
             {
-                img.Image_Recover(true); //icon flash all icons
+                MouseOver.Image_Recover(true); //icon flash all icons
             }
             if (Rectangle2 != null)
             {
@@ -409,7 +409,7 @@ namespace DRAVAVIK
                 // With iShowCount 8, the panel's Left follows BG_ALL instead of the centred value.
                 if (iShowCount == 8)
                 {
-                    this.Setting.Left = Canvas.GetLeft(BG_MOVE1);
+                    this.Setting.Left = Canvas.GetLeft(BG_ALL);
                 }
                 else if (DPIStyle > 1)
                 {
@@ -424,7 +424,7 @@ namespace DRAVAVIK
                 Setting.Top = -400;
 
                 DoubleAnimation An = null;
-                double temp = 0;
+                double SettingTop = 0;
                 // Target Top of the slide is 107 at scale 1. At 1.5 it is 0 when the working area
                 // ends at 800, 185 / 1.5 - 40 ≈ 83.3 when the primary screen is under 863 high,
                 // and 0 otherwise. Other scales above 1 use 185 - 78 / scale, e.g. 122.6 at 1.25.
@@ -434,20 +434,20 @@ namespace DRAVAVIK
                     {
                         if (pAreaWidthMax == 800)
                         {
-                            temp = 0;
+                            SettingTop = 0;
                         }
                         else if (pMeVer < 863)
                         {
-                            temp = 185 / DPIStyle - 40;
+                            SettingTop = 185 / DPIStyle - 40;
                         }
                     }
                     else
                     {
-                        temp = 185 - 78 / DPIStyle;
+                        SettingTop = 185 - 78 / DPIStyle;
                     }
 
                     // 5,000,000 ticks is 0.5 s.
-                    An = new DoubleAnimation(temp, new Duration(new TimeSpan(5000000)));  //setting Tops
+                    An = new DoubleAnimation(SettingTop, new Duration(new TimeSpan(5000000)));  //setting Tops
                 }
                 else
                 {
@@ -463,20 +463,20 @@ namespace DRAVAVIK
 
         private void Button2_MouseEnter(object sender, MouseEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Over);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Over);
         }
 
         private void Button2_MouseLeave(object sender, MouseEventArgs e)
         {
-            SetButtonStatus(1, (int)ST_Status.ST_Default);
+            SetButtonStatus((int)ST_MemberShip.ST_Setting, (int)ST_Status.ST_Default);
         }
         /// <summary>
-        /// With bfalse true the button is enabled. Below index 8 it always shows "next"; from 8 on
-        /// it shows "next" while iInitIndex + 8 is under iVisibile, otherwise "back". With bfalse
+        /// With bEnable true the button is enabled. Below index 8 it always shows "next"; from 8 on
+        /// it shows "next" while iInitIndex + 8 is under iVisibile, otherwise "back". With bEnable
         /// false it shows the disabled back image. iVisibile is not re-read here, so it holds what
         /// the last Button2 or Button4 handler read, or 0 before any has run.
         /// </summary>
-        public void NextPagebtn_image(bool bfalse)
+        public void NextPagebtn_image(bool bEnable)
         {
             if (Application.Current == null)
             {
@@ -484,31 +484,31 @@ namespace DRAVAVIK
             }
 
             iInitIndex = (int)Application.Current.MainWindow.Resources["iInitIndex"];
-            if (bfalse)//Button4
+            if (bEnable)//Button4
             {
                 if (iInitIndex >= 8)
                 {
                     if ((iInitIndex + 8) < iVisibile)
                     {
-                        SetButtonStatus(3, (int)ST_Status.ST_Default);
+                        SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                         Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                     }
                     else
                     {
-                        SetButtonStatus(4, (int)ST_Status.ST_Default);
+                        SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                         Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                     }
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                 }
 
             }
             else
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
 
@@ -526,7 +526,7 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                 return;
             }
@@ -536,12 +536,12 @@ namespace DRAVAVIK
                 // iInitIndex 8 gives 16 ≥ 12, so "back".
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                     Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton3");
                 }
             }
@@ -549,10 +549,9 @@ namespace DRAVAVIK
             Canvas Canvas_Name = (Canvas)Application.Current.MainWindow.Resources["Canvas_Name"];
             Canvas_Name.Opacity = 0;
 
-            ClassMouseOver img = new ClassMouseOver();
-            img.Image_Recover(false);
-            img = null;
-            Next_Page = null;
+            ClassMouseOver MouseOver = new ClassMouseOver();
+            MouseOver.Image_Recover(false);
+            MouseOver = null;
             Next_Page = new ClassNextPage();
             Next_Page.Nextpage_Animation();
         }
@@ -568,18 +567,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip =  Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Over);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Over);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Over);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Over);
                 }
             }
         }
@@ -591,18 +590,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Default);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Default);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Default);
                 }
 
             }
@@ -615,18 +614,18 @@ namespace DRAVAVIK
             iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
             if (iVisibile <= 8)
             {
-                SetButtonStatus(4, (int)ST_Status.ST_Disable);
+                SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Disable);
                 Button4.ToolTip = Lang.sLangGetString("IDS_SlideButton4");
             }
             else
             {
                 if ((iInitIndex + iShowCount) >= iVisibile)
                 {
-                    SetButtonStatus(4, (int)ST_Status.ST_Down);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP_Back, (int)ST_Status.ST_Down);
                 }
                 else
                 {
-                    SetButtonStatus(3, (int)ST_Status.ST_Down);
+                    SetButtonStatus((int)ST_MemberShip.ST_BtofP, (int)ST_Status.ST_Down);
                 }
             }
         }
@@ -645,15 +644,15 @@ namespace DRAVAVIK
             Image Button_Image = null;
             Common oCommon = new Common();
             string sOsInfo = oCommon.getOSInfo();
-            bool Remote_btn = false; ;
+            bool NotRemote_btn = false; ;
             if (sOsInfo.IndexOf("XP") > -1)//if window XP
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
 
             }
             if (!bISRemoteversion)
             {
-                Remote_btn = true;
+                NotRemote_btn = true;
             }
             switch (iButton)
             {
@@ -663,7 +662,7 @@ namespace DRAVAVIK
                     Button_Image = Button1_Image;
                     break;
                 case (int)ST_MemberShip.ST_Setting:
-                    if (Remote_btn)
+                    if (NotRemote_btn)
                     {
                         sName = "NotRemote_settings";
                     }
