@@ -158,7 +158,7 @@ namespace DRAVAVIK
                     foreach (XmlNode objNode in nlist)
                     {
                         bool isFound = false;
-                        foreach (Outlook.ContactItem x in outlookItems.OfType<Outlook.ContactItem>())
+                        foreach (Outlook.ContactItem item in outlookItems.OfType<Outlook.ContactItem>())
                         {
                             // A ContactItem without a FirstName or LastName element makes this
                             // throw. The catch at the bottom then ends the whole sync before
@@ -178,13 +178,13 @@ namespace DRAVAVIK
                             // Outlook returns null for an empty name while the XML gives an empty
                             // string. Both are mapped to "" so that an empty name on each side
                             // still counts as a match.
-                            string sFN2 = x.FirstName;
+                            string sFN2 = item.FirstName;
                             if (sFN2 == null)
                             {
                                 sFN2 = "";
                             }
 
-                            string sLN2 = x.LastName;
+                            string sLN2 = item.LastName;
                             if (sLN2 == null)
                             {
                                 sLN2 = "";
@@ -196,11 +196,11 @@ namespace DRAVAVIK
                             if (sFN1 == sFN2 && sLN1 == sLN2)
                             {
                                 isFound = true;
-                                x.FirstName = sFN1;
-                                x.LastName = sLN1;
+                                item.FirstName = sFN1;
+                                item.LastName = sLN1;
                                 if (objNode.SelectSingleNode("Email1DisplayName") != null)
                                 {
-                                    x.Email1DisplayName = objNode.SelectSingleNode("Email1DisplayName").InnerText;
+                                    item.Email1DisplayName = objNode.SelectSingleNode("Email1DisplayName").InnerText;
                                 }
                                 else
                                 {
@@ -211,7 +211,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("Email1Address") != null)
                                 {
-                                    x.Email1Address = objNode.SelectSingleNode("Email1Address").InnerText;
+                                    item.Email1Address = objNode.SelectSingleNode("Email1Address").InnerText;
                                 }
                                 else
                                 {
@@ -219,7 +219,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("CustomerID") != null)
                                 {
-                                    x.CustomerID = objNode.SelectSingleNode("CustomerID").InnerText;
+                                    item.CustomerID = objNode.SelectSingleNode("CustomerID").InnerText;
                                 }
                                 else
                                 {
@@ -227,7 +227,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("PrimaryTelephoneNumber") != null)
                                 {
-                                    x.PrimaryTelephoneNumber = objNode.SelectSingleNode("PrimaryTelephoneNumber").InnerText;
+                                    item.PrimaryTelephoneNumber = objNode.SelectSingleNode("PrimaryTelephoneNumber").InnerText;
                                 }
                                 else
                                 {
@@ -235,7 +235,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("MailingAddressStreet") != null)
                                 {
-                                    x.MailingAddressStreet = objNode.SelectSingleNode("MailingAddressStreet").InnerText;
+                                    item.MailingAddressStreet = objNode.SelectSingleNode("MailingAddressStreet").InnerText;
                                 }
                                 else
                                 {
@@ -243,7 +243,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("MailingAddressCity") != null)
                                 {
-                                    x.MailingAddressCity = objNode.SelectSingleNode("MailingAddressCity").InnerText;
+                                    item.MailingAddressCity = objNode.SelectSingleNode("MailingAddressCity").InnerText;
                                 }
                                 else
                                 {
@@ -251,7 +251,7 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("MailingAddressState") != null)
                                 {
-                                    x.MailingAddressState = objNode.SelectSingleNode("MailingAddressState").InnerText;
+                                    item.MailingAddressState = objNode.SelectSingleNode("MailingAddressState").InnerText;
                                 }
                                 else
                                 {
@@ -259,13 +259,13 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("BusinessTelephoneNumber") != null)
                                 {
-                                    x.BusinessTelephoneNumber = objNode.SelectSingleNode("BusinessTelephoneNumber").InnerText;
+                                    item.BusinessTelephoneNumber = objNode.SelectSingleNode("BusinessTelephoneNumber").InnerText;
                                 }
                                 else
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("BusinessTelephoneNumber"));
                                 }
-                                x.Save();
+                                item.Save();
                             }
 
                         }
@@ -614,72 +614,72 @@ namespace DRAVAVIK
                     foreach (XmlNode objNode in nlist)
                     {
                         bool isFound = false;
-                        foreach (Outlook.TaskItem x in outlookItems)
+                        foreach (Outlook.TaskItem item in outlookItems)
                         {
                             // A TaskItem missing Subject, StartDate or DueDate makes this throw,
                             // which ends the sync through the catch.
-                            string s1 = objNode.SelectSingleNode("Subject").InnerText;
-                            if (s1 == null)
+                            string sSubject1 = objNode.SelectSingleNode("Subject").InnerText;
+                            if (sSubject1 == null)
                             {
-                                s1 = "";
+                                sSubject1 = "";
                             }
 
-                            string s2 = objNode.SelectSingleNode("StartDate").InnerText;
-                            if (s2 == null)
+                            string sStart1 = objNode.SelectSingleNode("StartDate").InnerText;
+                            if (sStart1 == null)
                             {
-                                s2 = "";
+                                sStart1 = "";
                             }
 
-                            string s3 = objNode.SelectSingleNode("DueDate").InnerText;
-                            if (s3 == null)
+                            string sDue1 = objNode.SelectSingleNode("DueDate").InnerText;
+                            if (sDue1 == null)
                             {
-                                s3 = "";
+                                sDue1 = "";
                             }
 
-                            string t1 = x.Subject;
-                            if (t1 == null)
+                            string sSubject2 = item.Subject;
+                            if (sSubject2 == null)
                             {
-                                t1 = "";
+                                sSubject2 = "";
                             }
 
                             // The date text is yyyy/MM/dd HH:mm:ss built by hand, with month, day
                             // and time parts padded to two digits. For example, month 3 gives 03,
                             // minute 7 gives 07, and hour 14 stays 14. The stored StartDate and
                             // DueDate use the same form, so the plain string compare works.
-                            string t2 = x.StartDate.Year + "/" +
-                                        (x.StartDate.Month < 10 ? "0" : "") + x.StartDate.Month + "/" +
-                                        (x.StartDate.Day < 10 ? "0" : "") + x.StartDate.Day + " " +
-                                        (x.StartDate.Hour < 10 ? "0" : "") + x.StartDate.Hour + ":" +
-                                        (x.StartDate.Minute < 10 ? "0" : "") + x.StartDate.Minute + ":" +
-                                        (x.StartDate.Second < 10 ? "0" : "") + x.StartDate.Second;
+                            string sStart2 = item.StartDate.Year + "/" +
+                                        (item.StartDate.Month < 10 ? "0" : "") + item.StartDate.Month + "/" +
+                                        (item.StartDate.Day < 10 ? "0" : "") + item.StartDate.Day + " " +
+                                        (item.StartDate.Hour < 10 ? "0" : "") + item.StartDate.Hour + ":" +
+                                        (item.StartDate.Minute < 10 ? "0" : "") + item.StartDate.Minute + ":" +
+                                        (item.StartDate.Second < 10 ? "0" : "") + item.StartDate.Second;
                             // The concatenation never produces null. It is treated like the other
                             // strings anyway.
-                            if (t2 == null)
+                            if (sStart2 == null)
                             {
-                                t2 = "";
+                                sStart2 = "";
                             }
 
-                            string t3 = x.DueDate.Year + "/" +
-                                        (x.DueDate.Month < 10 ? "0" : "") + x.DueDate.Month + "/" +
-                                        (x.DueDate.Day < 10 ? "0" : "") + x.DueDate.Day + " " +
-                                        (x.DueDate.Hour < 10 ? "0" : "") + x.DueDate.Hour + ":" +
-                                        (x.DueDate.Minute < 10 ? "0" : "") + x.DueDate.Minute + ":" +
-                                        (x.DueDate.Second < 10 ? "0" : "") + x.DueDate.Second;
-                            if (t3 == null)
+                            string sDue2 = item.DueDate.Year + "/" +
+                                        (item.DueDate.Month < 10 ? "0" : "") + item.DueDate.Month + "/" +
+                                        (item.DueDate.Day < 10 ? "0" : "") + item.DueDate.Day + " " +
+                                        (item.DueDate.Hour < 10 ? "0" : "") + item.DueDate.Hour + ":" +
+                                        (item.DueDate.Minute < 10 ? "0" : "") + item.DueDate.Minute + ":" +
+                                        (item.DueDate.Second < 10 ? "0" : "") + item.DueDate.Second;
+                            if (sDue2 == null)
                             {
-                                t3 = "";
+                                sDue2 = "";
                             }
 
                             // All three must match exactly, so a change of even one second in a
                             // date makes the item count as new.
-                            if (s1 == t1 && s2 == t2 && s3 == t3)
+                            if (sSubject1 == sSubject2 && sStart1 == sStart2 && sDue1 == sDue2)
                             {
                                 isFound = true;
                                 if (objNode.SelectSingleNode("ReminderTime") != null)
                                 {
                                     // The stored text must parse under the current culture, or the
                                     // exception ends the sync.
-                                    x.ReminderTime = DateTime.Parse(objNode.SelectSingleNode("ReminderTime").InnerText);
+                                    item.ReminderTime = DateTime.Parse(objNode.SelectSingleNode("ReminderTime").InnerText);
                                 }
                                 else
                                 {
@@ -689,13 +689,13 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("Body") != null)
                                 {
-                                    x.Body = objNode.SelectSingleNode("Body").InnerText;
+                                    item.Body = objNode.SelectSingleNode("Body").InnerText;
                                 }
                                 else
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("Body"));
                                 }
-                                x.Save();
+                                item.Save();
                             }
                         }
                         if (!isFound)
@@ -742,53 +742,53 @@ namespace DRAVAVIK
                         bool isFound = false;
                         foreach (XmlNode objNode in nlist)
                         {
-                            string t1 = objNode.SelectSingleNode("Subject").InnerText;
-                            if (t1 == null)
+                            string sSubject1 = objNode.SelectSingleNode("Subject").InnerText;
+                            if (sSubject1 == null)
                             {
-                                t1 = "";
+                                sSubject1 = "";
                             }
 
-                            string t2 = objNode.SelectSingleNode("StartDate").InnerText;
-                            if (t2 == null)
+                            string sStart1 = objNode.SelectSingleNode("StartDate").InnerText;
+                            if (sStart1 == null)
                             {
-                                t2 = "";
+                                sStart1 = "";
                             }
 
-                            string t3 = objNode.SelectSingleNode("DueDate").InnerText;
-                            if (t3 == null)
+                            string sDue1 = objNode.SelectSingleNode("DueDate").InnerText;
+                            if (sDue1 == null)
                             {
-                                t3 = "";
+                                sDue1 = "";
                             }
 
-                            string s1 = item.Subject;
-                            if (s1 == null)
+                            string sSubject2 = item.Subject;
+                            if (sSubject2 == null)
                             {
-                                s1 = "";
+                                sSubject2 = "";
                             }
 
-                            string s2 = item.StartDate.Year + "/" +
+                            string sStart2 = item.StartDate.Year + "/" +
                                         (item.StartDate.Month < 10 ? "0" : "") + item.StartDate.Month + "/" +
                                         (item.StartDate.Day < 10 ? "0" : "") + item.StartDate.Day + " " +
                                         (item.StartDate.Hour < 10 ? "0" : "") + item.StartDate.Hour + ":" +
                                         (item.StartDate.Minute < 10 ? "0" : "") + item.StartDate.Minute + ":" +
                                         (item.StartDate.Second < 10 ? "0" : "") + item.StartDate.Second;
-                            if (s2 == null)
+                            if (sStart2 == null)
                             {
-                                s2 = "";
+                                sStart2 = "";
                             }
 
-                            string s3 = item.DueDate.Year + "/" +
+                            string sDue2 = item.DueDate.Year + "/" +
                                         (item.DueDate.Month < 10 ? "0" : "") + item.DueDate.Month + "/" +
                                         (item.DueDate.Day < 10 ? "0" : "") + item.DueDate.Day + " " +
                                         (item.DueDate.Hour < 10 ? "0" : "") + item.DueDate.Hour + ":" +
                                         (item.DueDate.Minute < 10 ? "0" : "") + item.DueDate.Minute + ":" +
                                         (item.DueDate.Second < 10 ? "0" : "") + item.DueDate.Second;
-                            if (s3 == null)
+                            if (sDue2 == null)
                             {
-                                s3 = "";
+                                sDue2 = "";
                             }
 
-                            if (t1 == s1 && t2 == s2 && t3 == s3)
+                            if (sSubject1 == sSubject2 && sStart1 == sStart2 && sDue1 == sDue2)
                             {
                                 isFound = true;
                                 if (objNode.SelectSingleNode("Body") != null)
@@ -921,64 +921,64 @@ namespace DRAVAVIK
                     foreach (XmlNode objNode in nlist2)
                     {
                         bool isFound = false;
-                        foreach (Outlook.AppointmentItem x in outlookItems2)
+                        foreach (Outlook.AppointmentItem item in outlookItems2)
                         {
                             // An AppointmentItem missing Subject, Start or End throws here, which
                             // ends the sync.
-                            string s1 = objNode.SelectSingleNode("Subject").InnerText;
-                            if (s1 == null)
+                            string sSubject1 = objNode.SelectSingleNode("Subject").InnerText;
+                            if (sSubject1 == null)
                             {
-                                s1 = "";
+                                sSubject1 = "";
                             }
 
-                            string s2 = objNode.SelectSingleNode("Start").InnerText;
-                            if (s2 == null)
+                            string sStart1 = objNode.SelectSingleNode("Start").InnerText;
+                            if (sStart1 == null)
                             {
-                                s2 = "";
+                                sStart1 = "";
                             }
 
-                            string s3 = objNode.SelectSingleNode("End").InnerText;
-                            if (s3 == null)
+                            string sEnd1 = objNode.SelectSingleNode("End").InnerText;
+                            if (sEnd1 == null)
                             {
-                                s3 = "";
+                                sEnd1 = "";
                             }
 
-                            string t1 = x.Subject;
-                            if (t1 == null)
+                            string sSubject2 = item.Subject;
+                            if (sSubject2 == null)
                             {
-                                t1 = "";
+                                sSubject2 = "";
                             }
 
-                            string t2 = x.Start.Year + "/" +
-                                        (x.Start.Month < 10 ? "0" : "") + x.Start.Month + "/" +
-                                        (x.Start.Day < 10 ? "0" : "") + x.Start.Day + " " +
-                                        (x.Start.Hour < 10 ? "0" : "") + x.Start.Hour + ":" +
-                                        (x.Start.Minute < 10 ? "0" : "") + x.Start.Minute + ":" +
-                                        (x.Start.Second < 10 ? "0" : "") + x.Start.Second;
-                            if (t2 == null)
+                            string sStart2 = item.Start.Year + "/" +
+                                        (item.Start.Month < 10 ? "0" : "") + item.Start.Month + "/" +
+                                        (item.Start.Day < 10 ? "0" : "") + item.Start.Day + " " +
+                                        (item.Start.Hour < 10 ? "0" : "") + item.Start.Hour + ":" +
+                                        (item.Start.Minute < 10 ? "0" : "") + item.Start.Minute + ":" +
+                                        (item.Start.Second < 10 ? "0" : "") + item.Start.Second;
+                            if (sStart2 == null)
                             {
-                                t2 = "";
+                                sStart2 = "";
                             }
 
-                            string t3 = x.End.Year + "/" +
-                                        (x.End.Month < 10 ? "0" : "") + x.End.Month + "/" +
-                                        (x.End.Day < 10 ? "0" : "") + x.End.Day + " " +
-                                        (x.End.Hour < 10 ? "0" : "") + x.End.Hour + ":" +
-                                        (x.End.Minute < 10 ? "0" : "") + x.End.Minute + ":" +
-                                        (x.End.Second < 10 ? "0" : "") + x.End.Second;
-                            if (t3 == null)
+                            string sEnd2 = item.End.Year + "/" +
+                                        (item.End.Month < 10 ? "0" : "") + item.End.Month + "/" +
+                                        (item.End.Day < 10 ? "0" : "") + item.End.Day + " " +
+                                        (item.End.Hour < 10 ? "0" : "") + item.End.Hour + ":" +
+                                        (item.End.Minute < 10 ? "0" : "") + item.End.Minute + ":" +
+                                        (item.End.Second < 10 ? "0" : "") + item.End.Second;
+                            if (sEnd2 == null)
                             {
-                                t3 = "";
+                                sEnd2 = "";
                             }
 
                             // Only Location and Body are pushed to a matching appointment. Its
                             // times and subject are what identified it and stay as they are.
-                            if (s1 == t1 && s2 == t2 && s3 == t3)
+                            if (sSubject1 == sSubject2 && sStart1 == sStart2 && sEnd1 == sEnd2)
                             {
                                 isFound = true;
                                 if (objNode.SelectSingleNode("Location") != null)
                                 {
-                                    x.Location = objNode.SelectSingleNode("Location").InnerText;
+                                    item.Location = objNode.SelectSingleNode("Location").InnerText;
                                 }
                                 else
                                 {
@@ -986,13 +986,13 @@ namespace DRAVAVIK
                                 }
                                 if (objNode.SelectSingleNode("Body") != null)
                                 {
-                                    x.Body = objNode.SelectSingleNode("Body").InnerText;
+                                    item.Body = objNode.SelectSingleNode("Body").InnerText;
                                 }
                                 else
                                 {
                                     objNode.AppendChild(xmldoc.CreateElement("Body"));
                                 }
-                                x.Save();
+                                item.Save();
                             }
                         }
                         if (!isFound)
@@ -1028,53 +1028,53 @@ namespace DRAVAVIK
                         bool isFound = false;
                         foreach (XmlNode objNode in nlist2)
                         {
-                            string t1 = objNode.SelectSingleNode("Subject").InnerText;
-                            if (t1 == null)
+                            string sSubject1 = objNode.SelectSingleNode("Subject").InnerText;
+                            if (sSubject1 == null)
                             {
-                                t1 = "";
+                                sSubject1 = "";
                             }
 
-                            string t2 = objNode.SelectSingleNode("Start").InnerText;
-                            if (t2 == null)
+                            string sStart1 = objNode.SelectSingleNode("Start").InnerText;
+                            if (sStart1 == null)
                             {
-                                t2 = "";
+                                sStart1 = "";
                             }
 
-                            string t3 = objNode.SelectSingleNode("End").InnerText;
-                            if (t3 == null)
+                            string sEnd1 = objNode.SelectSingleNode("End").InnerText;
+                            if (sEnd1 == null)
                             {
-                                t3 = "";
+                                sEnd1 = "";
                             }
 
-                            string s1 = item.Subject;
-                            if (s1 == null)
+                            string sSubject2 = item.Subject;
+                            if (sSubject2 == null)
                             {
-                                s1 = "";
+                                sSubject2 = "";
                             }
 
-                            string s2 = item.Start.Year + "/" +
+                            string sStart2 = item.Start.Year + "/" +
                                         (item.Start.Month < 10 ? "0" : "") + item.Start.Month + "/" +
                                         (item.Start.Day < 10 ? "0" : "") + item.Start.Day + " " +
                                         (item.Start.Hour < 10 ? "0" : "") + item.Start.Hour + ":" +
                                         (item.Start.Minute < 10 ? "0" : "") + item.Start.Minute + ":" +
                                         (item.Start.Second < 10 ? "0" : "") + item.Start.Second;
-                            if (s2 == null)
+                            if (sStart2 == null)
                             {
-                                s2 = "";
+                                sStart2 = "";
                             }
 
-                            string s3 = item.End.Year + "/" +
+                            string sEnd2 = item.End.Year + "/" +
                                         (item.End.Month < 10 ? "0" : "") + item.End.Month + "/" +
                                         (item.End.Day < 10 ? "0" : "") + item.End.Day + " " +
                                         (item.End.Hour < 10 ? "0" : "") + item.End.Hour + ":" +
                                         (item.End.Minute < 10 ? "0" : "") + item.End.Minute + ":" +
                                         (item.End.Second < 10 ? "0" : "") + item.End.Second;
-                            if (s3 == null)
+                            if (sEnd2 == null)
                             {
-                                s3 = "";
+                                sEnd2 = "";
                             }
 
-                            if (t1 == s1 && t2 == s2 && t3 == s3)
+                            if (sSubject1 == sSubject2 && sStart1 == sStart2 && sEnd1 == sEnd2)
                             {
                                 isFound = true;
                                 if (objNode.SelectSingleNode("Location") != null)
