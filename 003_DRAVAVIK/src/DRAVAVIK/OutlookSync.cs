@@ -453,47 +453,47 @@ namespace DRAVAVIK
                             // instead of matching this one.
                             System.Xml.XmlElement xmlelem = xmldoc.CreateElement("ContactItem");
                             Contact.AppendChild(xmlelem);
-                            System.Xml.XmlElement xmlTask;
+                            System.Xml.XmlElement xmlContact;
 
-                            xmlTask = xmldoc.CreateElement("FirstName");
-                            xmlTask.InnerText = item.FirstName;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("FirstName");
+                            xmlContact.InnerText = item.FirstName;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("LastName");
-                            xmlTask.InnerText = item.LastName;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("LastName");
+                            xmlContact.InnerText = item.LastName;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("Email1DisplayName");
-                            xmlTask.InnerText = item.Email1DisplayName;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("Email1DisplayName");
+                            xmlContact.InnerText = item.Email1DisplayName;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("Email1Address");
-                            xmlTask.InnerText = item.Email1Address;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("Email1Address");
+                            xmlContact.InnerText = item.Email1Address;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("CustomerID");
-                            xmlTask.InnerText = item.CustomerID;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("CustomerID");
+                            xmlContact.InnerText = item.CustomerID;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("PrimaryTelephoneNumber");
-                            xmlTask.InnerText = item.PrimaryTelephoneNumber;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("PrimaryTelephoneNumber");
+                            xmlContact.InnerText = item.PrimaryTelephoneNumber;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("MailingAddressStreet");
-                            xmlTask.InnerText = item.MailingAddressStreet;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("MailingAddressStreet");
+                            xmlContact.InnerText = item.MailingAddressStreet;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("MailingAddressCity");
-                            xmlTask.InnerText = item.MailingAddressCity;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("MailingAddressCity");
+                            xmlContact.InnerText = item.MailingAddressCity;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("MailingAddressState");
-                            xmlTask.InnerText = item.MailingAddressState;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("MailingAddressState");
+                            xmlContact.InnerText = item.MailingAddressState;
+                            xmlelem.AppendChild(xmlContact);
 
-                            xmlTask = xmldoc.CreateElement("BusinessTelephoneNumber");
-                            xmlTask.InnerText = item.BusinessTelephoneNumber;
-                            xmlelem.AppendChild(xmlTask);
+                            xmlContact = xmldoc.CreateElement("BusinessTelephoneNumber");
+                            xmlContact.InnerText = item.BusinessTelephoneNumber;
+                            xmlelem.AppendChild(xmlContact);
                         }
                     }
                     // Only options 1 and 3 write the file. With option 2, the decompressed file is
