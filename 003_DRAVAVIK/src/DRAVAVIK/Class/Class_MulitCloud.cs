@@ -59,32 +59,32 @@ namespace DRAVAVIK.Class
             if ((List_CloudData.Count == 0) && (!(Shared.Share_TrendMicroSafeSync_IsInstall())))
             {
                 ClassMouseOver Mouseover = new ClassMouseOver();
-                double Width = 0;
-                double Width2 = 0;
+                double dLeft = 0;
+                double dRight = 0;
 
-                int gPoint = 0;
+                int iShowCount = 0;
 
-                double gw;
+                double dFreeWidth;
                 System.Drawing.Rectangle WA = System.Windows.Forms.SystemInformation.WorkingArea;
-                Width = (WA.Left) / Mouseover.DPIGet();
-                Width2 = (System.Windows.Forms.SystemInformation.WorkingArea.Right) / Mouseover.DPIGet();
+                dLeft = (WA.Left) / Mouseover.DPIGet();
+                dRight = (System.Windows.Forms.SystemInformation.WorkingArea.Right) / Mouseover.DPIGet();
 
                 PELRAVELMessageBox msgbox = new PELRAVELMessageBox(2);
 
                 // Centres the message box within the working area, with every pixel value scaled
                 // by the DPI factor.
-                gw = (Width2 - Width - (684 / Mouseover.DPIGet() + 70 / Mouseover.DPIGet()));
-                Canvas.SetLeft(msgbox, gw / 2);
+                dFreeWidth = (dRight - dLeft - (684 / Mouseover.DPIGet() + 70 / Mouseover.DPIGet()));
+                Canvas.SetLeft(msgbox, dFreeWidth / 2);
 
 
-                gPoint = (int)Application.Current.MainWindow.FindResource("iShowCount");
+                iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
                 SlideButton btn = (SlideButton)Application.Current.MainWindow.FindResource("SlideButton");
                 Rectangle Rtan = (Rectangle)Application.Current.MainWindow.FindResource("rectangle2");
 
 
                 // Hides the slide button and clears the rectangle fill when the show count is zero
                 // or below.
-                if (gPoint <= 0)
+                if (iShowCount <= 0)
                 {
                     btn.Visibility = Visibility.Hidden;
                     Rtan.Fill = Brushes.Transparent;
@@ -141,11 +141,11 @@ namespace DRAVAVIK.Class
                 {
                     foreach (string itemSubKeyName in reg2.GetSubKeyNames())
                     {
-                        string Folder = reg2.OpenSubKey(itemSubKeyName).GetValue("DisplayName") as string;
-                        if (Folder != null)
+                        string sDisplayName = reg2.OpenSubKey(itemSubKeyName).GetValue("DisplayName") as string;
+                        if (sDisplayName != null)
                         {
-                            if ((Folder.Equals("Trend Micro SafeSync") == true) || (Folder.Equals("Google Drive") == true))
-                                List_CloudData.Add(Folder);
+                            if ((sDisplayName.Equals("Trend Micro SafeSync") == true) || (sDisplayName.Equals("Google Drive") == true))
+                                List_CloudData.Add(sDisplayName);
                         }
                     }
                 }
@@ -165,11 +165,11 @@ namespace DRAVAVIK.Class
             {
                 foreach (string itemSubKeyName in reg2.GetSubKeyNames())
                 {
-                    string Folder = reg2.OpenSubKey(itemSubKeyName).GetValue("DisplayName") as string;
-                    if (Folder != null)
+                    string sDisplayName = reg2.OpenSubKey(itemSubKeyName).GetValue("DisplayName") as string;
+                    if (sDisplayName != null)
                     {
-                        if ((Folder.Equals("Trend Micro SafeSync") == true) || (Folder.Equals("Google Drive") == true))
-                            List_CloudData.Add(Folder);
+                        if ((sDisplayName.Equals("Trend Micro SafeSync") == true) || (sDisplayName.Equals("Google Drive") == true))
+                            List_CloudData.Add(sDisplayName);
                     }
 
                 }
@@ -228,17 +228,17 @@ namespace DRAVAVIK.Class
 
 
             string fileNamePath;
-            string s1 = "";
-            string s2 = "";
-            string s3 = "";
+            string sCloudSetting = "";
+            string sCloudName = "";
+            string sCloudPath = "";
             string snever = "";
             string sFirstSelect = "";
             Class_INI objINIFile = null;
             fileNamePath = "";
             objINIFile = new Class_INI(fileNamePath);
-            s1 = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
-            s2 = objINIFile.IniReadValue("MultiCloud", "CloudName");
-            s3 = objINIFile.IniReadValue("MultiCloud", "CloudPath");
+            sCloudSetting = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
+            sCloudName = objINIFile.IniReadValue("MultiCloud", "CloudName");
+            sCloudPath = objINIFile.IniReadValue("MultiCloud", "CloudPath");
             snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
             sFirstSelect = objINIFile.IniReadValue("MultiCloud", "CloudFirstSelect");
 
@@ -274,7 +274,7 @@ namespace DRAVAVIK.Class
             Class_INI objINIFile;
 
             objINIFile = new Class_INI(fileNamePath);
-            string s1 = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
+            string sCloudSetting = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
             string snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
             string sFirstSelect = objINIFile.IniReadValue("MultiCloud", "CloudFirstSelect");
 
@@ -364,26 +364,26 @@ namespace DRAVAVIK.Class
         {
             string fileNamePath;
             Class_INI objINIFile = null;
-            string s1 = "";
+            string snever = "";
             fileNamePath = AppDomain.CurrentDomain.BaseDirectory + "\\Suite_RobotRemoteControl\\Data\\MultiCloud.ini";
             objINIFile = new Class_INI(fileNamePath);
             // Reads the never-remind flag before deleting the file so the value survives the
             // rewrite; it defaults to "0" when it is missing or empty.
             if (File.Exists(fileNamePath))
             {
-                s1 = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
+                snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
                 File.Delete(fileNamePath);
             }
-            if (s1 == "")
+            if (snever == "")
             {
-                s1 = "0";
+                snever = "0";
             }
             // Every save marks the cloud as set and as first-selected, whatever those values were
             // before.
             objINIFile.IniWriteValue("MultiCloud", "CloudSetting", "1");
             objINIFile.IniWriteValue("MultiCloud", "CloudName", sCloudName);
             objINIFile.IniWriteValue("MultiCloud", "CloudPath", CloudPath);
-            objINIFile.IniWriteValue("MultiCloud", "Cloudneverremind", s1);
+            objINIFile.IniWriteValue("MultiCloud", "Cloudneverremind", snever);
             objINIFile.IniWriteValue("MultiCloud", "CloudFirstSelect", "1");
             objINIFile = null;
             // The check is case-insensitive, so any name containing google triggers the directory
