@@ -356,9 +356,7 @@ namespace DRAVAVIK.Class
         /// </summary>
         public string Get_DefaultFolder_Path(int iIndex)
         {
-            string Temp = "";
-            Temp = List_DefauleCloudPath[iIndex];
-            return Temp;
+            return List_DefauleCloudPath[iIndex];
         }
         public void Save(string sCloudName, string CloudPath)
         {
