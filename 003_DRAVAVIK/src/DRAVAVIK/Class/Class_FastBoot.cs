@@ -34,15 +34,15 @@ namespace DRAVAVIK.Class
         {
             bool debugFastBoot = true;
             if (!debugFastBoot) { return; }
-            Object obj = null;
+            Object BiosSupport = null;
             if (!System.IO.File.Exists((System.Environment.CurrentDirectory) + "//FastBoot//dravaVikFastBoot.ini"))
             {
                 Remove_FastBoot_AP(ref MoveBalls);
                 return;
             }
             Class_INI ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
-            obj = ini.IniReadValue("SYNC", "BiosSupport");
-            if (obj == null || obj.ToString() == "" || obj.ToString() != "1")
+            BiosSupport = ini.IniReadValue("SYNC", "BiosSupport");
+            if (BiosSupport == null || BiosSupport.ToString() == "" || BiosSupport.ToString() != "1")
             {
                 Remove_FastBoot_AP(ref MoveBalls);
             }
@@ -70,11 +70,11 @@ namespace DRAVAVIK.Class
         /// </summary>
         public void Fastboot_Read(ref SwitchOnOff FastBoot_SwitchOnOff, ref Canvas APFunction_BG,  ref Image image_Go2Bios)
         {
-            Object obj = null;
+            Object Status = null;
             Class_INI ini = null;
             ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            obj = ini.IniReadValue("FastBoot", "Status");
-            if (obj == null || obj.ToString() == "" || obj.ToString() == "0")
+            Status = ini.IniReadValue("FastBoot", "Status");
+            if (Status == null || Status.ToString() == "" || Status.ToString() == "0")
             {
                 FastBoot_SwitchOnOff = new SwitchOnOff("7", false);
                 Write_FastBoot(false);
@@ -140,11 +140,11 @@ namespace DRAVAVIK.Class
         /// </summary>
         private void T_FastBoot_Tick(object sender, EventArgs e)
         {
-            Object obj = null;
+            Object Status = null;
             Class_INI ini = null;
             ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            obj = ini.IniReadValue("FastBoot", "Status");
-            if (obj == null || obj.ToString() == "" || obj.ToString() == "0")
+            Status = ini.IniReadValue("FastBoot", "Status");
+            if (Status == null || Status.ToString() == "" || Status.ToString() == "0")
             {
                 Write_FastBoot(false);
                 // This works through Main_Window's static switch rather than the one passed into
@@ -456,26 +456,26 @@ namespace DRAVAVIK.Class
         /// Keeps SYNC/Status in dravaVikFastBoot.ini and FastBoot/Status in SUITE_FastBoot.ini
         /// equal, with "1" for on and "0" for off. The sync file is written first.
         /// </summary>
-        public void Write_FastBoot(bool bflage)
+        public void Write_FastBoot(bool bOn)
         {
-            Class_INI ini2 = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
-            if (bflage == true)
+            Class_INI ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
+            if (bOn == true)
             {
-                ini2.IniWriteValue("SYNC", "Status", "1");
+                ini.IniWriteValue("SYNC", "Status", "1");
             }
             else
             {
-                ini2.IniWriteValue("SYNC", "Status", "0");
+                ini.IniWriteValue("SYNC", "Status", "0");
             }
-            ini2 = null;
-            ini2 = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            if (bflage == true)
+            ini = null;
+            ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
+            if (bOn == true)
             {
-                ini2.IniWriteValue("FastBoot", "Status", "1");
+                ini.IniWriteValue("FastBoot", "Status", "1");
             }
             else
             {
-                ini2.IniWriteValue("FastBoot", "Status", "0");
+                ini.IniWriteValue("FastBoot", "Status", "0");
             }
         }
 
