@@ -70,10 +70,10 @@ namespace DRAVAVIK.Class
 
                 // The resource must hold a boxed int, or the cast throws. A count of 0 or less
                 // hides the slide button and clears the overlay.
-                int EC_count = (int)Application.Current.MainWindow.Resources["iShowCount"];
+                int iShowCount = (int)Application.Current.MainWindow.Resources["iShowCount"];
                 SlideButton SlideButton_ = (SlideButton)System.Windows.Application.Current.MainWindow.FindResource("SlideButton");
                 System.Windows.Shapes.Rectangle rectangle2 = (System.Windows.Shapes.Rectangle)System.Windows.Application.Current.MainWindow.FindResource("rectangle2");
-                if (EC_count <= 0)
+                if (iShowCount <= 0)
                 {
                     SlideButton_.Visibility = Visibility.Hidden;
                     rectangle2.Fill = System.Windows.Media.Brushes.Transparent;
