@@ -362,7 +362,7 @@ namespace DRAVAVIK.Class
             catch (Exception ex)
             {
                 // Failures go only to the console; the caller is not told.
-                System.Console.WriteLine("google chrome Open_WebSide ex : " + ex.Message.ToString());
+                System.Console.WriteLine("google chrome Open_WebSide ex : " + ex.Message);
             }
         }
         #endregion
