@@ -126,7 +126,6 @@ namespace DRAVAVIK.Class
             image_Go2Bios.MouseLeftButtonUp += new MouseButtonEventHandler(image_Go2Bios_MouseLeftButtonUp);
 
             //更新UI
-            T_FastBoot = null;
             T_FastBoot = new DispatcherTimer();
             T_FastBoot.Tick += new EventHandler(T_FastBoot_Tick);
             T_FastBoot.Interval = new TimeSpan(0, 0, 0, 0, 2500);
@@ -237,7 +236,6 @@ namespace DRAVAVIK.Class
                 B = 180
             });
             //Title
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 30;
             label_Fast_Setting.Width = 300;
@@ -252,7 +250,6 @@ namespace DRAVAVIK.Class
 
             //Content Content
             textBlock_Fast_Setting.Text = CLang.sLangGetString("IDS_FastBoot_Msg1_2");
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 50;
             label_Fast_Setting.Width = 300;
@@ -263,7 +260,6 @@ namespace DRAVAVIK.Class
             Canvas.SetLeft(label_Fast_Setting, 3);
             Canvas.SetTop(label_Fast_Setting, iHeight + 10 + 5);
             //Title GoBios
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 30;
             label_Fast_Setting.Width = 300;
@@ -288,11 +284,9 @@ namespace DRAVAVIK.Class
             }
 
             //Content Content GoBios
-            textBlock_Fast_Setting = null;
             textBlock_Fast_Setting = new TextBlock();
             textBlock_Fast_Setting.Text = CLang.sLangGetString("IDS_FastBoot_Msg1_4");
             textBlock_Fast_Setting.TextWrapping = TextWrapping.Wrap;
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             if (CLang.sGetsLangID() == "411")
             {
@@ -323,7 +317,6 @@ namespace DRAVAVIK.Class
             Image_Fast_tips.ToolTip = canSetting;
 
             //GoBios tips
-            textBlock_Fast_Setting = null;
             textBlock_Fast_Setting = new TextBlock();
             textBlock_Fast_Setting.TextWrapping = TextWrapping.Wrap;
             // The empty white label occupies the top of the Go2Bios tooltip. The text label is
@@ -352,7 +345,6 @@ namespace DRAVAVIK.Class
                 G = 180,
                 B = 180
             });
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 100;
             label_Fast_Setting.Width = 300;
@@ -467,7 +459,6 @@ namespace DRAVAVIK.Class
             {
                 ini.IniWriteValue("SYNC", "Status", "0");
             }
-            ini = null;
             ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
             if (bOn == true)
             {
