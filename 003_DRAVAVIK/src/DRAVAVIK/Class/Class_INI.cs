@@ -53,9 +53,9 @@ namespace DRAVAVIK.Class
             // Values longer than 65535 characters come back truncated. A missing section or key
             // returns an empty string.
             int MAX_STRING_SIZE = 65536;
-            StringBuilder temp = new StringBuilder(MAX_STRING_SIZE);
-            GetPrivateProfileString(Section, Key, "", temp, MAX_STRING_SIZE, path);
-            return temp.ToString();
+            StringBuilder retVal = new StringBuilder(MAX_STRING_SIZE);
+            GetPrivateProfileString(Section, Key, "", retVal, MAX_STRING_SIZE, path);
+            return retVal.ToString();
 
         }
     }
