@@ -393,10 +393,10 @@ namespace DRAVAVIK.Class
             PELRAVELMessageBox auxiliaryDialog = new PELRAVELMessageBox(CLang.sLangGetString("IDS_FastBoot_Msg2"), new string[] { CLang.sLangGetString("IDS_Yes"), CLang.sLangGetString("IDS_No") });
             int iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
             Canvas canvasBG = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
-            int iOrigin, iWidth;
+            int iOrigin, iRight;
             System.Drawing.Rectangle ScreenArea = System.Windows.Forms.SystemInformation.WorkingArea;
             iOrigin = ScreenArea.Left;
-            iWidth = System.Windows.Forms.SystemInformation.WorkingArea.Right;
+            iRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
             // When iShowCount is 8 the dialog lines up with the left edge of the BG_ALL canvas.
             // Otherwise it is centred as a 754-pixel-wide window in the working area. For example,
             // a working area from 0 to 1920 gives (1920 - 0 - 754) / 2 = 583. The result is not
@@ -407,7 +407,7 @@ namespace DRAVAVIK.Class
             }
             else
             {
-                auxiliaryDialog.Left = (iWidth - iOrigin - 754) / 2;
+                auxiliaryDialog.Left = (iRight - iOrigin - 754) / 2;
             }
             // The vertical position is fixed at 250 whatever the screen size.
             auxiliaryDialog.Top = 250;
