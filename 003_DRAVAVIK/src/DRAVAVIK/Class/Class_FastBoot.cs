@@ -34,15 +34,15 @@ namespace DRAVAVIK.Class
         {
             bool debugFastBoot = true;
             if (!debugFastBoot) { return; }
-            Object obj = null;
+            Object BiosSupport = null;
             if (!System.IO.File.Exists((System.Environment.CurrentDirectory) + "//FastBoot//dravaVikFastBoot.ini"))
             {
                 Remove_FastBoot_AP(ref MoveBalls);
                 return;
             }
             Class_INI ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
-            obj = ini.IniReadValue("SYNC", "BiosSupport");
-            if (obj == null || obj.ToString() == "" || obj.ToString() != "1")
+            BiosSupport = ini.IniReadValue("SYNC", "BiosSupport");
+            if (BiosSupport == null || BiosSupport.ToString() == "" || BiosSupport.ToString() != "1")
             {
                 Remove_FastBoot_AP(ref MoveBalls);
             }
@@ -70,11 +70,11 @@ namespace DRAVAVIK.Class
         /// </summary>
         public void Fastboot_Read(ref SwitchOnOff FastBoot_SwitchOnOff, ref Canvas APFunction_BG,  ref Image image_Go2Bios)
         {
-            Object obj = null;
+            Object Status = null;
             Class_INI ini = null;
             ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            obj = ini.IniReadValue("FastBoot", "Status");
-            if (obj == null || obj.ToString() == "" || obj.ToString() == "0")
+            Status = ini.IniReadValue("FastBoot", "Status");
+            if (Status == null || Status.ToString() == "" || Status.ToString() == "0")
             {
                 FastBoot_SwitchOnOff = new SwitchOnOff("7", false);
                 Write_FastBoot(false);
@@ -126,7 +126,6 @@ namespace DRAVAVIK.Class
             image_Go2Bios.MouseLeftButtonUp += new MouseButtonEventHandler(image_Go2Bios_MouseLeftButtonUp);
 
             //更新UI
-            T_FastBoot = null;
             T_FastBoot = new DispatcherTimer();
             T_FastBoot.Tick += new EventHandler(T_FastBoot_Tick);
             T_FastBoot.Interval = new TimeSpan(0, 0, 0, 0, 2500);
@@ -140,11 +139,11 @@ namespace DRAVAVIK.Class
         /// </summary>
         private void T_FastBoot_Tick(object sender, EventArgs e)
         {
-            Object obj = null;
+            Object Status = null;
             Class_INI ini = null;
             ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            obj = ini.IniReadValue("FastBoot", "Status");
-            if (obj == null || obj.ToString() == "" || obj.ToString() == "0")
+            Status = ini.IniReadValue("FastBoot", "Status");
+            if (Status == null || Status.ToString() == "" || Status.ToString() == "0")
             {
                 Write_FastBoot(false);
                 // This works through Main_Window's static switch rather than the one passed into
@@ -237,7 +236,6 @@ namespace DRAVAVIK.Class
                 B = 180
             });
             //Title
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 30;
             label_Fast_Setting.Width = 300;
@@ -252,7 +250,6 @@ namespace DRAVAVIK.Class
 
             //Content Content
             textBlock_Fast_Setting.Text = CLang.sLangGetString("IDS_FastBoot_Msg1_2");
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 50;
             label_Fast_Setting.Width = 300;
@@ -263,7 +260,6 @@ namespace DRAVAVIK.Class
             Canvas.SetLeft(label_Fast_Setting, 3);
             Canvas.SetTop(label_Fast_Setting, iHeight + 10 + 5);
             //Title GoBios
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 30;
             label_Fast_Setting.Width = 300;
@@ -288,11 +284,9 @@ namespace DRAVAVIK.Class
             }
 
             //Content Content GoBios
-            textBlock_Fast_Setting = null;
             textBlock_Fast_Setting = new TextBlock();
             textBlock_Fast_Setting.Text = CLang.sLangGetString("IDS_FastBoot_Msg1_4");
             textBlock_Fast_Setting.TextWrapping = TextWrapping.Wrap;
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             if (CLang.sGetsLangID() == "411")
             {
@@ -323,7 +317,6 @@ namespace DRAVAVIK.Class
             Image_Fast_tips.ToolTip = canSetting;
 
             //GoBios tips
-            textBlock_Fast_Setting = null;
             textBlock_Fast_Setting = new TextBlock();
             textBlock_Fast_Setting.TextWrapping = TextWrapping.Wrap;
             // The empty white label occupies the top of the Go2Bios tooltip. The text label is
@@ -352,7 +345,6 @@ namespace DRAVAVIK.Class
                 G = 180,
                 B = 180
             });
-            label_Fast_Setting = null;
             label_Fast_Setting = new Label();
             label_Fast_Setting.Height = 100;
             label_Fast_Setting.Width = 300;
@@ -401,10 +393,10 @@ namespace DRAVAVIK.Class
             PELRAVELMessageBox auxiliaryDialog = new PELRAVELMessageBox(CLang.sLangGetString("IDS_FastBoot_Msg2"), new string[] { CLang.sLangGetString("IDS_Yes"), CLang.sLangGetString("IDS_No") });
             int iShowCount = (int)Application.Current.MainWindow.FindResource("iShowCount");
             Canvas canvasBG = (Canvas)Application.Current.MainWindow.FindResource("BG_ALL");
-            int iOrigin, iWidth;
+            int iOrigin, iRight;
             System.Drawing.Rectangle ScreenArea = System.Windows.Forms.SystemInformation.WorkingArea;
             iOrigin = ScreenArea.Left;
-            iWidth = System.Windows.Forms.SystemInformation.WorkingArea.Right;
+            iRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
             // When iShowCount is 8 the dialog lines up with the left edge of the BG_ALL canvas.
             // Otherwise it is centred as a 754-pixel-wide window in the working area. For example,
             // a working area from 0 to 1920 gives (1920 - 0 - 754) / 2 = 583. The result is not
@@ -415,7 +407,7 @@ namespace DRAVAVIK.Class
             }
             else
             {
-                auxiliaryDialog.Left = (iWidth - iOrigin - 754) / 2;
+                auxiliaryDialog.Left = (iRight - iOrigin - 754) / 2;
             }
             // The vertical position is fixed at 250 whatever the screen size.
             auxiliaryDialog.Top = 250;
@@ -456,26 +448,25 @@ namespace DRAVAVIK.Class
         /// Keeps SYNC/Status in dravaVikFastBoot.ini and FastBoot/Status in SUITE_FastBoot.ini
         /// equal, with "1" for on and "0" for off. The sync file is written first.
         /// </summary>
-        public void Write_FastBoot(bool bflage)
+        public void Write_FastBoot(bool bOn)
         {
-            Class_INI ini2 = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
-            if (bflage == true)
+            Class_INI ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//dravaVikFastBoot.ini");
+            if (bOn == true)
             {
-                ini2.IniWriteValue("SYNC", "Status", "1");
+                ini.IniWriteValue("SYNC", "Status", "1");
             }
             else
             {
-                ini2.IniWriteValue("SYNC", "Status", "0");
+                ini.IniWriteValue("SYNC", "Status", "0");
             }
-            ini2 = null;
-            ini2 = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
-            if (bflage == true)
+            ini = new Class_INI(System.Environment.CurrentDirectory + "//FastBoot//SUITE_FastBoot.ini");
+            if (bOn == true)
             {
-                ini2.IniWriteValue("FastBoot", "Status", "1");
+                ini.IniWriteValue("FastBoot", "Status", "1");
             }
             else
             {
-                ini2.IniWriteValue("FastBoot", "Status", "0");
+                ini.IniWriteValue("FastBoot", "Status", "0");
             }
         }
 
