@@ -260,37 +260,30 @@ namespace DRAVAVIK
                 // says.
                 if (sFileName == "About.png")
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if ((sFileName == "backup.png") || (sFileName == "Exit.png") || (sFileName == "Information_BG.png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if ((sFileName == "LineBG.png") || (sFileName == "PELRAVEL.png") || (sFileName == "PELRAVEL_(overdown).png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if ((sFileName == "Remove(Over).png") || (sFileName == "Information_BG.png") || (sFileName == "Remove.png") || (sFileName == "sharefolder.png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if ((sFileName == "SplashtopConnect.png") || (sFileName == "Status_BG.png") || (sFileName == "unknown.png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if ((sFileName == "Waiting.png") || (sFileName == "BIOSCodeUnlockedTechnology.png") || (sFileName == "rollover.png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else if (sFileName == ("Remote button.png"))
                 {
-                    Keep_File = false;
                     continue;
                 }
                 else

@@ -231,7 +231,7 @@ namespace DRAVAVIK.Class
             string sCloudSetting = "";
             string sCloudName = "";
             string sCloudPath = "";
-            string snever = "";
+            string sNeverRemind = "";
             string sFirstSelect = "";
             Class_INI objINIFile = null;
             fileNamePath = "";
@@ -239,7 +239,7 @@ namespace DRAVAVIK.Class
             sCloudSetting = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
             sCloudName = objINIFile.IniReadValue("MultiCloud", "CloudName");
             sCloudPath = objINIFile.IniReadValue("MultiCloud", "CloudPath");
-            snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
+            sNeverRemind = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
             sFirstSelect = objINIFile.IniReadValue("MultiCloud", "CloudFirstSelect");
 
 
@@ -275,7 +275,7 @@ namespace DRAVAVIK.Class
 
             objINIFile = new Class_INI(fileNamePath);
             string sCloudSetting = objINIFile.IniReadValue("MultiCloud", "CloudSetting");
-            string snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
+            string sNeverRemind = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
             string sFirstSelect = objINIFile.IniReadValue("MultiCloud", "CloudFirstSelect");
 
 
@@ -362,26 +362,26 @@ namespace DRAVAVIK.Class
         {
             string fileNamePath;
             Class_INI objINIFile = null;
-            string snever = "";
+            string sNeverRemind = "";
             fileNamePath = AppDomain.CurrentDomain.BaseDirectory + "\\Suite_RobotRemoteControl\\Data\\MultiCloud.ini";
             objINIFile = new Class_INI(fileNamePath);
             // Reads the never-remind flag before deleting the file so the value survives the
             // rewrite; it defaults to "0" when it is missing or empty.
             if (File.Exists(fileNamePath))
             {
-                snever = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
+                sNeverRemind = objINIFile.IniReadValue("MultiCloud", "Cloudneverremind");
                 File.Delete(fileNamePath);
             }
-            if (snever == "")
+            if (sNeverRemind == "")
             {
-                snever = "0";
+                sNeverRemind = "0";
             }
             // Every save marks the cloud as set and as first-selected, whatever those values were
             // before.
             objINIFile.IniWriteValue("MultiCloud", "CloudSetting", "1");
             objINIFile.IniWriteValue("MultiCloud", "CloudName", sCloudName);
             objINIFile.IniWriteValue("MultiCloud", "CloudPath", CloudPath);
-            objINIFile.IniWriteValue("MultiCloud", "Cloudneverremind", snever);
+            objINIFile.IniWriteValue("MultiCloud", "Cloudneverremind", sNeverRemind);
             objINIFile.IniWriteValue("MultiCloud", "CloudFirstSelect", "1");
             objINIFile = null;
             // The check is case-insensitive, so any name containing google triggers the directory
