@@ -55,8 +55,8 @@ namespace DRAVAVIK
         private void Ellipse_BG_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             (sender as UIElement).ReleaseMouseCapture();
-            if (t.IsEnabled)
-                t.Stop();
+            if (T_DragBall.IsEnabled)
+                T_DragBall.Stop();
             if (!T_LiveUpdate.IsEnabled)
                 T_LiveUpdate.Stop();
             T_LiveUpdate.Start();

@@ -414,11 +414,11 @@ namespace DRAVAVIK
             dOld_X = Canvas.GetLeft(MB.Ellipse_BG) * dDPI;
         }
 
-        // A held ball that moves shows the remove target; t slides it along the row with the
-        // pointer (a release below 200 px makes the desktop shortcut).
+        // A held ball that moves shows the remove target; T_DragBall slides it along the row
+        // with the pointer (a release below 200 px makes the desktop shortcut).
         private void Ellipse_BG_MouseMove(object sender, MouseEventArgs e)
         {
-            if (!bEllipse_BG_Down || t.IsEnabled || e.LeftButton != MouseButtonState.Pressed)
+            if (!bEllipse_BG_Down || T_DragBall.IsEnabled || e.LeftButton != MouseButtonState.Pressed)
                 return;
             PointAPI point;
             GetCursorPos(out point);
@@ -439,7 +439,7 @@ namespace DRAVAVIK
             Canvas.SetTop(RemoveImage, Canvas.GetTop(MB.Ellipse_BG) - 10 / dDPI);
             if (BG.Children.IndexOf(RemoveImage) < 0)
                 BG.Children.Add(RemoveImage);
-            t.Start();
+            T_DragBall.Start();
         }
 
         // Only the ellipse reports leaving: a fast first move can leave it without a MouseMove.
@@ -448,7 +448,7 @@ namespace DRAVAVIK
             Ellipse_BG_MouseMove(sender, e);
         }
 
-        private void t_Elapsed(object sender, EventArgs e)
+        private void Timer_DragBall(object sender, EventArgs e)
         {
             PointAPI point;
             GetCursorPos(out point);

@@ -39,7 +39,7 @@ namespace DRAVAVIK
 
         PointAPI OldPosition;
         int iMovingIndex = -1;
-        DispatcherTimer t = new DispatcherTimer();
+        DispatcherTimer T_DragBall = new DispatcherTimer();
 
         DispatcherTimer T_ShowNowImage = new DispatcherTimer();
         DispatcherTimer T_SuperCharger = new DispatcherTimer();
@@ -1044,14 +1044,14 @@ namespace DRAVAVIK
             T_SuperCharger.Interval = new TimeSpan(0, 0, 1);
             T_SuperCharger.Start();
 
-            // The LiveUpdate timer and the 20 ms animation timer t are set up but not started
-            // here.
+            // The LiveUpdate timer and the 20 ms animation timer T_DragBall are set up but not
+            // started here.
             T_LiveUpdate = new DispatcherTimer();
             T_LiveUpdate.Tick += new EventHandler(Timer_LiveUpdate);
             T_LiveUpdate.Interval = new TimeSpan(0, 0, 0, 10);
 
-            t.Tick += new EventHandler(t_Elapsed);
-            t.Interval = new TimeSpan(0, 0, 0, 0, 20);
+            T_DragBall.Tick += new EventHandler(Timer_DragBall);
+            T_DragBall.Interval = new TimeSpan(0, 0, 0, 0, 20);
 
             this.Tag = "1";
             ShowNowImage();
