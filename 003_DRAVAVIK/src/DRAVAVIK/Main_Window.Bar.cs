@@ -135,8 +135,8 @@ namespace DRAVAVIK
             double[] dTop = new double[] { 90, 101, 90, 86 };
             for (int i = 0; i < MoveBalls.Count; i++)
             {
-                MoveBall he = (MoveBall)MoveBalls[i];
-                FrameworkElement[] Parts = new FrameworkElement[] { he.Ellipse_BG, he.Image_BG, he.Image_Status_BG, he.Label_Status };
+                MoveBall MB = (MoveBall)MoveBalls[i];
+                FrameworkElement[] Parts = new FrameworkElement[] { MB.Ellipse_BG, MB.Image_BG, MB.Image_Status_BG, MB.Label_Status };
                 for (int j = 0; j < Parts.Length; j++)
                 {
                     // Handlers find their ball by the index in Tag, and MoveBalls gets reordered.
@@ -165,13 +165,13 @@ namespace DRAVAVIK
                     dad = new DoubleAnimation((40 + 76 * (i - iInitIndex) + dLeft[j]) / dDPI, new Duration(new TimeSpan(0)));
                     Parts[j].BeginAnimation(Canvas.LeftProperty, dad);
                 }
-                he.Ellipse_BG.MouseLeave -= Ellipse_BG_MouseLeave;
-                he.Ellipse_BG.MouseLeave += Ellipse_BG_MouseLeave;
+                MB.Ellipse_BG.MouseLeave -= Ellipse_BG_MouseLeave;
+                MB.Ellipse_BG.MouseLeave += Ellipse_BG_MouseLeave;
 
                 // A status of zero hides the badge; the animations hide it while they run.
-                he.Label_Status.Content = he.iStatus + "";
-                he.Image_Status_BG.Visibility = (he.iStatus == 0) ? Visibility.Hidden : Visibility.Visible;
-                he.Label_Status.Visibility = he.Image_Status_BG.Visibility;
+                MB.Label_Status.Content = MB.iStatus + "";
+                MB.Image_Status_BG.Visibility = (MB.iStatus == 0) ? Visibility.Hidden : Visibility.Visible;
+                MB.Label_Status.Visibility = MB.Image_Status_BG.Visibility;
             }
 
             // The slot after the last ball; like ClassStart, a single ball gets 40 more.

@@ -145,8 +145,8 @@ namespace DRAVAVIK
 
             #region "Google Chrome"
 
-            Common c = new Common();
-            String OSVersion = c.getOSInfo();
+            Common c_Common = new Common();
+            String OSVersion = c_Common.getOSInfo();
             bool IsXP = false;
 
             if (OSVersion.IndexOf("XP") > -1)
@@ -267,12 +267,12 @@ namespace DRAVAVIK
             // constant on high DPI screens.
             double dDPI = c_MouseOver.DPIGet();
             c_MouseOver = null;
-            ImageSource iBG_Bottom_Path = null;
+            ImageSource imgSource = null;
 
             #region "DiskClearButton"
 
-            iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DiskClear_default.png"));
-            DiskClearButton.Source = iBG_Bottom_Path;
+            imgSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DiskClear_default.png"));
+            DiskClearButton.Source = imgSource;
 
             DiskClearButton.Height = 40;
             // Only the width is divided by dDPI; the height stays 40.
@@ -292,8 +292,8 @@ namespace DRAVAVIK
 
             #region "DiskDefragButton"
 
-            iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DiskDefrag_default.png"));
-            DiskDefragButton.Source = iBG_Bottom_Path;
+            imgSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DiskDefrag_default.png"));
+            DiskDefragButton.Source = imgSource;
 
             DiskDefragButton.Height = 40;
             DiskDefragButton.Width = 40 / dDPI;
@@ -312,8 +312,8 @@ namespace DRAVAVIK
 
             #region "DeleteTemptFileButton"
 
-            iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DeleteTemptFile_default.png"));
-            DeleteTemptFileButton.Source = iBG_Bottom_Path;
+            imgSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\DeleteTemptFile_default.png"));
+            DeleteTemptFileButton.Source = imgSource;
 
             DeleteTemptFileButton.Height = 40;
             DeleteTemptFileButton.Width = 40 / dDPI;
@@ -333,8 +333,8 @@ namespace DRAVAVIK
 
             #region "SystemRecovery"
 
-            iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\SystemRecovery_default.png"));
-            SystemRecoveryButton.Source = iBG_Bottom_Path;
+            imgSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\ExtraFunction\SystemRecovery_default.png"));
+            SystemRecoveryButton.Source = imgSource;
 
             SystemRecoveryButton.Height = 40;
             SystemRecoveryButton.Width = 40 / dDPI;
@@ -426,7 +426,7 @@ namespace DRAVAVIK
             c_FastBoot.Detect_FastBoot(ref MoveBalls);
 
             c_FastBoot = null;
-            Class.Class_GoogleChrome.Detect_GoogleChrome(ref MoveBalls, c.sOS);
+            Class.Class_GoogleChrome.Detect_GoogleChrome(ref MoveBalls, c_Common.sOS);
             Class.Class_GoogleChrome.Google_Chrome_Visibile(MoveBalls, ref iVisibile);
             // A non-positive visible count means every detected ball counts as visible.
             if (iVisibile <= 0)
@@ -447,145 +447,145 @@ namespace DRAVAVIK
             #region "DIVE DLL"
             for (int i = 0; i < MoveBalls.Count; i++)
             {
-                MoveBall he = (MoveBall)MoveBalls[i];
+                MoveBall MB = (MoveBall)MoveBalls[i];
 
-                he.Label_Status = new Label();
-                he.Image_Status_BG = new System.Windows.Controls.Image();
-                he.Image_BG = new System.Windows.Controls.Image();
+                MB.Label_Status = new Label();
+                MB.Image_Status_BG = new System.Windows.Controls.Image();
+                MB.Image_BG = new System.Windows.Controls.Image();
 
-                he.Ellipse_BG = new System.Windows.Shapes.Ellipse();
+                MB.Ellipse_BG = new System.Windows.Shapes.Ellipse();
 
-                he.Label_Status.Content = he.iStatus + "";
+                MB.Label_Status.Content = MB.iStatus + "";
 
-                he.Label_Status.Width = 24 / dDPI;
+                MB.Label_Status.Width = 24 / dDPI;
 
-                he.Label_Status.Foreground = System.Windows.Media.Brushes.White;
+                MB.Label_Status.Foreground = System.Windows.Media.Brushes.White;
 
-                he.Label_Status.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
-                he.Label_Status.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Center;
-                he.Label_Status.Cursor = System.Windows.Input.Cursors.Hand;
-                he.Label_Status.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
-                he.Label_Status.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
-                he.Label_Status.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
-                he.Label_Status.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
+                MB.Label_Status.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
+                MB.Label_Status.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Center;
+                MB.Label_Status.Cursor = System.Windows.Input.Cursors.Hand;
+                MB.Label_Status.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
+                MB.Label_Status.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
+                MB.Label_Status.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
+                MB.Label_Status.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
 
 
-                iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://application:,,,/Image\Status_BG.png"));
-                he.Image_Status_BG.Source = iBG_Bottom_Path;
-                he.Image_Status_BG.Width = 20 / dDPI;
-                he.Image_Status_BG.Cursor = System.Windows.Input.Cursors.Hand;
-                he.Image_Status_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
-                he.Image_Status_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
-                he.Image_Status_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
-                he.Image_Status_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
+                imgSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\Status_BG.png"));
+                MB.Image_Status_BG.Source = imgSource;
+                MB.Image_Status_BG.Width = 20 / dDPI;
+                MB.Image_Status_BG.Cursor = System.Windows.Input.Cursors.Hand;
+                MB.Image_Status_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
+                MB.Image_Status_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
+                MB.Image_Status_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
+                MB.Image_Status_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
 
                 // The display name must match exactly, including the trailing space. A ball whose
                 // image file is missing falls back to unknown.png.
-                if (he.sDisplayName == "Control Center ")
-                    iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\" + he.sName + "II.png"));
-                else if (!System.IO.File.Exists(System.Environment.CurrentDirectory + @"\Image\" + he.sName + ".png"))
-                    iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\unknown.png"));
+                if (MB.sDisplayName == "Control Center ")
+                    imgSource = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\" + MB.sName + "II.png"));
+                else if (!System.IO.File.Exists(System.Environment.CurrentDirectory + @"\Image\" + MB.sName + ".png"))
+                    imgSource = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\unknown.png"));
                 else
-                    iBG_Bottom_Path = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\" + he.sName + ".png"));
-                he.Image_BG.Source = iBG_Bottom_Path;
+                    imgSource = new BitmapImage(new Uri(@"Pack://SiteOfOrigin:,,,/Image\" + MB.sName + ".png"));
+                MB.Image_BG.Source = imgSource;
 
-                he.Image_BG.Width = 48 / dDPI;
-                he.Image_BG.Height = 48 / dDPI;
-                he.Image_BG.Cursor = System.Windows.Input.Cursors.Hand;
-                he.Image_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
-                he.Image_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
-                he.Image_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
-                he.Image_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
+                MB.Image_BG.Width = 48 / dDPI;
+                MB.Image_BG.Height = 48 / dDPI;
+                MB.Image_BG.Cursor = System.Windows.Input.Cursors.Hand;
+                MB.Image_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
+                MB.Image_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
+                MB.Image_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
+                MB.Image_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
 
-                he.Ellipse_BG.Width = 71 / dDPI;
-                he.Ellipse_BG.Height = 71 / dDPI;
+                MB.Ellipse_BG.Width = 71 / dDPI;
+                MB.Ellipse_BG.Height = 71 / dDPI;
 
 
-                he.Ellipse_BG.Fill = System.Windows.Media.Brushes.White;
+                MB.Ellipse_BG.Fill = System.Windows.Media.Brushes.White;
 
-                he.Ellipse_BG.Opacity = 0.1;
+                MB.Ellipse_BG.Opacity = 0.1;
                 // A zero-length animation pins the opacity. Animated values take precedence over
                 // local values, so later changes must also go through BeginAnimation.
                 dad = new DoubleAnimation(0.1, new Duration(new TimeSpan(0)));
-                he.Ellipse_BG.BeginAnimation(OpacityProperty, dad);
-                he.Ellipse_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
-                he.Ellipse_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
-                he.Ellipse_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
-                he.Ellipse_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
-                he.Ellipse_BG.MouseLeave += new MouseEventHandler(Ellipse_BG_MouseLeave);
-                he.Ellipse_BG.Cursor = System.Windows.Input.Cursors.Hand;
+                MB.Ellipse_BG.BeginAnimation(OpacityProperty, dad);
+                MB.Ellipse_BG.MouseMove += new MouseEventHandler(Ellipse_BG_MouseMove);
+                MB.Ellipse_BG.MouseLeftButtonDown += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonDown);
+                MB.Ellipse_BG.MouseLeftButtonUp += new MouseButtonEventHandler(Ellipse_BG_MouseLeftButtonUp);
+                MB.Ellipse_BG.MouseEnter += new MouseEventHandler(Ellipse_BG_MouseEnter);
+                MB.Ellipse_BG.MouseLeave += new MouseEventHandler(Ellipse_BG_MouseLeave);
+                MB.Ellipse_BG.Cursor = System.Windows.Input.Cursors.Hand;
 
                 // All four parts of a ball share one set of handlers. The index stored as a string
                 // in Tag is how a handler finds its MoveBall.
-                he.Ellipse_BG.Tag = "" + i;
-                he.Image_BG.Tag = "" + i;
-                he.Image_Status_BG.Tag = "" + i;
-                he.Label_Status.Tag = "" + i;
+                MB.Ellipse_BG.Tag = "" + i;
+                MB.Image_BG.Tag = "" + i;
+                MB.Image_Status_BG.Tag = "" + i;
+                MB.Label_Status.Tag = "" + i;
 
                 #region "Status & position"
                 // A status of zero hides the badge; any other value shows it as a number.
-                if (he.iStatus == 0)
+                if (MB.iStatus == 0)
                 {
-                    he.Image_Status_BG.Visibility = System.Windows.Visibility.Hidden;
-                    he.Label_Status.Visibility = System.Windows.Visibility.Hidden;
+                    MB.Image_Status_BG.Visibility = System.Windows.Visibility.Hidden;
+                    MB.Label_Status.Visibility = System.Windows.Visibility.Hidden;
                 }
                 else
                 {
-                    he.Label_Status.Content = he.iStatus + "";
-                    he.Image_Status_BG.Visibility = System.Windows.Visibility.Visible;
-                    he.Label_Status.Visibility = System.Windows.Visibility.Visible;
+                    MB.Label_Status.Content = MB.iStatus + "";
+                    MB.Image_Status_BG.Visibility = System.Windows.Visibility.Visible;
+                    MB.Label_Status.Visibility = System.Windows.Visibility.Visible;
                 }
 
                 // This writes the modified element back into the list so the stored entry holds
                 // the new controls.
-                MoveBalls[i] = he;
+                MoveBalls[i] = MB;
 
                 // Only the window of iShowCount balls starting at iInitIndex is put on the canvas.
                 // The others keep their controls but stay detached.
                 if (i >= iInitIndex && i < iInitIndex + iShowCount)
                 {
-                    BG.Children.Add(he.Ellipse_BG);
-                    BG.Children.Add(he.Image_BG);
-                    BG.Children.Add(he.Image_Status_BG);
-                    BG.Children.Add(he.Label_Status);
+                    BG.Children.Add(MB.Ellipse_BG);
+                    BG.Children.Add(MB.Image_BG);
+                    BG.Children.Add(MB.Image_Status_BG);
+                    BG.Children.Add(MB.Label_Status);
 
                     // Slots run right to left: the ball at iInitIndex takes the rightmost slot.
                     // With iShowCount 8 and i = iInitIndex = 0, the ellipse sits at 40+76*7 = 572.
-                    Canvas.SetLeft(he.Label_Status, (40 + 76 * (iShowCount - i + iInitIndex - 1) - 3) / dDPI);
-                    Canvas.SetLeft(he.Image_Status_BG, 40 + 76 * (iShowCount - i + iInitIndex - 1) / dDPI);
-                    Canvas.SetLeft(he.Image_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1) + ANIMATION_NOTURNTOPAGE) / dDPI);
-                    Canvas.SetLeft(he.Ellipse_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1)) / dDPI);
+                    Canvas.SetLeft(MB.Label_Status, (40 + 76 * (iShowCount - i + iInitIndex - 1) - 3) / dDPI);
+                    Canvas.SetLeft(MB.Image_Status_BG, 40 + 76 * (iShowCount - i + iInitIndex - 1) / dDPI);
+                    Canvas.SetLeft(MB.Image_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1) + ANIMATION_NOTURNTOPAGE) / dDPI);
+                    Canvas.SetLeft(MB.Ellipse_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1)) / dDPI);
 
-                    Canvas.SetTop(he.Label_Status, 86);
-                    Canvas.SetTop(he.Image_Status_BG, 90 / dDPI);
-                    Canvas.SetTop(he.Image_BG, 101 / dDPI);
-                    Canvas.SetTop(he.Ellipse_BG, 90 / dDPI);
+                    Canvas.SetTop(MB.Label_Status, 86);
+                    Canvas.SetTop(MB.Image_Status_BG, 90 / dDPI);
+                    Canvas.SetTop(MB.Image_BG, 101 / dDPI);
+                    Canvas.SetTop(MB.Ellipse_BG, 90 / dDPI);
 
                     // Canvas.Left of the badge is pinned with zero-length animations. Later moves
                     // of these elements must be done by animation, because SetLeft would be hidden
                     // by the animated value.
                     dad = new DoubleAnimation((40 + 76 * (iShowCount - i + iInitIndex - 1)) / dDPI, new Duration(new TimeSpan(0)));
-                    he.Image_Status_BG.BeginAnimation(Canvas.LeftProperty, dad);
+                    MB.Image_Status_BG.BeginAnimation(Canvas.LeftProperty, dad);
                     dad = new DoubleAnimation((40 + 76 * (iShowCount - i + iInitIndex - 1) - 3) / dDPI, new Duration(new TimeSpan(0)));
-                    he.Label_Status.BeginAnimation(Canvas.LeftProperty, dad);
+                    MB.Label_Status.BeginAnimation(Canvas.LeftProperty, dad);
 
-                    Panel.SetZIndex(he.Label_Status, 1);
-                    Panel.SetZIndex(he.Image_Status_BG, 1);
-                    Panel.SetZIndex(he.Image_BG, 1);
-                    Panel.SetZIndex(he.Ellipse_BG, 1);
+                    Panel.SetZIndex(MB.Label_Status, 1);
+                    Panel.SetZIndex(MB.Image_Status_BG, 1);
+                    Panel.SetZIndex(MB.Image_BG, 1);
+                    Panel.SetZIndex(MB.Ellipse_BG, 1);
                 }
                 #endregion
 
                 #region "SuperCharger"
-                if (he.sName == "SuperCharger" && System.IO.File.Exists("Super-Charger\\Super-Charger.ini"))
+                if (MB.sName == "SuperCharger" && System.IO.File.Exists("Super-Charger\\Super-Charger.ini"))
                 {
                     // Only lines containing ";0;1" count. The SKU is the text between the first
                     // '=' and the first ';', with "(MS-" and ")" removed. For example,
                     // "A=(MS-7A12);0;1" gives "7A12". A ';' before the '=' makes the length
                     // negative, and Substring throws.
-                    string[] sSto20_test = System.IO.File.ReadAllLines("Super-Charger\\Super-Charger.ini");
+                    string[] sSuperChargerIni = System.IO.File.ReadAllLines("Super-Charger\\Super-Charger.ini");
                     System.Collections.Generic.List<string> MSSKU = new System.Collections.Generic.List<string>();
-                    foreach (string ss_MBID in sSto20_test)
+                    foreach (string ss_MBID in sSuperChargerIni)
                     {
                         if (ss_MBID.IndexOf(";0;1") != -1)
                         {
@@ -593,12 +593,12 @@ namespace DRAVAVIK
                         }
                     }
 
-                    foreach (string s_temp in MSSKU)
+                    foreach (string sSKU in MSSKU)
                     {
                         // The flag is overwritten for every SKU, so after the loop it holds the
                         // result of the last one. The install step runs once for each SKU that
                         // matched.
-                        if (c.MBID.IndexOf(s_temp) != -1 || s_temp == c.MarketName)
+                        if (c_Common.MBID.IndexOf(sSKU) != -1 || sSKU == c_Common.MarketName)
                         {
                             bSupportSuperCharger = true;
                         }
