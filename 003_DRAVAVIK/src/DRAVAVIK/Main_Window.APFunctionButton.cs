@@ -288,11 +288,10 @@ namespace DRAVAVIK
                         Canvas.SetLeft(Label_LiveUpdateCount, 20);
                         Canvas.SetTop(Label_LiveUpdateCount, -5);
 
-                        ImageButton ImageButton_LiveUpdate1 = null;
                         // These buttons keep Names that this same handler dispatches on. Clicking
                         // them re-enters this method through the "LiveUpdate_01" or
                         // "LiveUpdate_02" branch.
-                        ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
+                        ImageButton ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                         ImageButton_LiveUpdate1.Name = "LiveUpdate_01";
                         ImageButton_LiveUpdate1.Tag = "Total Installer";
                         ImageButton_LiveUpdate1.MouseLeftButtonUp += new MouseButtonEventHandler(APFunction_Button_MouseLeftButtonUp);
@@ -308,8 +307,7 @@ namespace DRAVAVIK
 
 
 
-                        ImageButton ImageButton_LiveUpdate2 = null;
-                        ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
+                        ImageButton ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                         ImageButton_LiveUpdate2.Name = "LiveUpdate_02";
                         ImageButton_LiveUpdate2.Tag = "Update List";
                         ImageButton_LiveUpdate2.MouseLeftButtonUp += new MouseButtonEventHandler(APFunction_Button_MouseLeftButtonUp);
@@ -543,8 +541,7 @@ namespace DRAVAVIK
                 Canvas.SetLeft(Label_LiveUpdate7, 10);
                 Canvas.SetTop(Label_LiveUpdate7, 235);
 
-                ImageButton ImageButton_LiveUpdate1 = null;
-                ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
+                ImageButton ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                 ImageButton_LiveUpdate1.Name = "LiveUpdate_01";
                 ImageButton_LiveUpdate1.Tag = "Total Installer";
                 ImageButton_LiveUpdate1.Opacity = 0;
@@ -567,8 +564,7 @@ namespace DRAVAVIK
                 ImageButton_LiveUpdate1.BeginAnimation(Window.OpacityProperty, d);
 
 
-                ImageButton ImageButton_LiveUpdate2 = null;
-                ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
+                ImageButton ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                 ImageButton_LiveUpdate2.Name = "LiveUpdate_02";
                 ImageButton_LiveUpdate2.Tag = "Update List";
                 ImageButton_LiveUpdate2.Opacity = 0;
@@ -802,8 +798,7 @@ namespace DRAVAVIK
                                         {
                                             if ((CompareVersion(htData["OnlineVer"].ToString(), htData["CurrVer"] as string) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
                                             {
-                                                ImageButton ImageButton_Download = null;
-                                                ImageButton_Download = new ImageButton("LiveUpdateItemDownload", 21, 21);
+                                                ImageButton ImageButton_Download = new ImageButton("LiveUpdateItemDownload", 21, 21);
                                                 // The Name encodes the row index after
                                                 // "LiveUpdateItem_0". For example, index 12 gives
                                                 // "LiveUpdateItem_012". The Tag carries the download

@@ -612,8 +612,7 @@ namespace DRAVAVIK
                                 Canvas.SetTop(label, -5);
 
                                 //Define Total Installer
-                                ImageButton imgB1 = null;
-                                imgB1 =
+                                ImageButton imgB1 =
                                     new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                                 imgB1.Name = "LiveUpdate_01";
                                 imgB1.Tag = "Total Installer";
@@ -633,8 +632,7 @@ namespace DRAVAVIK
                                 Canvas.SetLeft(imgB1, 15);
 
                                 //Define UpList
-                                ImageButton imgB2 = null;
-                                imgB2 =
+                                ImageButton imgB2 =
                                     new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                                 imgB2.Name = "LiveUpdate_02";
                                 imgB2.Tag = "Update List";
@@ -867,8 +865,7 @@ namespace DRAVAVIK
                                                                 || h["CurrVer"].ToString().Trim() == "")
                                                             {
                                                                 //Define Button
-                                                                ImageButton imgb = null;
-                                                                imgb = new ImageButton("LiveUpdateItemDownload", 21, 21);
+                                                                ImageButton imgb = new ImageButton("LiveUpdateItemDownload", 21, 21);
                                                                 imgb.Name = "LiveUpdateItem_0" + iCount;
                                                                 imgb.Tag = h["WebPath"];
                                                                 imgb.MouseLeftButtonUp += LiveUpdateDownloadButton_MouseLeftButtonUp;
@@ -902,8 +899,7 @@ namespace DRAVAVIK
                                                 else if (temp.Children[j].GetType().ToString() ==
                                                          "System.Windows.Controls.ProgressBar")
                                                 {
-                                                    ProgressBar PB = null;
-                                                    PB = (temp.Children[j] as ProgressBar);
+                                                    ProgressBar PB = (temp.Children[j] as ProgressBar);
                                                     Int32 iCount = 0;
                                                     foreach (Hashtable h in LiveUpdateData)
                                                     {

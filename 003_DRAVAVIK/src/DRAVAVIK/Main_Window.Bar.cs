@@ -380,7 +380,6 @@ namespace DRAVAVIK
                 return;
             iMovingIndex = iIndex;
             Resources["iMovingIndex"] = iMovingIndex;
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             MouseOver.ImageMouseEnte(iMovingIndex);
             double dDPI = MouseOver.DPIGet();
@@ -406,7 +405,6 @@ namespace DRAVAVIK
             // Ellipse_BG_MouseLeftButtonUp takes (point.X - OldPosition.X + dOld_X) / dDPI as the
             // dropped Left, and an unmoved point as a click.
             GetCursorPos(out OldPosition);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -424,7 +422,6 @@ namespace DRAVAVIK
             GetCursorPos(out point);
             if (point.X == OldPosition.X && point.Y == OldPosition.Y)
                 return;
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -452,7 +449,6 @@ namespace DRAVAVIK
         {
             PointAPI point;
             GetCursorPos(out point);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -534,7 +530,6 @@ namespace DRAVAVIK
             iInitIndex = (int)Resources["iInitIndex"];
             iShowCount = (iVisibile - iInitIndex > iMaxCount ? iMaxCount : iVisibile - iInitIndex);
             Resources["iShowCount"] = iShowCount;
-            Start = null;
             Start = new DRAVAVIK.Animation.ClassStart();
             if (bAnimation)
                 Start.Msiup();
@@ -566,7 +561,6 @@ namespace DRAVAVIK
                 return;
             }
             Canvas_Name_hidden();
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -608,7 +602,6 @@ namespace DRAVAVIK
 
         private void MenuItem_Information_Click(object sender, EventArgs e)
         {
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -632,7 +625,6 @@ namespace DRAVAVIK
                 return;
             if (iStatus == 5)
                 StandBy_Open(false);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -641,7 +633,6 @@ namespace DRAVAVIK
             Resources["bPELRAVELShare_open"] = bPELRAVELShare_open;
             Canvas.SetLeft(Rectangle_PELRAVELBall, Canvas.GetLeft(PELRAVELBall) - 20 / dDPI);
             Rectangle_PELRAVELBall.Visibility = Visibility.Visible;
-            PELRAVELShared = null;
             PELRAVELShared = new ClassPELRAVELShared();
             PELRAVELShared.ClassPELRAVELShared_Start();
         }

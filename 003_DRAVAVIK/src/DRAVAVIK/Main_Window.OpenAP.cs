@@ -128,7 +128,6 @@ namespace DRAVAVIK
                 {
                     Canvas_Name_hidden();
                     ShowNowImage();
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(false);
                     MouseOver = null;
@@ -170,7 +169,6 @@ namespace DRAVAVIK
                     this.Resources["iMovingIndex"] = (Int32)(-1);
                     ShowNowImage();
                     Canvas_Name_hidden();
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(false);
                     double dDPI = MouseOver.DPIGet();
@@ -304,7 +302,6 @@ namespace DRAVAVIK
                     // display SlideButton and rectangle2
                     this.SlideButton.Visibility = Visibility.Visible;
                     rectangle2.Visibility = Visibility.Visible;
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(true);
                     MouseOver = null;

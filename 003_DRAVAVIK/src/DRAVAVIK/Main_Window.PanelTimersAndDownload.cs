@@ -231,7 +231,6 @@ namespace DRAVAVIK
                 {
                     if (Temp.IndexOf("[") != -1 && Temp.IndexOf("]") != -1)
                     {
-                        HashtableTemp = null;
                         HashtableTemp = new Hashtable();
                         string Item = Temp.Replace("[", "").Replace("]", "");
                         if (Item == "IDS_Titanium")
@@ -389,9 +388,7 @@ namespace DRAVAVIK
                                 {
                                     if ((CompareVersion((string)hashtable["OnlineVer"], (string)hashtable["CurrVer"]) > 0) || (((string)hashtable["CurrVer"]).Trim() == ""))
                                     {
-                                        ImageButton imgbtn = null;
-
-                                        imgbtn = new ImageButton("LiveUpdateItemDownload", 21, 21);
+                                        ImageButton imgbtn = new ImageButton("LiveUpdateItemDownload", 21, 21);
                                         
                                         imgbtn.Name = "LiveUpdateItem_0" + k;
                                         imgbtn.Tag = hashtable["WebPath"];
@@ -515,7 +512,6 @@ namespace DRAVAVIK
                 {
                     if (Canvas_Name.Children[i].GetType().ToString() == "System.Windows.Controls.Canvas")
                     {
-                        clv = null;
                         clv = Canvas_Name.Children[i] as Canvas;
 
                         for (int j = 0; j < clv.Children.Count; j++)

@@ -1093,7 +1093,6 @@ namespace DRAVAVIK
             #endregion
 
             #region "initial PELRAVELShared object"
-            PELRAVELShared = null;
             PELRAVELShared = new ClassPELRAVELShared();
             if (bISRemoteVersion)
             {
