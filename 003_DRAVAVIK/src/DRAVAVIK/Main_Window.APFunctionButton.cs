@@ -46,8 +46,7 @@ namespace DRAVAVIK
                 if (Image_OCGenieChek.Tag as string == "0")
                 {
                     Image_OCGenieChek.Tag = "1";   // 1 = enable
-                    System.Windows.Media.ImageSource imgOCGenieIcon = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png"));
-                    Image_OCGenieChek.Source = imgOCGenieIcon;
+                    Image_OCGenieChek.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png"));
                     bOCGenieClick = true;
                     bOCGenie = true;
                     // The icon is disabled right after the click, so a second toggle cannot start
@@ -75,8 +74,7 @@ namespace DRAVAVIK
                     // This is the mirror of the enable branch. It covers Tag "1" and any value
                     // other than "0".
                     Image_OCGenieChek.Tag = "0";   // 0 = disable
-                    ImageSource imgOCGenieIcon = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png"));
-                    Image_OCGenieChek.Source = imgOCGenieIcon;
+                    Image_OCGenieChek.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png"));
                     bOCGenieClick = true;
                     bOCGenie = false;
                     Image_OCGenieChek.IsEnabled = false;
@@ -738,8 +736,7 @@ namespace DRAVAVIK
                                         Canvas_DynamicButton.Height = 21;
                                         Canvas_DynamicButton.Width = 450;
                                         ImageBrush ib = new ImageBrush();
-                                        ImageSource img = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
-                                        ib.ImageSource = img;
+                                        ib.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
                                         Canvas_DynamicButton.Background = ib;
                                         Canvas_LiveUpdateDynamicButton.Children.Add(Canvas_DynamicButton);
                                         Canvas.SetLeft(Canvas_DynamicButton, -10);

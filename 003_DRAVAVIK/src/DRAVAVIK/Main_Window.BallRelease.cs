@@ -492,8 +492,7 @@ namespace DRAVAVIK
                                     sImage_Name = "Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png";
                                 else
                                     sImage_Name = "Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png";
-                                ImageSource imgsource = new BitmapImage(new Uri(sImage_Name));
-                                Image_OC.Source = imgsource;
+                                Image_OC.Source = new BitmapImage(new Uri(sImage_Name));
                                 // The image and the label share this Name, so the handler can find
                                 // both.
                                 Image_OC.Name = "ControlCenter_01";
@@ -756,7 +755,7 @@ namespace DRAVAVIK
                                         MoveBalls[i] = MB;
                                         if (iLiveupdateCount > 0)
                                         {
-                                            MB.Label_Status.Content = iLiveupdateCount.ToString() + "";
+                                            MB.Label_Status.Content = iLiveupdateCount.ToString();
                                             MB.Image_Status_BG.Visibility = System.Windows.Visibility.Visible;
                                             MB.Label_Status.Visibility = System.Windows.Visibility.Visible;
                                         }
@@ -795,11 +794,10 @@ namespace DRAVAVIK
                                                         canvasItem.Width = 450;
                                                         ImageBrush ib =
                                                             new ImageBrush();
-                                                        ImageSource iso =
+                                                        ib.ImageSource =
                                                             new BitmapImage(
                                                                 new Uri(
                                                                     "Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
-                                                        ib.ImageSource = iso;
                                                         canvasItem.Background = ib;
                                                         canvasList.Children.Add(canvasItem);
 

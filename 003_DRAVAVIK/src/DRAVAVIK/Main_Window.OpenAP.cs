@@ -57,8 +57,7 @@ namespace DRAVAVIK
             ImageButton_Name.BeginAnimation(Image.OpacityProperty, da);
 
             Image_Go2Bios = new Image();
-            ImageSource imgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\FastBoot\\go2bios_default.png"));
-            Image_Go2Bios.Source = imgSource;
+            Image_Go2Bios.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\FastBoot\\go2bios_default.png"));
             Image_Go2Bios.Height = 45;
             Image_Go2Bios.Width = 238;
             Image_Go2Bios.Opacity = 0;
@@ -166,7 +165,7 @@ namespace DRAVAVIK
                         MessageBox = new PELRAVELMessageBox(TempMoveBall, sDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
                     }
 
-                    this.Resources["iMovingIndex"] = (Int32)(-1);
+                    this.Resources["iMovingIndex"] = -1;
                     ShowNowImage();
                     Canvas_Name_hidden();
                     MouseOver = new ClassMouseOver();
@@ -307,7 +306,7 @@ namespace DRAVAVIK
                     MouseOver = null;
 
                     PELRAVELMessageBox MessageBox = new PELRAVELMessageBox(mMoveBall, MessageBoxDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
-                    this.Resources["iMovingIndex"] = (Int32)(-1);
+                    this.Resources["iMovingIndex"] = -1;
                     ShowNowImage();
                     
                     MessageBox.Left = Canvas.GetLeft(BG_ALL);

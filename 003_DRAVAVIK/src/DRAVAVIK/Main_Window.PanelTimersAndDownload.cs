@@ -331,8 +331,7 @@ namespace DRAVAVIK
                                 canvas.Height = 21;
                                 canvas.Width = 450;
                                 ImageBrush ib_bk = new ImageBrush();
-                                ImageSource imgs_bk = new BitmapImage(new Uri(@"Pack://application:,,,/Image\APFunction\LiveUpdateItem_GB.png"));
-                                ib_bk.ImageSource = imgs_bk;
+                                ib_bk.ImageSource = new BitmapImage(new Uri(@"Pack://application:,,,/Image\APFunction\LiveUpdateItem_GB.png"));
                                 canvas.Background = ib_bk;
                                 LiveUpdatePanel.Children.Add(canvas);
                                 Canvas.SetLeft(canvas, -10);
