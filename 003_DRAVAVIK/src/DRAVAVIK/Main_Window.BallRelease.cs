@@ -354,8 +354,8 @@ namespace DRAVAVIK
                             else if (MB.sName.ToUpper().IndexOf("CONTROLCENTER") != -1 ||
                                 MB.sName.ToUpper().IndexOf("COMMANDCENTER") != -1)
                             {
-                                Class.Class_INI Class_INI4 = new Class.Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
-                                if (Class_INI4.IniReadValue("CC", "Chipset").ToUpper() == "NA")
+                                Class.Class_INI iniCommandCenter = new Class.Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
+                                if (iniCommandCenter.IniReadValue("CC", "Chipset").ToUpper() == "NA")
                                 {
                                     // Setting the count to 2 makes this behave as a second click:
                                     // with no chipset data the app is simply opened.
@@ -363,7 +363,7 @@ namespace DRAVAVIK
                                     iClick2_NormalAP_OpenAP(MB);
                                     return;
                                 }
-                                if (Class_INI4.IniReadValue("CC", "NBChip").ToUpper() == "NA")
+                                if (iniCommandCenter.IniReadValue("CC", "NBChip").ToUpper() == "NA")
                                 {
                                     iClickCount = 2;
                                     iClick2_NormalAP_OpenAP(MB);
@@ -777,13 +777,13 @@ namespace DRAVAVIK
                                         if (Canvas_Name.Children[i].GetType().ToString() ==
                                             "System.Windows.Controls.Canvas")
                                         {
-                                            Canvas temp = Canvas_Name.Children[i] as Canvas;
-                                            for (Int32 j = 0; j < temp.Children.Count; j++)
+                                            Canvas canvasPanel = Canvas_Name.Children[i] as Canvas;
+                                            for (Int32 j = 0; j < canvasPanel.Children.Count; j++)
                                             {
-                                                if (temp.Children[j].GetType().ToString() ==
+                                                if (canvasPanel.Children[j].GetType().ToString() ==
                                                     "System.Windows.Controls.ScrollViewer")
                                                 {
-                                                    ScrollViewer scrollViewer = temp.Children[j] as ScrollViewer;
+                                                    ScrollViewer scrollViewer = canvasPanel.Children[j] as ScrollViewer;
                                                     Canvas canvasList = scrollViewer.Content as Canvas;
                                                     canvasList.Children.Clear();
                                                     Int32 iCount = 0;
@@ -879,11 +879,11 @@ namespace DRAVAVIK
                                                         iCount++;
                                                     }
                                                 }
-                                                else if (temp.Children[j].GetType().ToString() ==
+                                                else if (canvasPanel.Children[j].GetType().ToString() ==
                                                          "System.Windows.Controls.Label")
                                                 {
                                                     label =
-                                                        temp.Children[j] as Label;
+                                                        canvasPanel.Children[j] as Label;
                                                     string sContent = label.Content as string;
                                                     // Refreshes the count text in place when the label
                                                     // starts with the count caption.
@@ -894,10 +894,10 @@ namespace DRAVAVIK
                                                         label.Content = label.Content + "\n" + Lang.sLangGetString("IDS_windows1_7");
                                                     }
                                                 }
-                                                else if (temp.Children[j].GetType().ToString() ==
+                                                else if (canvasPanel.Children[j].GetType().ToString() ==
                                                          "System.Windows.Controls.ProgressBar")
                                                 {
-                                                    ProgressBar PB = (temp.Children[j] as ProgressBar);
+                                                    ProgressBar PB = (canvasPanel.Children[j] as ProgressBar);
                                                     Int32 iCount = 0;
                                                     foreach (Hashtable h in LiveUpdateData)
                                                     {
@@ -982,16 +982,16 @@ namespace DRAVAVIK
 
                             ClassMouseOver mouseOverMessage = new ClassMouseOver();
                             double dMessageDPI = mouseOverMessage.DPIGet();
-                            PELRAVELMessageBox MessageBox12 = null;
+                            PELRAVELMessageBox PELRAVEL_MessageBox = null;
                             // That name gets the one-argument dialog form instead of the message
                             // text.
                             if (MB.sName == "GoogleChrome")
                             {
-                                MessageBox12 = new PELRAVELMessageBox(1);
+                                PELRAVEL_MessageBox = new PELRAVELMessageBox(1);
                             }
                             else
                             {
-                                MessageBox12 = new PELRAVELMessageBox(MB, sMessage, new string[2] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
+                                PELRAVEL_MessageBox = new PELRAVELMessageBox(MB, sMessage, new string[2] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
                             }
 							Resources["iMovingIndex"] = -1;
                             ShowNowImage();
@@ -1001,7 +1001,7 @@ namespace DRAVAVIK
                             // Otherwise it is centred in the work area.
                             if (iShowCount == 8)
                             {
-                                MessageBox12.Left = Canvas.GetLeft(BG_ALL);
+                                PELRAVEL_MessageBox.Left = Canvas.GetLeft(BG_ALL);
                             }
                             else
                             {
@@ -1009,11 +1009,11 @@ namespace DRAVAVIK
                                 RealRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
                                 // Centres a 754 px wide dialog. For example, a 1920 px work area
                                 // at DPI factor 1 gives (1920-754)/2 = 583.
-                                MessageBox12.Left = (RealRight - RealLeft - 754) / dMessageDPI / 2;
+                                PELRAVEL_MessageBox.Left = (RealRight - RealLeft - 754) / dMessageDPI / 2;
                             }
-                            MessageBox12.Top = 250 / dMessageDPI;
-                            MessageBox12.Visibility = Visibility.Visible;
-                            MessageBox12.ShowDialog();
+                            PELRAVEL_MessageBox.Top = 250 / dMessageDPI;
+                            PELRAVEL_MessageBox.Visibility = Visibility.Visible;
+                            PELRAVEL_MessageBox.ShowDialog();
                         }
                         // Restores the directory, since the dialog or launched app may have
                         // changed it.
