@@ -55,7 +55,7 @@ namespace DRAVAVIK
                     // The INI path is built from the current directory, and File.Exists below uses
                     // a relative path. Both point at the same file only while the current
                     // directory stays unchanged.
-                    Class.Class_INI c = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
+                    Class.Class_INI iniCommandCenter = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
                     string key = "Standard";
 
                     // When the file does not exist yet, the opposite mode is written first and
@@ -63,10 +63,10 @@ namespace DRAVAVIK
                     // still the new mode, "OCGenieII" here.
                     if (System.IO.File.Exists("CommandCenter.ini") == false)
                     {
-                        c.IniWriteValue("CC", "BIOSMode", key);
+                        iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
                     }
                     key = "OCGenieII";
-                    c.IniWriteValue("CC", "BIOSMode", key);
+                    iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
 
                 }
                 else
@@ -78,28 +78,28 @@ namespace DRAVAVIK
                     bOCGenieClick = true;
                     bOCGenie = false;
                     Image_OCGenieChek.IsEnabled = false;
-                    Class.Class_INI c = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
+                    Class.Class_INI iniCommandCenter = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
                     string key = "OCGenieII";
 
                     // As above, the first write only matters when it creates the file. The value
                     // left in CC/BIOSMode is "Standard".
                     if (System.IO.File.Exists("CommandCenter.ini") == false)
                     {
-                        c.IniWriteValue("CC", "BIOSMode", key);
+                        iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
                     }
                     key = "Standard";
-                    c.IniWriteValue("CC", "BIOSMode", key);
+                    iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
 
                 }
 
                 // The status label that belongs to the icon has the same Name as the icon. The
                 // label's text is derived from the Tag set above, so this step must run after the
                 // toggle.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == Image_OCGenieChek.Name)
                         {
                             if (Image_OCGenieChek.Tag as string == "0")
@@ -159,11 +159,11 @@ namespace DRAVAVIK
                 // The text of the label that shares the clicked button's Name is read before
                 // Clear() removes every child. It then becomes the first line of the new status
                 // label.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == sButtonName)
                         {
                             ErrorMessage = lb.Content as string;
@@ -343,10 +343,10 @@ namespace DRAVAVIK
                         p.Kill();
                     }
                     ParameterizedThreadStart pts = new ParameterizedThreadStart(thread_Liveupdate);
-                    Thread t = new Thread(pts);
+                    Thread tLiveUpdate = new Thread(pts);
                     try
                     {
-                        t.Start();
+                        tLiveUpdate.Start();
                     }
                     catch (Exception ex)
                     {
@@ -384,11 +384,11 @@ namespace DRAVAVIK
                 string ErrorMessage = "";
                 // The text of the "LiveUpdate_01" label is kept across Clear() and reused
                 // unchanged as the top line.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == "LiveUpdate_01")
                         {
                             ErrorMessage = lb.Content as string;
@@ -853,12 +853,12 @@ namespace DRAVAVIK
                                         // Progress is the share of items already current. For
                                         // example, a count of 4 with 1 still updatable gives
                                         // (4-1)/4*100 = 75.
-                                        double tmpiLiveupdateCount = ((double)(iLiveupdateCount - iUpdactableCount) / (double)iLiveupdateCount) * 100;
+                                        double dProgressTarget = ((double)(iLiveupdateCount - iUpdactableCount) / (double)iLiveupdateCount) * 100;
                                         // When the stored value is below the target, it is raised
                                         // to the target. For example, 10 becomes 75.
-                                        if (dProgressBarUpListValue < tmpiLiveupdateCount)
+                                        if (dProgressBarUpListValue < dProgressTarget)
                                         {
-                                            dProgressBarUpListValue = tmpiLiveupdateCount;
+                                            dProgressBarUpListValue = dProgressTarget;
                                         }
                                         // While LiveUtil2 runs, the value creeps up 1 per pass
                                         // until it reaches the next item's share. For example,
