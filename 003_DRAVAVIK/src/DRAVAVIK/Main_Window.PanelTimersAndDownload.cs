@@ -74,7 +74,7 @@ namespace DRAVAVIK
 
             if (SuperCharger_SwitchOnOff != null)
             {
-                string[] args = new string[] { };
+                string[] sIniLines = new string[] { };
                 string sChargerRequest = "2";
 
                 if (File.Exists("SuperCharger.ini") == false)
@@ -85,10 +85,10 @@ namespace DRAVAVIK
                 }
                 else
                 {
-                    args = File.ReadAllLines("SuperCharger.ini");
+                    sIniLines = File.ReadAllLines("SuperCharger.ini");
                 }
 
-                foreach (string sTempLine in args)
+                foreach (string sTempLine in sIniLines)
                 {
                     if (sTempLine.StartsWith("ChargerRequest"))
                     {
@@ -141,9 +141,9 @@ namespace DRAVAVIK
                     }
                 }
 
-                StreamWriter WriteReg = System.IO.File.CreateText("SuperCharger.ini");
-                WriteReg.Write("[Super]\r\nChargerRequest=" + sChargerRequest);
-                WriteReg.Close();
+                StreamWriter sWriterSave = System.IO.File.CreateText("SuperCharger.ini");
+                sWriterSave.Write("[Super]\r\nChargerRequest=" + sChargerRequest);
+                sWriterSave.Close();
             }
         }
 
@@ -170,12 +170,12 @@ namespace DRAVAVIK
             {
                 if (Process.GetProcessesByName("LiveUtil").Length <= 0)
                 {
-                    ParameterizedThreadStart childref = new ParameterizedThreadStart(thread_Liveupdate);
+                    ParameterizedThreadStart pts = new ParameterizedThreadStart(thread_Liveupdate);
 
-                    Thread sblockedThread = new Thread(childref);
+                    Thread tLiveUpdate = new Thread(pts);
                     try
                     {
-                        sblockedThread.Start();
+                        tLiveUpdate.Start();
                     }
                     catch (Exception ex)
                     {
@@ -227,12 +227,12 @@ namespace DRAVAVIK
                 int iIndex = 0;
                 Hashtable HashtableTemp = null;
                 int iNon_Update = 0;
-                foreach (string Temp in Data)
+                foreach (string sLine in Data)
                 {
-                    if (Temp.IndexOf("[") != -1 && Temp.IndexOf("]") != -1)
+                    if (sLine.IndexOf("[") != -1 && sLine.IndexOf("]") != -1)
                     {
                         HashtableTemp = new Hashtable();
-                        string Item = Temp.Replace("[", "").Replace("]", "");
+                        string Item = sLine.Replace("[", "").Replace("]", "");
                         if (Item == "IDS_Titanium")
                         {
                             if (TempCommon.sLangID == "404" || TempCommon.sLangID == "804") //Language = Traditional Chinese, Simplified Chinese
@@ -246,19 +246,19 @@ namespace DRAVAVIK
                         }
                         HashtableTemp["Item"] = Item;
                     }
-                    else if (Temp.StartsWith("CurrVer="))
+                    else if (sLine.StartsWith("CurrVer="))
                     {
-                        string CurrVer = Temp.Replace("CurrVer=", "");
+                        string CurrVer = sLine.Replace("CurrVer=", "");
                         HashtableTemp["CurrVer"] = CurrVer;
                     }
-                    else if (Temp.StartsWith("OnlineVer="))
+                    else if (sLine.StartsWith("OnlineVer="))
                     {
-                        string OnlineVer = Temp.Replace("OnlineVer=", "");
+                        string OnlineVer = sLine.Replace("OnlineVer=", "");
                         HashtableTemp["OnlineVer"] = OnlineVer;
                     }
-                    else if (Temp.StartsWith("WebPath="))
+                    else if (sLine.StartsWith("WebPath="))
                     {
-                        string WebPath = Temp.Replace("WebPath=", "");
+                        string WebPath = sLine.Replace("WebPath=", "");
                         HashtableTemp["WebPath"] = WebPath;
                     }
 
@@ -319,8 +319,8 @@ namespace DRAVAVIK
                        
                         if (child.Children[j].GetType().ToString() == "System.Windows.Controls.ScrollViewer")
                         {
-                            ScrollViewer _child = child.Children[j] as ScrollViewer;
-                            Canvas LiveUpdatePanel = _child.Content as Canvas;
+                            ScrollViewer scrollViewer = child.Children[j] as ScrollViewer;
+                            Canvas LiveUpdatePanel = scrollViewer.Content as Canvas;
 
                             LiveUpdatePanel.Children.Clear();
 
@@ -413,9 +413,9 @@ namespace DRAVAVIK
                             //Count
                             int iNon_Update = 0;
                             
-                            foreach (Hashtable _Hashtable in LiveUpdateData)
+                            foreach (Hashtable htData in LiveUpdateData)
                             {
-                                if ((CompareVersion((string)_Hashtable["OnlineVer"], (string)_Hashtable["CurrVer"]) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
+                                if ((CompareVersion((string)htData["OnlineVer"], (string)htData["CurrVer"]) > 0) || (((string)htData["CurrVer"]).Trim() == ""))
                                 {
                                     iNon_Update++;
                                 }
@@ -446,9 +446,9 @@ namespace DRAVAVIK
                             //Count
                             int iNon_Update = 0;
 
-                            foreach (Hashtable _Hashtable in LiveUpdateData)
+                            foreach (Hashtable htData in LiveUpdateData)
                             {
-                                if ((CompareVersion((string)_Hashtable["OnlineVer"], (string)_Hashtable["CurrVer"]) > 0) || (((string)_Hashtable["CurrVer"]).Trim() == ""))
+                                if ((CompareVersion((string)htData["OnlineVer"], (string)htData["CurrVer"]) > 0) || (((string)htData["CurrVer"]).Trim() == ""))
                                 {
                                     iNon_Update++;
                                 }
@@ -462,10 +462,10 @@ namespace DRAVAVIK
                             }
                             else
                             {
-                                double dTemp = (double)(iLiveupdateCount - iNon_Update) / (double)iLiveupdateCount * 100;
-                                if (dProgressBarTotalValue < dTemp)
+                                double dProgressTarget = (double)(iLiveupdateCount - iNon_Update) / (double)iLiveupdateCount * 100;
+                                if (dProgressBarTotalValue < dProgressTarget)
                                 {
-                                    dProgressBarTotalValue = dTemp;
+                                    dProgressBarTotalValue = dProgressTarget;
                                 }
                                 if (dProgressBarTotalValue < ((double)(iLiveupdateCount-iNon_Update+1) / (double)iLiveupdateCount * 100) && Process.GetProcessesByName("LiveUtil2").Length > 0)
                                 {
@@ -501,35 +501,35 @@ namespace DRAVAVIK
         //移除ImageButton
         private void ImageButton_Remove()
         {
-            Canvas clv=null;
-            ScrollViewer sv=null;
-            Canvas tmpclv=null;
-            Canvas clv_tmp = null;
+            Canvas canvasPanel=null;
+            ScrollViewer scrollViewer=null;
+            Canvas canvasList=null;
+            Canvas canvasItem = null;
             if (iLiveupdate_IsClick > 0)
             {
                 for (int i = 0; i < Canvas_Name.Children.Count; i++)
                 {
                     if (Canvas_Name.Children[i].GetType().ToString() == "System.Windows.Controls.Canvas")
                     {
-                        clv = Canvas_Name.Children[i] as Canvas;
+                        canvasPanel = Canvas_Name.Children[i] as Canvas;
 
-                        for (int j = 0; j < clv.Children.Count; j++)
+                        for (int j = 0; j < canvasPanel.Children.Count; j++)
                         {
-                            if (clv.Children[j].GetType().ToString() == "System.Windows.Controls.ScrollViewer")
+                            if (canvasPanel.Children[j].GetType().ToString() == "System.Windows.Controls.ScrollViewer")
                             {
-                                sv = clv.Children[j] as ScrollViewer;
-                                tmpclv = sv.Content as Canvas;
+                                scrollViewer = canvasPanel.Children[j] as ScrollViewer;
+                                canvasList = scrollViewer.Content as Canvas;
 
-                                for (int k = 0; k < tmpclv.Children.Count; k++)
+                                for (int k = 0; k < canvasList.Children.Count; k++)
                                 {
-                                    clv_tmp = tmpclv.Children[k] as Canvas;
-                                    if (clv_tmp.GetType().ToString() == "System.Windows.Controls.Canvas")
+                                    canvasItem = canvasList.Children[k] as Canvas;
+                                    if (canvasItem.GetType().ToString() == "System.Windows.Controls.Canvas")
                                     {
-                                        for (int m = 0; m < clv_tmp.Children.Count; m++)
+                                        for (int m = 0; m < canvasItem.Children.Count; m++)
                                         {
-                                            if (clv_tmp.Children[m].GetType().ToString() == "DRAVAVIK.ImageButton")
+                                            if (canvasItem.Children[m].GetType().ToString() == "DRAVAVIK.ImageButton")
                                             {
-                                                clv_tmp.Children.Remove(clv_tmp.Children[m]);
+                                                canvasItem.Children.Remove(canvasItem.Children[m]);
 
                                             }
                                         }
@@ -705,18 +705,18 @@ namespace DRAVAVIK
 
             if (bIsBIOS)
             {
-                string[] temp = new string[] { "1" };
+                string[] sBiosUpdateFlag = new string[] { "1" };
                 if (File.Exists(currentPath + "\\LU5\\BiosUpdate.txt"))
                 {
                     if (File.ReadAllLines(currentPath + "\\LU5\\BiosUpdate.txt").Length <= 0)
                     {
                         File.Delete(currentPath + "\\LU5\\BiosUpdate.txt");
-                        File.WriteAllLines(currentPath + "\\LU5\\BiosUpdate.txt", temp);
+                        File.WriteAllLines(currentPath + "\\LU5\\BiosUpdate.txt", sBiosUpdateFlag);
                     }
                 }
                 else
                 {
-                    File.WriteAllLines(currentPath + "\\LU5\\BiosUpdate.txt", temp);
+                    File.WriteAllLines(currentPath + "\\LU5\\BiosUpdate.txt", sBiosUpdateFlag);
                 }
                 MessageBox.Show(Lang.sLangGetString("IDS_MessageBox11"), "PELRAVEL SUITE");
             }
@@ -747,12 +747,12 @@ namespace DRAVAVIK
                 thisProc.Kill();
             }
 
-            ParameterizedThreadStart childref = new ParameterizedThreadStart(thread_Liveupdate);
+            ParameterizedThreadStart pts = new ParameterizedThreadStart(thread_Liveupdate);
 
-            Thread sblockedThread = new Thread(childref);
+            Thread tLiveUpdate = new Thread(pts);
             try
             {
-                sblockedThread.Start();
+                tLiveUpdate.Start();
             }
             catch (Exception ex)
             {
