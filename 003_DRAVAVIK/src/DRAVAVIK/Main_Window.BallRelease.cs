@@ -156,11 +156,11 @@ namespace DRAVAVIK
                     // Icons are paged eight at a time. When the current page drops below eight,
                     // either step back a page (only from the first-shown state on a later page) or
                     // shrink the shown count.
-                    if (iVisibile - iInitIndex < 8)
+                    if (iVisibile - iInitIndex < iMaxCount)
                     {
                         if (iShowCount == 1 && iInitIndex != 0)
                         {
-                            iInitIndex -= 8;
+                            iInitIndex -= iMaxCount;
                             Resources["iInitIndex"] = iInitIndex;
                         }
                         else
@@ -207,7 +207,7 @@ namespace DRAVAVIK
                         iShowCount--;
                         Resources["iShowCount"] = iShowCount;
                     }
-                    if (iVisibile - iInitIndex < 8)
+                    if (iVisibile - iInitIndex < iMaxCount)
                     {
                         iShowCount--;
                         Resources["iShowCount"] = iShowCount;
@@ -999,7 +999,7 @@ namespace DRAVAVIK
 
                             // With a full page of eight, the dialog lines up with the launcher.
                             // Otherwise it is centred in the work area.
-                            if (iShowCount == 8)
+                            if (iShowCount == iMaxCount)
                             {
                                 PELRAVEL_MessageBox.Left = Canvas.GetLeft(BG_ALL);
                             }

@@ -570,7 +570,7 @@ namespace DRAVAVIK
             rectangle2.Visibility = Visibility.Visible;
             Resources["bSetting"] = true;
             ExtraFunction Window_ExtraFunction = new ExtraFunction(sFunction);
-            if (iShowCount == 8)
+            if (iShowCount == iMaxCount)
                 Window_ExtraFunction.Left = Canvas.GetLeft(BG_ALL);
             else
                 Window_ExtraFunction.Left = (RealRight - RealLeft - 754) / dDPI / 2;
@@ -609,7 +609,7 @@ namespace DRAVAVIK
             rectangle2.Fill = Brushes.Gray;
             rectangle2.Visibility = Visibility.Visible;
             About Window_About = new About();
-            if (iShowCount == 8)
+            if (iShowCount == iMaxCount)
                 Window_About.Left = Canvas.GetLeft(BG_ALL);
             else
                 Window_About.Left = (RealRight - RealLeft - 754) / dDPI / 2;

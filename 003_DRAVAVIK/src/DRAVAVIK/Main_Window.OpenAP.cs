@@ -176,7 +176,7 @@ namespace DRAVAVIK
                     // With iShowCount at 8 the box is aligned to the background's left edge;
                     // otherwise it is centred in the working area assuming a 754-pixel width, e.g.
                     // a 1920-wide area at DPI factor 1 gives (1920 - 754) / 2 = 583.
-                    if (iShowCount == 8)
+                    if (iShowCount == iMaxCount)
                     {
                         MessageBox.Left = Canvas.GetLeft(BG_ALL);
                     }

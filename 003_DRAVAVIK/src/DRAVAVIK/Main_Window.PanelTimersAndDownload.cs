@@ -47,7 +47,7 @@ namespace DRAVAVIK
 
                     PELRAVELMessageBox PELRAVEL_MessageBox = new PELRAVELMessageBox(string.Format("{0}", Lang.sLangGetString("IDS_OC1")), new string[] { Lang.sLangGetString("IDS_Yes"), Lang.sLangGetString("IDS_No") });
 
-                    if (iShowCount == 8)
+                    if (iShowCount == iMaxCount)
                     {
                         PELRAVEL_MessageBox.Left = Canvas.GetLeft(BG_ALL);
                     }
