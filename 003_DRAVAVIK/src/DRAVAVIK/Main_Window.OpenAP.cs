@@ -18,7 +18,7 @@ using DRAVAVIK.Animation;
 namespace DRAVAVIK
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for Main_Window.xaml
     /// </summary>
     public partial class Main_Window : Window
     {
