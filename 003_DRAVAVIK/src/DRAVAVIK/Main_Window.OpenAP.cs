@@ -18,7 +18,7 @@ using DRAVAVIK.Animation;
 namespace DRAVAVIK
 {
     /// <summary>
-    /// Interaction logic for MainWindow.xaml
+    /// Interaction logic for Main_Window.xaml
     /// </summary>
     public partial class Main_Window : Window
     {
@@ -57,8 +57,7 @@ namespace DRAVAVIK
             ImageButton_Name.BeginAnimation(Image.OpacityProperty, da);
 
             Image_Go2Bios = new Image();
-            ImageSource imgSource = new BitmapImage(new Uri("Pack://application:,,,/Image\\FastBoot\\go2bios_default.png"));
-            Image_Go2Bios.Source = imgSource;
+            Image_Go2Bios.Source = new BitmapImage(new Uri("Pack://application:,,,/Image\\FastBoot\\go2bios_default.png"));
             Image_Go2Bios.Height = 45;
             Image_Go2Bios.Width = 238;
             Image_Go2Bios.Opacity = 0;
@@ -128,7 +127,6 @@ namespace DRAVAVIK
                 {
                     Canvas_Name_hidden();
                     ShowNowImage();
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(false);
                     MouseOver = null;
@@ -167,10 +165,9 @@ namespace DRAVAVIK
                         MessageBox = new PELRAVELMessageBox(TempMoveBall, sDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
                     }
 
-                    this.Resources["iMovingIndex"] = (Int32)(-1);
+                    this.Resources["iMovingIndex"] = -1;
                     ShowNowImage();
                     Canvas_Name_hidden();
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(false);
                     double dDPI = MouseOver.DPIGet();
@@ -179,7 +176,7 @@ namespace DRAVAVIK
                     // With iShowCount at 8 the box is aligned to the background's left edge;
                     // otherwise it is centred in the working area assuming a 754-pixel width, e.g.
                     // a 1920-wide area at DPI factor 1 gives (1920 - 754) / 2 = 583.
-                    if (iShowCount == 8)
+                    if (iShowCount == iMaxCount)
                     {
                         MessageBox.Left = Canvas.GetLeft(BG_ALL);
                     }
@@ -304,13 +301,12 @@ namespace DRAVAVIK
                     // display SlideButton and rectangle2
                     this.SlideButton.Visibility = Visibility.Visible;
                     rectangle2.Visibility = Visibility.Visible;
-                    MouseOver = null;
                     MouseOver = new ClassMouseOver();
                     MouseOver.Image_Recover(true);
                     MouseOver = null;
 
                     PELRAVELMessageBox MessageBox = new PELRAVELMessageBox(mMoveBall, MessageBoxDetail, new string[] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
-                    this.Resources["iMovingIndex"] = (Int32)(-1);
+                    this.Resources["iMovingIndex"] = -1;
                     ShowNowImage();
                     
                     MessageBox.Left = Canvas.GetLeft(BG_ALL);

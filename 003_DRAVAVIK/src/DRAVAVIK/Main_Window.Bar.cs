@@ -135,8 +135,8 @@ namespace DRAVAVIK
             double[] dTop = new double[] { 90, 101, 90, 86 };
             for (int i = 0; i < MoveBalls.Count; i++)
             {
-                MoveBall he = (MoveBall)MoveBalls[i];
-                FrameworkElement[] Parts = new FrameworkElement[] { he.Ellipse_BG, he.Image_BG, he.Image_Status_BG, he.Label_Status };
+                MoveBall MB = (MoveBall)MoveBalls[i];
+                FrameworkElement[] Parts = new FrameworkElement[] { MB.Ellipse_BG, MB.Image_BG, MB.Image_Status_BG, MB.Label_Status };
                 for (int j = 0; j < Parts.Length; j++)
                 {
                     // Handlers find their ball by the index in Tag, and MoveBalls gets reordered.
@@ -165,13 +165,13 @@ namespace DRAVAVIK
                     dad = new DoubleAnimation((40 + 76 * (i - iInitIndex) + dLeft[j]) / dDPI, new Duration(new TimeSpan(0)));
                     Parts[j].BeginAnimation(Canvas.LeftProperty, dad);
                 }
-                he.Ellipse_BG.MouseLeave -= Ellipse_BG_MouseLeave;
-                he.Ellipse_BG.MouseLeave += Ellipse_BG_MouseLeave;
+                MB.Ellipse_BG.MouseLeave -= Ellipse_BG_MouseLeave;
+                MB.Ellipse_BG.MouseLeave += Ellipse_BG_MouseLeave;
 
                 // A status of zero hides the badge; the animations hide it while they run.
-                he.Label_Status.Content = he.iStatus + "";
-                he.Image_Status_BG.Visibility = (he.iStatus == 0) ? Visibility.Hidden : Visibility.Visible;
-                he.Label_Status.Visibility = he.Image_Status_BG.Visibility;
+                MB.Label_Status.Content = MB.iStatus + "";
+                MB.Image_Status_BG.Visibility = (MB.iStatus == 0) ? Visibility.Hidden : Visibility.Visible;
+                MB.Label_Status.Visibility = MB.Image_Status_BG.Visibility;
             }
 
             // The slot after the last ball; like ClassStart, a single ball gets 40 more.
@@ -380,7 +380,6 @@ namespace DRAVAVIK
                 return;
             iMovingIndex = iIndex;
             Resources["iMovingIndex"] = iMovingIndex;
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             MouseOver.ImageMouseEnte(iMovingIndex);
             double dDPI = MouseOver.DPIGet();
@@ -406,7 +405,6 @@ namespace DRAVAVIK
             // Ellipse_BG_MouseLeftButtonUp takes (point.X - OldPosition.X + dOld_X) / dDPI as the
             // dropped Left, and an unmoved point as a click.
             GetCursorPos(out OldPosition);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -414,17 +412,16 @@ namespace DRAVAVIK
             dOld_X = Canvas.GetLeft(MB.Ellipse_BG) * dDPI;
         }
 
-        // A held ball that moves shows the remove target; t slides it along the row with the
-        // pointer (a release below 200 px makes the desktop shortcut).
+        // A held ball that moves shows the remove target; T_DragBall slides it along the row
+        // with the pointer (a release below 200 px makes the desktop shortcut).
         private void Ellipse_BG_MouseMove(object sender, MouseEventArgs e)
         {
-            if (!bEllipse_BG_Down || t.IsEnabled || e.LeftButton != MouseButtonState.Pressed)
+            if (!bEllipse_BG_Down || T_DragBall.IsEnabled || e.LeftButton != MouseButtonState.Pressed)
                 return;
             PointAPI point;
             GetCursorPos(out point);
             if (point.X == OldPosition.X && point.Y == OldPosition.Y)
                 return;
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -439,7 +436,7 @@ namespace DRAVAVIK
             Canvas.SetTop(RemoveImage, Canvas.GetTop(MB.Ellipse_BG) - 10 / dDPI);
             if (BG.Children.IndexOf(RemoveImage) < 0)
                 BG.Children.Add(RemoveImage);
-            t.Start();
+            T_DragBall.Start();
         }
 
         // Only the ellipse reports leaving: a fast first move can leave it without a MouseMove.
@@ -448,11 +445,10 @@ namespace DRAVAVIK
             Ellipse_BG_MouseMove(sender, e);
         }
 
-        private void t_Elapsed(object sender, EventArgs e)
+        private void Timer_DragBall(object sender, EventArgs e)
         {
             PointAPI point;
             GetCursorPos(out point);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -534,7 +530,6 @@ namespace DRAVAVIK
             iInitIndex = (int)Resources["iInitIndex"];
             iShowCount = (iVisibile - iInitIndex > iMaxCount ? iMaxCount : iVisibile - iInitIndex);
             Resources["iShowCount"] = iShowCount;
-            Start = null;
             Start = new DRAVAVIK.Animation.ClassStart();
             if (bAnimation)
                 Start.Msiup();
@@ -566,7 +561,6 @@ namespace DRAVAVIK
                 return;
             }
             Canvas_Name_hidden();
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -576,7 +570,7 @@ namespace DRAVAVIK
             rectangle2.Visibility = Visibility.Visible;
             Resources["bSetting"] = true;
             ExtraFunction Window_ExtraFunction = new ExtraFunction(sFunction);
-            if (iShowCount == 8)
+            if (iShowCount == iMaxCount)
                 Window_ExtraFunction.Left = Canvas.GetLeft(BG_ALL);
             else
                 Window_ExtraFunction.Left = (RealRight - RealLeft - 754) / dDPI / 2;
@@ -608,7 +602,6 @@ namespace DRAVAVIK
 
         private void MenuItem_Information_Click(object sender, EventArgs e)
         {
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -616,7 +609,7 @@ namespace DRAVAVIK
             rectangle2.Fill = Brushes.Gray;
             rectangle2.Visibility = Visibility.Visible;
             About Window_About = new About();
-            if (iShowCount == 8)
+            if (iShowCount == iMaxCount)
                 Window_About.Left = Canvas.GetLeft(BG_ALL);
             else
                 Window_About.Left = (RealRight - RealLeft - 754) / dDPI / 2;
@@ -632,7 +625,6 @@ namespace DRAVAVIK
                 return;
             if (iStatus == 5)
                 StandBy_Open(false);
-            MouseOver = null;
             MouseOver = new ClassMouseOver();
             double dDPI = MouseOver.DPIGet();
             MouseOver = null;
@@ -641,7 +633,6 @@ namespace DRAVAVIK
             Resources["bPELRAVELShare_open"] = bPELRAVELShare_open;
             Canvas.SetLeft(Rectangle_PELRAVELBall, Canvas.GetLeft(PELRAVELBall) - 20 / dDPI);
             Rectangle_PELRAVELBall.Visibility = Visibility.Visible;
-            PELRAVELShared = null;
             PELRAVELShared = new ClassPELRAVELShared();
             PELRAVELShared.ClassPELRAVELShared_Start();
         }

@@ -46,8 +46,7 @@ namespace DRAVAVIK
                 if (Image_OCGenieChek.Tag as string == "0")
                 {
                     Image_OCGenieChek.Tag = "1";   // 1 = enable
-                    System.Windows.Media.ImageSource imgOCGenieIcon = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png"));
-                    Image_OCGenieChek.Source = imgOCGenieIcon;
+                    Image_OCGenieChek.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png"));
                     bOCGenieClick = true;
                     bOCGenie = true;
                     // The icon is disabled right after the click, so a second toggle cannot start
@@ -56,7 +55,7 @@ namespace DRAVAVIK
                     // The INI path is built from the current directory, and File.Exists below uses
                     // a relative path. Both point at the same file only while the current
                     // directory stays unchanged.
-                    Class.Class_INI c = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
+                    Class.Class_INI iniCommandCenter = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
                     string key = "Standard";
 
                     // When the file does not exist yet, the opposite mode is written first and
@@ -64,10 +63,10 @@ namespace DRAVAVIK
                     // still the new mode, "OCGenieII" here.
                     if (System.IO.File.Exists("CommandCenter.ini") == false)
                     {
-                        c.IniWriteValue("CC", "BIOSMode", key);
+                        iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
                     }
                     key = "OCGenieII";
-                    c.IniWriteValue("CC", "BIOSMode", key);
+                    iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
 
                 }
                 else
@@ -75,33 +74,32 @@ namespace DRAVAVIK
                     // This is the mirror of the enable branch. It covers Tag "1" and any value
                     // other than "0".
                     Image_OCGenieChek.Tag = "0";   // 0 = disable
-                    ImageSource imgOCGenieIcon = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png"));
-                    Image_OCGenieChek.Source = imgOCGenieIcon;
+                    Image_OCGenieChek.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png"));
                     bOCGenieClick = true;
                     bOCGenie = false;
                     Image_OCGenieChek.IsEnabled = false;
-                    Class.Class_INI c = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
+                    Class.Class_INI iniCommandCenter = new DRAVAVIK.Class.Class_INI(System.Environment.CurrentDirectory + "\\CommandCenter.ini");
                     string key = "OCGenieII";
 
                     // As above, the first write only matters when it creates the file. The value
                     // left in CC/BIOSMode is "Standard".
                     if (System.IO.File.Exists("CommandCenter.ini") == false)
                     {
-                        c.IniWriteValue("CC", "BIOSMode", key);
+                        iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
                     }
                     key = "Standard";
-                    c.IniWriteValue("CC", "BIOSMode", key);
+                    iniCommandCenter.IniWriteValue("CC", "BIOSMode", key);
 
                 }
 
                 // The status label that belongs to the icon has the same Name as the icon. The
                 // label's text is derived from the Tag set above, so this step must run after the
                 // toggle.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == Image_OCGenieChek.Name)
                         {
                             if (Image_OCGenieChek.Tag as string == "0")
@@ -161,11 +159,11 @@ namespace DRAVAVIK
                 // The text of the label that shares the clicked button's Name is read before
                 // Clear() removes every child. It then becomes the first line of the new status
                 // label.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == sButtonName)
                         {
                             ErrorMessage = lb.Content as string;
@@ -288,11 +286,10 @@ namespace DRAVAVIK
                         Canvas.SetLeft(Label_LiveUpdateCount, 20);
                         Canvas.SetTop(Label_LiveUpdateCount, -5);
 
-                        ImageButton ImageButton_LiveUpdate1 = null;
                         // These buttons keep Names that this same handler dispatches on. Clicking
                         // them re-enters this method through the "LiveUpdate_01" or
                         // "LiveUpdate_02" branch.
-                        ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
+                        ImageButton ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                         ImageButton_LiveUpdate1.Name = "LiveUpdate_01";
                         ImageButton_LiveUpdate1.Tag = "Total Installer";
                         ImageButton_LiveUpdate1.MouseLeftButtonUp += new MouseButtonEventHandler(APFunction_Button_MouseLeftButtonUp);
@@ -308,8 +305,7 @@ namespace DRAVAVIK
 
 
 
-                        ImageButton ImageButton_LiveUpdate2 = null;
-                        ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
+                        ImageButton ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                         ImageButton_LiveUpdate2.Name = "LiveUpdate_02";
                         ImageButton_LiveUpdate2.Tag = "Update List";
                         ImageButton_LiveUpdate2.MouseLeftButtonUp += new MouseButtonEventHandler(APFunction_Button_MouseLeftButtonUp);
@@ -347,10 +343,10 @@ namespace DRAVAVIK
                         p.Kill();
                     }
                     ParameterizedThreadStart pts = new ParameterizedThreadStart(thread_Liveupdate);
-                    Thread t = new Thread(pts);
+                    Thread tLiveUpdate = new Thread(pts);
                     try
                     {
-                        t.Start();
+                        tLiveUpdate.Start();
                     }
                     catch (Exception ex)
                     {
@@ -388,11 +384,11 @@ namespace DRAVAVIK
                 string ErrorMessage = "";
                 // The text of the "LiveUpdate_01" label is kept across Clear() and reused
                 // unchanged as the top line.
-                foreach (var obj in APFunction_BG.Children)
+                foreach (var child in APFunction_BG.Children)
                 {
-                    if (obj.GetType().ToString() == "System.Windows.Controls.Label")
+                    if (child.GetType().ToString() == "System.Windows.Controls.Label")
                     {
-                        System.Windows.Controls.Label lb = obj as System.Windows.Controls.Label;
+                        System.Windows.Controls.Label lb = child as System.Windows.Controls.Label;
                         if (lb.Name == "LiveUpdate_01")
                         {
                             ErrorMessage = lb.Content as string;
@@ -543,8 +539,7 @@ namespace DRAVAVIK
                 Canvas.SetLeft(Label_LiveUpdate7, 10);
                 Canvas.SetTop(Label_LiveUpdate7, 235);
 
-                ImageButton ImageButton_LiveUpdate1 = null;
-                ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
+                ImageButton ImageButton_LiveUpdate1 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                 ImageButton_LiveUpdate1.Name = "LiveUpdate_01";
                 ImageButton_LiveUpdate1.Tag = "Total Installer";
                 ImageButton_LiveUpdate1.Opacity = 0;
@@ -567,8 +562,7 @@ namespace DRAVAVIK
                 ImageButton_LiveUpdate1.BeginAnimation(Window.OpacityProperty, d);
 
 
-                ImageButton ImageButton_LiveUpdate2 = null;
-                ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
+                ImageButton ImageButton_LiveUpdate2 = new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                 ImageButton_LiveUpdate2.Name = "LiveUpdate_02";
                 ImageButton_LiveUpdate2.Tag = "Update List";
                 ImageButton_LiveUpdate2.Opacity = 0;
@@ -742,8 +736,7 @@ namespace DRAVAVIK
                                         Canvas_DynamicButton.Height = 21;
                                         Canvas_DynamicButton.Width = 450;
                                         ImageBrush ib = new ImageBrush();
-                                        ImageSource img = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
-                                        ib.ImageSource = img;
+                                        ib.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri("Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
                                         Canvas_DynamicButton.Background = ib;
                                         Canvas_LiveUpdateDynamicButton.Children.Add(Canvas_DynamicButton);
                                         Canvas.SetLeft(Canvas_DynamicButton, -10);
@@ -802,8 +795,7 @@ namespace DRAVAVIK
                                         {
                                             if ((CompareVersion(htData["OnlineVer"].ToString(), htData["CurrVer"] as string) > 0) || htData["CurrVer"].ToString().Trim() == "")  //current ver is null or online ver > current ver
                                             {
-                                                ImageButton ImageButton_Download = null;
-                                                ImageButton_Download = new ImageButton("LiveUpdateItemDownload", 21, 21);
+                                                ImageButton ImageButton_Download = new ImageButton("LiveUpdateItemDownload", 21, 21);
                                                 // The Name encodes the row index after
                                                 // "LiveUpdateItem_0". For example, index 12 gives
                                                 // "LiveUpdateItem_012". The Tag carries the download
@@ -861,12 +853,12 @@ namespace DRAVAVIK
                                         // Progress is the share of items already current. For
                                         // example, a count of 4 with 1 still updatable gives
                                         // (4-1)/4*100 = 75.
-                                        double tmpiLiveupdateCount = ((double)(iLiveupdateCount - iUpdactableCount) / (double)iLiveupdateCount) * 100;
+                                        double dProgressTarget = ((double)(iLiveupdateCount - iUpdactableCount) / (double)iLiveupdateCount) * 100;
                                         // When the stored value is below the target, it is raised
                                         // to the target. For example, 10 becomes 75.
-                                        if (dProgressBarUpListValue < tmpiLiveupdateCount)
+                                        if (dProgressBarUpListValue < dProgressTarget)
                                         {
-                                            dProgressBarUpListValue = tmpiLiveupdateCount;
+                                            dProgressBarUpListValue = dProgressTarget;
                                         }
                                         // While LiveUtil2 runs, the value creeps up 1 per pass
                                         // until it reaches the next item's share. For example,

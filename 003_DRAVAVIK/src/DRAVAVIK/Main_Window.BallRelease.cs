@@ -55,8 +55,8 @@ namespace DRAVAVIK
         private void Ellipse_BG_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             (sender as UIElement).ReleaseMouseCapture();
-            if (t.IsEnabled)
-                t.Stop();
+            if (T_DragBall.IsEnabled)
+                T_DragBall.Stop();
             if (!T_LiveUpdate.IsEnabled)
                 T_LiveUpdate.Stop();
             T_LiveUpdate.Start();
@@ -156,11 +156,11 @@ namespace DRAVAVIK
                     // Icons are paged eight at a time. When the current page drops below eight,
                     // either step back a page (only from the first-shown state on a later page) or
                     // shrink the shown count.
-                    if (iVisibile - iInitIndex < 8)
+                    if (iVisibile - iInitIndex < iMaxCount)
                     {
                         if (iShowCount == 1 && iInitIndex != 0)
                         {
-                            iInitIndex -= 8;
+                            iInitIndex -= iMaxCount;
                             Resources["iInitIndex"] = iInitIndex;
                         }
                         else
@@ -207,7 +207,7 @@ namespace DRAVAVIK
                         iShowCount--;
                         Resources["iShowCount"] = iShowCount;
                     }
-                    if (iVisibile - iInitIndex < 8)
+                    if (iVisibile - iInitIndex < iMaxCount)
                     {
                         iShowCount--;
                         Resources["iShowCount"] = iShowCount;
@@ -354,8 +354,8 @@ namespace DRAVAVIK
                             else if (MB.sName.ToUpper().IndexOf("CONTROLCENTER") != -1 ||
                                 MB.sName.ToUpper().IndexOf("COMMANDCENTER") != -1)
                             {
-                                Class.Class_INI Class_INI4 = new Class.Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
-                                if (Class_INI4.IniReadValue("CC", "Chipset").ToUpper() == "NA")
+                                Class.Class_INI iniCommandCenter = new Class.Class_INI(Environment.CurrentDirectory + "\\CommandCenter.ini");
+                                if (iniCommandCenter.IniReadValue("CC", "Chipset").ToUpper() == "NA")
                                 {
                                     // Setting the count to 2 makes this behave as a second click:
                                     // with no chipset data the app is simply opened.
@@ -363,7 +363,7 @@ namespace DRAVAVIK
                                     iClick2_NormalAP_OpenAP(MB);
                                     return;
                                 }
-                                if (Class_INI4.IniReadValue("CC", "NBChip").ToUpper() == "NA")
+                                if (iniCommandCenter.IniReadValue("CC", "NBChip").ToUpper() == "NA")
                                 {
                                     iClickCount = 2;
                                     iClick2_NormalAP_OpenAP(MB);
@@ -492,8 +492,7 @@ namespace DRAVAVIK
                                     sImage_Name = "Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Enable.png";
                                 else
                                     sImage_Name = "Pack://application:,,,/Image\\APFunction\\APFunction_OCGenie_Disable.png";
-                                ImageSource imgsource = new BitmapImage(new Uri(sImage_Name));
-                                Image_OC.Source = imgsource;
+                                Image_OC.Source = new BitmapImage(new Uri(sImage_Name));
                                 // The image and the label share this Name, so the handler can find
                                 // both.
                                 Image_OC.Name = "ControlCenter_01";
@@ -612,8 +611,7 @@ namespace DRAVAVIK
                                 Canvas.SetTop(label, -5);
 
                                 //Define Total Installer
-                                ImageButton imgB1 = null;
-                                imgB1 =
+                                ImageButton imgB1 =
                                     new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_5"), 118, 33);
                                 imgB1.Name = "LiveUpdate_01";
                                 imgB1.Tag = "Total Installer";
@@ -633,8 +631,7 @@ namespace DRAVAVIK
                                 Canvas.SetLeft(imgB1, 15);
 
                                 //Define UpList
-                                ImageButton imgB2 = null;
-                                imgB2 =
+                                ImageButton imgB2 =
                                     new ImageButton("LiveUpdate(APF)-" + Lang.sLangGetString("IDS_windows1_6"), 118, 33);
                                 imgB2.Name = "LiveUpdate_02";
                                 imgB2.Tag = "Update List";
@@ -758,7 +755,7 @@ namespace DRAVAVIK
                                         MoveBalls[i] = MB;
                                         if (iLiveupdateCount > 0)
                                         {
-                                            MB.Label_Status.Content = iLiveupdateCount.ToString() + "";
+                                            MB.Label_Status.Content = iLiveupdateCount.ToString();
                                             MB.Image_Status_BG.Visibility = System.Windows.Visibility.Visible;
                                             MB.Label_Status.Visibility = System.Windows.Visibility.Visible;
                                         }
@@ -780,13 +777,13 @@ namespace DRAVAVIK
                                         if (Canvas_Name.Children[i].GetType().ToString() ==
                                             "System.Windows.Controls.Canvas")
                                         {
-                                            Canvas temp = Canvas_Name.Children[i] as Canvas;
-                                            for (Int32 j = 0; j < temp.Children.Count; j++)
+                                            Canvas canvasPanel = Canvas_Name.Children[i] as Canvas;
+                                            for (Int32 j = 0; j < canvasPanel.Children.Count; j++)
                                             {
-                                                if (temp.Children[j].GetType().ToString() ==
+                                                if (canvasPanel.Children[j].GetType().ToString() ==
                                                     "System.Windows.Controls.ScrollViewer")
                                                 {
-                                                    ScrollViewer scrollViewer = temp.Children[j] as ScrollViewer;
+                                                    ScrollViewer scrollViewer = canvasPanel.Children[j] as ScrollViewer;
                                                     Canvas canvasList = scrollViewer.Content as Canvas;
                                                     canvasList.Children.Clear();
                                                     Int32 iCount = 0;
@@ -797,11 +794,10 @@ namespace DRAVAVIK
                                                         canvasItem.Width = 450;
                                                         ImageBrush ib =
                                                             new ImageBrush();
-                                                        ImageSource iso =
+                                                        ib.ImageSource =
                                                             new BitmapImage(
                                                                 new Uri(
                                                                     "Pack://application:,,,/Image\\APFunction\\LiveUpdateItem_GB.png"));
-                                                        ib.ImageSource = iso;
                                                         canvasItem.Background = ib;
                                                         canvasList.Children.Add(canvasItem);
 
@@ -867,8 +863,7 @@ namespace DRAVAVIK
                                                                 || h["CurrVer"].ToString().Trim() == "")
                                                             {
                                                                 //Define Button
-                                                                ImageButton imgb = null;
-                                                                imgb = new ImageButton("LiveUpdateItemDownload", 21, 21);
+                                                                ImageButton imgb = new ImageButton("LiveUpdateItemDownload", 21, 21);
                                                                 imgb.Name = "LiveUpdateItem_0" + iCount;
                                                                 imgb.Tag = h["WebPath"];
                                                                 imgb.MouseLeftButtonUp += LiveUpdateDownloadButton_MouseLeftButtonUp;
@@ -884,11 +879,11 @@ namespace DRAVAVIK
                                                         iCount++;
                                                     }
                                                 }
-                                                else if (temp.Children[j].GetType().ToString() ==
+                                                else if (canvasPanel.Children[j].GetType().ToString() ==
                                                          "System.Windows.Controls.Label")
                                                 {
                                                     label =
-                                                        temp.Children[j] as Label;
+                                                        canvasPanel.Children[j] as Label;
                                                     string sContent = label.Content as string;
                                                     // Refreshes the count text in place when the label
                                                     // starts with the count caption.
@@ -899,11 +894,10 @@ namespace DRAVAVIK
                                                         label.Content = label.Content + "\n" + Lang.sLangGetString("IDS_windows1_7");
                                                     }
                                                 }
-                                                else if (temp.Children[j].GetType().ToString() ==
+                                                else if (canvasPanel.Children[j].GetType().ToString() ==
                                                          "System.Windows.Controls.ProgressBar")
                                                 {
-                                                    ProgressBar PB = null;
-                                                    PB = (temp.Children[j] as ProgressBar);
+                                                    ProgressBar PB = (canvasPanel.Children[j] as ProgressBar);
                                                     Int32 iCount = 0;
                                                     foreach (Hashtable h in LiveUpdateData)
                                                     {
@@ -988,16 +982,16 @@ namespace DRAVAVIK
 
                             ClassMouseOver mouseOverMessage = new ClassMouseOver();
                             double dMessageDPI = mouseOverMessage.DPIGet();
-                            PELRAVELMessageBox MessageBox12 = null;
+                            PELRAVELMessageBox PELRAVEL_MessageBox = null;
                             // That name gets the one-argument dialog form instead of the message
                             // text.
                             if (MB.sName == "GoogleChrome")
                             {
-                                MessageBox12 = new PELRAVELMessageBox(1);
+                                PELRAVEL_MessageBox = new PELRAVELMessageBox(1);
                             }
                             else
                             {
-                                MessageBox12 = new PELRAVELMessageBox(MB, sMessage, new string[2] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
+                                PELRAVEL_MessageBox = new PELRAVELMessageBox(MB, sMessage, new string[2] { Lang.sLangGetString("IDS_MessageBox2"), Lang.sLangGetString("IDS_MessageBox4") });
                             }
 							Resources["iMovingIndex"] = -1;
                             ShowNowImage();
@@ -1005,9 +999,9 @@ namespace DRAVAVIK
 
                             // With a full page of eight, the dialog lines up with the launcher.
                             // Otherwise it is centred in the work area.
-                            if (iShowCount == 8)
+                            if (iShowCount == iMaxCount)
                             {
-                                MessageBox12.Left = Canvas.GetLeft(BG_ALL);
+                                PELRAVEL_MessageBox.Left = Canvas.GetLeft(BG_ALL);
                             }
                             else
                             {
@@ -1015,11 +1009,11 @@ namespace DRAVAVIK
                                 RealRight = System.Windows.Forms.SystemInformation.WorkingArea.Right;
                                 // Centres a 754 px wide dialog. For example, a 1920 px work area
                                 // at DPI factor 1 gives (1920-754)/2 = 583.
-                                MessageBox12.Left = (RealRight - RealLeft - 754) / dMessageDPI / 2;
+                                PELRAVEL_MessageBox.Left = (RealRight - RealLeft - 754) / dMessageDPI / 2;
                             }
-                            MessageBox12.Top = 250 / dMessageDPI;
-                            MessageBox12.Visibility = Visibility.Visible;
-                            MessageBox12.ShowDialog();
+                            PELRAVEL_MessageBox.Top = 250 / dMessageDPI;
+                            PELRAVEL_MessageBox.Visibility = Visibility.Visible;
+                            PELRAVEL_MessageBox.ShowDialog();
                         }
                         // Restores the directory, since the dialog or launched app may have
                         // changed it.
