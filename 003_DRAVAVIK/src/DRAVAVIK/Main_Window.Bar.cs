@@ -27,9 +27,6 @@ namespace DRAVAVIK
         private static extern bool GetCursorPos(out PointAPI lpPoint);
         #endregion
 
-        // Slot offset of a ball's icon from its ellipse (as in ClassNextPage).
-        const int ANIMATION_NOTURNTOPAGE = 11;
-
         internal static bool bISRemoteVersion = false;
         // Class_FastBoot's timer moves the switch that Fastboot_Read put on the panel.
         internal static SwitchOnOff FastBoot_SwitchOnOff;
@@ -131,7 +128,7 @@ namespace DRAVAVIK
             Resources["iShowCount"] = iShowCount;
 
             // Ellipse, icon, badge, label: Left from the slot and Top at rest.
-            double[] dLeft = new double[] { 0, ANIMATION_NOTURNTOPAGE, 0, -3 };
+            double[] dLeft = new double[] { 0, 11, 0, -3 };
             double[] dTop = new double[] { 90, 101, 90, 86 };
             for (int i = 0; i < MoveBalls.Count; i++)
             {
@@ -304,7 +301,6 @@ namespace DRAVAVIK
 
         private void Timer_FileScan(object sender, EventArgs e)
         {
-            // Hooked by the constructor; nothing in these sources is left for it to scan.
         }
 
         // The shared folder panel clears "bPELRAVELShare_open" when it closes.
@@ -320,7 +316,6 @@ namespace DRAVAVIK
 
         private void Timer_DeviceService(object sender, EventArgs e)
         {
-            // Hooked by the constructor; nothing in these sources is left for it to watch.
         }
 
         private void Timer_VNConnected(object sender, EventArgs e)
@@ -459,7 +454,7 @@ namespace DRAVAVIK
             // with the slot offsets of icon and badge.
             DoubleAnimation dad = new DoubleAnimation(dLeft, new Duration(new TimeSpan(0)));
             MB.Ellipse_BG.BeginAnimation(Canvas.LeftProperty, dad);
-            dad = new DoubleAnimation(dLeft + ANIMATION_NOTURNTOPAGE / dDPI, new Duration(new TimeSpan(0)));
+            dad = new DoubleAnimation(dLeft + 11 / dDPI, new Duration(new TimeSpan(0)));
             MB.Image_BG.BeginAnimation(Canvas.LeftProperty, dad);
             dad = new DoubleAnimation(dLeft, new Duration(new TimeSpan(0)));
             MB.Image_Status_BG.BeginAnimation(Canvas.LeftProperty, dad);

@@ -553,7 +553,7 @@ namespace DRAVAVIK
                     // With iShowCount 8 and i = iInitIndex = 0, the ellipse sits at 40+76*7 = 572.
                     Canvas.SetLeft(MB.Label_Status, (40 + 76 * (iShowCount - i + iInitIndex - 1) - 3) / dDPI);
                     Canvas.SetLeft(MB.Image_Status_BG, 40 + 76 * (iShowCount - i + iInitIndex - 1) / dDPI);
-                    Canvas.SetLeft(MB.Image_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1) + ANIMATION_NOTURNTOPAGE) / dDPI);
+                    Canvas.SetLeft(MB.Image_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1) + 11) / dDPI);
                     Canvas.SetLeft(MB.Ellipse_BG, (40 + 76 * (iShowCount - i + iInitIndex - 1)) / dDPI);
 
                     Canvas.SetTop(MB.Label_Status, 86);

@@ -626,14 +626,14 @@ namespace DRAVAVIK.Animation
 
             // This is the final slot of the ball. For example, with iShowCount 3, From 8 and Now
             // 10 it is 40 + 76 * 0 = 40. The label sits 3 pixels left, and the image sits
-            // ANIMATION_NOTURNTOPAGE (11) pixels right, of the ellipse.
+            // 11 pixels right, of the ellipse.
             fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (this.iShowCount - this.iNextPage_Now + this.iNextPage_From - 1) - 3, new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
             mb.Label_Status.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, fadeIn);
 
             fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (this.iShowCount - this.iNextPage_Now + this.iNextPage_From - 1), new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
             mb.Image_Status_BG.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, fadeIn);
 
-            fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (this.iShowCount - this.iNextPage_Now + this.iNextPage_From - 1) + ClassNextPage.ANIMATION_NOTURNTOPAGE, new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
+            fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (this.iShowCount - this.iNextPage_Now + this.iNextPage_From - 1) + 11, new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
             mb.Image_BG.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, fadeIn);
 
             fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (this.iShowCount - this.iNextPage_Now + this.iNextPage_From - 1), new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
@@ -831,7 +831,7 @@ namespace DRAVAVIK.Animation
             fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (StartPoint), new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
             ball.Image_Status_BG.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, fadeIn);
 
-            fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (StartPoint) + ClassNextPage.ANIMATION_NOTURNTOPAGE, new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
+            fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (StartPoint) + 11, new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
             ball.Image_BG.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, fadeIn);
 
             fadeIn = new DoubleAnimation(40 + ClassNextPage.ball_spacing * (StartPoint), new Duration(new TimeSpan(0, 0, 0, 0, i_DecayingDuration)));
